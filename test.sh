@@ -1,0 +1,16 @@
+#!/usr/bin/env bash
+# Builds the site and the tests, starts the site on a fresh copy of web/ and of its seed database,
+# runs the xunit tests against it over HTTP, and stops it afterwards.
+set -e
+cd "$(dirname "$0")"
+export ASPXOS_PORT=${ASPXOS_TEST_PORT:-8190}
+export ASPXOS_RUN=$PWD/.run/test ASPXOS_ROOT=$PWD/.run/test/web
+export ASPXOS_URL=http://127.0.0.1:$ASPXOS_PORT/
+dotnet build AspxOS.csproj -nologo -v q -c Release
+dotnet build tests/AspxOS.Tests.csproj -nologo -v q
+ASPXOS_RUN=$ASPXOS_RUN ./stop.sh
+rm -rf .run/test && mkdir -p .run/test
+cp -r web .run/test/web && rm -f .run/test/web/Data/*.MDB .run/test/web/MySet.aspx
+./start.sh
+trap ./stop.sh EXIT
+mono "$(find ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48 -name xunit.console.exe)" tests/bin/AspxOS.Tests.dll -parallel none -noshadow "$@"

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" %><% Response.Redirect("AspxOS_Home.aspx?A=index"); %>
