@@ -66,3 +66,15 @@ INSERT INTO P_QZ_W1 (W1_1, W1_2, W1_3, W1_4) VALUES
 <table width="100%" cellpadding=12><tr><td>欢迎光临本站！这里有会员中心、社区论坛和下载中心，注册帐号后即可参与交流。</td></tr></table>');
 
 COMMIT;
+
+-- ===== member templates (U/..) =====
+
+
+-- ===== forum templates and boards (B/..) =====
+
+
+-- ===== admin console =====
+
+
+-- ===== downloads (D/..) =====
+
