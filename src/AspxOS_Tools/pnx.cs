@@ -19,7 +19,8 @@ namespace AspxOS_Tools
         private static HttpApplicationState App { get { return HttpContext.Current.Application; } }
 
         #region 请求
-        public string ck(string Name) { return Ctx.Request.QueryString[Name] ?? ""; }
+        //查询串，没有时取表单（后台的菜单与表单以隐藏的 A 提交）
+        public string ck(string Name) { return Ctx.Request.QueryString[Name] ?? Ctx.Request.Form[Name] ?? ""; }
         public string cf(string Name) { return Ctx.Request.Form[Name] ?? ""; }
         //写入数据库用：单引号转义，保留HTML
         public string cfw(string Name) { return cf(Name).Replace("'", "''"); }
@@ -76,6 +77,11 @@ namespace AspxOS_Tools
                     if (i >= 0) Body = Body.Substring(i + 2);
                     string[] Item = JieMi("", JieMi("", Body.Trim(), "5"), "3").Split('|');
                     for (int n = 0; n < Item.Length && n < 10; n++) My[n] = JieMi("", Item[n], "8");
+                }
+                else
+                {
+                    //还没有安装：免费版，Access 数据库在默认路径，安全检查开关为放行
+                    My[4] = "Data/#AspxOS.MDB"; My[8] = "1"; My[9] = "0";
                 }
                 App.Lock(); App["Myset_ID"] = My; App.UnLock();
             }
