@@ -10,7 +10,6 @@ namespace AspxOS_EvviTor
 {
     public partial class AspxOS_Admin : System.Web.UI.Page
     {
-        private AspxOS_Tools.pnx pnx;
         #region +分类管理+
 
         #region +DB1_F1+
@@ -530,7 +529,6 @@ namespace AspxOS_EvviTor
 
                         Man = this.pnx.GetMaxDB(strSQL);
                         strSQL = "Update P_QZ_B6 set B1_ID=" + SafeSqlNum(B1_ID) + " where " + strWhere.ToString().TrimEnd(',').Replace(",", " and ");
-                        strSQL = "delete from P_QZ_B6 where " + strWhere.ToString().TrimEnd(',').Replace(",", " and ");
                         this.pnx.WriteDB(strSQL);
 
                         this.pnx.GoTo("AspxOS_Admin.aspx?A=D3_1&B1_5=" + B1_5, "收集到" + Man + "条记录！");

@@ -7,10 +7,6 @@ namespace AspxOS_EvviTor {
 
   public partial class AspxOS_Admin : System.Web.UI.Page {
 
-      private static string SqlText(string s) {
-          return s == null ? null : s.Replace("'", "''");
-      }
-
       private static bool IsIdNumber(string s) {
           if (s == null || s.Length == 0) return false;
           foreach (char ch in s) {

@@ -402,7 +402,7 @@ namespace AspxOS_EvviTor
         }
         void D1_7_2()
         {
-            string CkValue = "";
+            string CkValue = belrinia.User_Power(LoginName, belrinia.GCK("belrinia.Admin"), belrinia.GCK("belrinia.U3_2")) == "Y" ? belrinia.GCK("belrinia.U3_2") : "";
             string U3_2;
             int JsThisPower = 0;
             string U3_1;
@@ -629,11 +629,6 @@ namespace AspxOS_EvviTor
                 }
             }
 
-        }
-        string SqlText(string Value)
-        {
-            if (Value == null) { return ""; }
-            return Value.Replace("'", "''");
         }
         string SqlNumber(string Value)
         {

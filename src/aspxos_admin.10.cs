@@ -5,11 +5,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using AspxOS_Tools.wuling;
 using AspxOS_Tools;
 using System.Data.SqlClient;
 using System.Data.OleDb;
-using AspxOS_Tools.wuling.pnx_msg;
 
 namespace AspxOS_EvviTor
 {
