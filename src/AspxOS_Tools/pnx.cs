@@ -234,6 +234,72 @@ namespace AspxOS_Tools
         private static object First(List<Hashtable> L, string Field) { return L.Count == 0 ? null : L[0][Field]; }
         #endregion
 
+        #region 统计
+        //计数器 P_QZ_B13：B13_1 编号（H0 会员，B0 论坛，或栏目编号），B13_2 类型（1 主题，2 帖子，3 今日；3D 今日的日期），B13_3 数值
+        public string Get_MaxDB(string Key, string Type)
+        {
+            if (Type == "3" && Get_B13(Key, "3D") != DateTime.Today.ToString("yyyyMMdd")) return "0";
+            string v = Get_B13(Key, Type);
+            return v == "" ? "0" : v;
+        }
+        private string Get_B13(string Key, string Type)
+        {
+            return Str(First(Rows(SelSQL(), "select B13_3 from P_QZ_B13 where B13_1=@p0 and B13_2=@p1", Key, Type), "B13_3"));
+        }
+        public void Write_MaxDB(string Key, string Type) { Write_MaxDB(Key, Type, (Convert.ToInt32(Get_MaxDB(Key, Type)) + 1).ToString()); }
+        public void Write_MaxDB(string Key, string Type, string Value)
+        {
+            string Db = SelSQL();
+            if (Get_B13(Key, Type) == "") Exec(Db, "insert into P_QZ_B13(B13_1,B13_2,B13_3) values(@p0,@p1,@p2)", false, Key, Type, Convert.ToInt32(Value));
+            else Exec(Db, "update P_QZ_B13 set B13_3=@p2 where B13_1=@p0 and B13_2=@p1", false, Key, Type, Convert.ToInt32(Value));
+        }
+        //今日帖数，日期变了从0开始
+        public void Write_MaxDB_ToDay(string Key) { Write_MaxDB_ToDay(Key, (Convert.ToInt32(Get_MaxDB(Key, "3")) + 1).ToString()); }
+        public void Write_MaxDB_ToDay(string Key, string Value)
+        {
+            Write_MaxDB(Key, "3D", DateTime.Today.ToString("yyyyMMdd"));
+            Write_MaxDB(Key, "3", Value);
+        }
+        //最新会员 P_QZ_B14
+        public void Write_NewDB(string Key, string Name)
+        {
+            Exec(SelSQL(), "delete from P_QZ_B14 where B14_1=@p0", false, Key);
+            Exec(SelSQL(), "insert into P_QZ_B14(B14_1,B14_2,B14_3) values(@p0,@p1,@p2)", false, Key, Name, DateTime.Now);
+        }
+        //栏目的最新帖子 P_QZ_B12
+        public void Write_NewDB(string B1_ID, string B6_ID, string U1_1, string B12_1)
+        {
+            Exec(SelSQL(), "delete from P_QZ_B12 where B1_ID=@p0", false, Convert.ToDecimal(B1_ID));
+            Exec(SelSQL(), "insert into P_QZ_B12(B1_ID,B6_ID,U1_1,B12_1,B12_2) values(@p0,@p1,@p2,@p3,@p4)", false,
+                Convert.ToDecimal(B1_ID), Convert.ToDecimal(B6_ID), U1_1, B12_1, DateTime.Now);
+        }
+        //最新回复人
+        public void Write_UpDB(string B6_ID, string U1_1)
+        {
+            Exec(SelSQL(), "update P_QZ_B12 set U1_1=@p1,B12_2=@p2 where B6_ID=@p0", false, Convert.ToDecimal(B6_ID), U1_1, DateTime.Now);
+        }
+        //全站当日最高在线 P_QZ_B10（B10_2='1'，B10_3='0'）
+        public void ZOL_UP(int OL)
+        {
+            DateTime D = DateTime.Today;
+            string Key = "ZOL_UP_" + D.ToString("yyyyMMdd");
+            if (App[Key] != null && OL <= (int)App[Key]) return;
+            const string Where = " where B10_2='1' and B10_3='0' and B10_4=@p1 and B10_5=@p2 and B10_6=@p3";
+            string Max = Str(First(Rows(SelSQL(), "select B10_1 from P_QZ_B10" + Where, 0, D.Year, D.Month, D.Day), "B10_1"));
+            if (Max == "") Exec(SelSQL(), "insert into P_QZ_B10(B10_1,B10_2,B10_3,B10_4,B10_5,B10_6) values(@p0,'1','0',@p1,@p2,@p3)", false, OL, D.Year, D.Month, D.Day);
+            else if (OL > Convert.ToInt32(Max)) Exec(SelSQL(), "update P_QZ_B10 set B10_1=@p0" + Where, false, OL, D.Year, D.Month, D.Day);
+            else OL = Convert.ToInt32(Max);
+            App.Lock(); App[Key] = OL; App.UnLock();
+        }
+        //会员总数、最新会员（缓存，注册后清空）
+        public string OS_Max(string What)
+        {
+            if (What == "AllUser") return Cache("MaxUser", () => Get_MaxDB("H0", "1"));
+            if (What == "NewUser") return Cache("NewUser", () => Str(First(Rows(SelSQL(), "select B14_2 from P_QZ_B14 where B14_1='0'"), "B14_2")));
+            return "";
+        }
+        #endregion
+
         #region 加密
         //帐号的加密参数（系统设置9_1）
         public string GetKey() { return GetSet("9_1"); }
