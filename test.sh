@@ -8,7 +8,7 @@ export ASPXOS_RUN=$PWD/.run/test ASPXOS_ROOT=$PWD/.run/test/web
 export ASPXOS_URL=http://127.0.0.1:$ASPXOS_PORT/
 dotnet build AspxOS.csproj -nologo -v q -c Release
 dotnet build tests/AspxOS.Tests.csproj -nologo -v q
-ASPXOS_RUN=$ASPXOS_RUN ./stop.sh
+./stop.sh
 rm -rf .run/test && mkdir -p .run/test
 cp -r web .run/test/web && rm -f .run/test/web/Data/*.MDB .run/test/web/MySet.aspx
 ./start.sh
