@@ -6,7 +6,7 @@ using System.Web;
 namespace AspxOS_Tools
 {
     /// <summary>
-    /// 后台管理与安装页使用的成员：管理员身份与权限项目(P_QZ_U3)、处罚状态(P_QZ_U8)、模板名称、确认对话框。
+    /// 后台管理与安装页使用的成员：管理员身份与权限项目(P_QZ_U3)、处罚状态(P_QZ_U8)、确认对话框。
     /// </summary>
     public partial class pnx
     {
@@ -33,7 +33,7 @@ namespace AspxOS_Tools
         }
 
         //P_QZ_U3 改动之后：清除缓存的权限
-        public void User_U3_Ref() { ClearApp("U3_2_"); ClearApp("Power_"); }
+        public void User_U3_Ref() { ClearApp("U3_2_"); }
 
         //身份的权限项目数
         public int GetPowerNum(string U3_1)
@@ -74,64 +74,29 @@ namespace AspxOS_Tools
             }
         }
 
-        //P_QZ_U8 改动之后：清除缓存的处罚状态
-        public void User_U8_Ref() { ClearApp("U8_"); }
+        //P_QZ_U8 改动之后：User_U8_CK 每次都从 P_QZ_U8 读取，没有要刷新的缓存
+        public void User_U8_Ref() { }
 
-        //全体会员的资料改动之后（如全体加分）：清除各在线会员缓存的资料，下次读取时重新载入
+        //全体会员的资料改动之后（如全体加分）：重新载入各在线会员缓存的资料（User_Cache）
         public void Ref_User_Cache()
         {
-            ClearApp("OL_User_", "_U1_14", "_U1_16", "_U1_18", "_U1_19");
-            ClearApp("User_Cache_");
+            List<string> Names = new List<string>();
+            foreach (string k in App.AllKeys)
+                if (k != null && k.StartsWith("OL_User_") && k.EndsWith("_U1_1")) Names.Add(k.Substring(8, k.Length - 13));
+            foreach (string n in Names) User_Cache(n);
         }
 
-        //清除以 Prefix 开头（及以 Suffix 之一结尾）的 Application 项
-        private static void ClearApp(string Prefix, params string[] Suffix)
+        //清除以 Prefix 开头的 Application 项
+        private static void ClearApp(string Prefix)
         {
             App.Lock();
             try
             {
                 List<string> Keys = new List<string>();
-                foreach (string k in App.AllKeys)
-                {
-                    if (k == null || !k.StartsWith(Prefix)) continue;
-                    bool ok = Suffix.Length == 0;
-                    foreach (string s in Suffix) if (k.EndsWith(s)) ok = true;
-                    if (ok) Keys.Add(k);
-                }
+                foreach (string k in App.AllKeys) if (k != null && k.StartsWith(Prefix)) Keys.Add(k);
                 foreach (string k in Keys) App.Remove(k);
             }
             finally { App.UnLock(); }
-        }
-        #endregion
-
-        #region 模板名称
-        //各模块模板的编号与页面名称（后台菜单中的名称）
-        private static readonly Dictionary<string, string> MBName = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
-        {
-            { "I_02", "导航链接" }, { "I_1", "首页管理" },
-            { "U_02", "导航模版" }, { "U_00", "上传页的CSS" }, { "U_14", "翻页模版" }, { "U_1", "申请帐号" }, { "U_2", "会员注册" },
-            { "U_2A", "会员注册2" }, { "U_3", "会员登陆" }, { "U_4", "会员资料" }, { "U_5", "修改资料" }, { "U_6", "修改资料2" },
-            { "U_7", "修改密码" }, { "U_8", "找回密码" }, { "U_9", "找回密码2" }, { "U_10", "社区信箱" }, { "U_12", "信件阅读" },
-            { "U_13", "网址收藏" }, { "U_15", "通 讯 录" }, { "U_17", "通讯修改" }, { "U_18", "记 事 本" }, { "U_20", "记事修改" },
-            { "U_21", "记事阅读" }, { "U_22", "查看在线" },
-            { "B_02", "导航模版" }, { "B_00", "上传页的CSS" }, { "B_7", "翻页模版" }, { "B_1", "左面目录树" }, { "B_2", "框架中间页" },
-            { "B_4", "配置兴趣页" }, { "B_3", "主题列表页" }, { "B_9", "论坛发贴页" }, { "B_5", "发贴返回页" }, { "B_14", "阅读贴子页" },
-            { "B_19", "移动贴子页" }, { "B_22", "小字报发贴页" }, { "B_28", "小字报阅读页" }, { "B_26", "投票栏模板" }, { "B_10", "上传查看页" },
-            { "B_32", "平铺式首页" }, { "B_36", "总览式首页" },
-            { "F_02", "导航模版" }, { "F_2", "ServU首页" }, { "F_4", "杳看许可页" }, { "F_1", "左面目录树" }, { "F_3", "创建新帐号" },
-            { "F_5", "帐户列表页" }, { "F_6", "帐户修改页" }, { "F_7", "帐号修改页" }
-        };
-        private static readonly Dictionary<string, string> MBModule = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
-        {
-            { "I", "网站" }, { "U", "会员系统" }, { "B", "社区论坛" }, { "F", "ServU系统" }, { "D", "下载系统" }, { "N", "文章系统" }
-        };
-
-        //模板所在的页面名称，如 GetMB("U","3") 为“会员登陆”
-        public string GetMB(string M1_1, string M1_2)
-        {
-            string s;
-            if (MBName.TryGetValue((M1_1 ?? "") + "_" + (M1_2 ?? ""), out s)) return s;
-            return (MBModule.TryGetValue(M1_1 ?? "", out s) ? s : M1_1 ?? "") + "模板" + (M1_2 ?? "");
         }
         #endregion
 
