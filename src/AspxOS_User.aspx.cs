@@ -1798,7 +1798,7 @@ namespace AspxOS_EvviTor
             U7_2 = pnx.cfw2("U7_2");
             string U1_1T;
             string U1_1S = pnx.cf("U1_1");
-            U1_1T = pnx.GL_Login(pnx.cf(""));
+            U1_1T = pnx.GL_Login(pnx.cf("U1_1_2"));
             SQL = "select U1_1 from P_QZ_U1 where U1_1='" + U1_1T + "'";
             if (pnx.CkDB(SQL) == "N")
             {
@@ -2373,7 +2373,7 @@ namespace AspxOS_EvviTor
             string U4_1;
             U4_1 = pnx.cf("U4_1");
             string U4_1T;
-            U4_1T = SqlIDs(pnx.cf(""));
+            U4_1T = SqlIDs(pnx.cf("U4_1_2"));
             string U4_2;
             U4_2 = pnx.cf("U4_2");
             string U1_1;
@@ -2728,7 +2728,7 @@ namespace AspxOS_EvviTor
 
             //修改网址分类名称
             string SelID;
-            SelID = SqlIDs(pnx.cf(""));
+            SelID = SqlIDs(pnx.cf("U4_1_2"));
             string C;
             C = pnx.cf("NewU4_1");
             if (SelID != "")
@@ -2752,7 +2752,7 @@ namespace AspxOS_EvviTor
 
             //删除网址分类
             string SelID;
-            SelID = SqlIDs(pnx.cf(""));
+            SelID = SqlIDs(pnx.cf("U4_1_2"));
             if (SelID != "")
             {
                 //删除前验证
