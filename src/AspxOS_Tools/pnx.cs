@@ -19,7 +19,8 @@ namespace AspxOS_Tools
         private static HttpApplicationState App { get { return HttpContext.Current.Application; } }
 
         #region 请求
-        public string ck(string Name) { return Ctx.Request.QueryString[Name] ?? ""; }
+        //地址栏没有时读表单（表单以隐藏字段 A 提交命令）
+        public string ck(string Name) { return Ctx.Request.QueryString[Name] ?? Ctx.Request.Form[Name] ?? ""; }
         public string cf(string Name) { return Ctx.Request.Form[Name] ?? ""; }
         //写入数据库用：单引号转义，保留HTML
         public string cfw(string Name) { return cf(Name).Replace("'", "''"); }
