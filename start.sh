@@ -19,7 +19,9 @@ fi
 [ "$ROOT" = "$HERE/web" ] || { mkdir -p "$ROOT/bin" && cp -r web/bin/. "$ROOT/bin/"; }
 for seed in "$ROOT"/Data/*.sql; do
   db="${seed%.sql}"; db="$(dirname "$db")/#$(basename "$db").MDB"
-  [ -f "$db" ] || sqlite3 "$db" < "$seed"
+  [ -f "$db" ] || { sqlite3 "$db" < "$seed"
+    # the site's own database: send its mail (setting 9_2 server,account,password,suffix,component) to the mail server below
+    [ "$(basename "$db")" != "#AspxOS.MDB" ] || sqlite3 "$db" "insert into P_QZ_S1(S1_1,S1_2) values('9_2','127.0.0.1:$SMTP,web,,@aspxos.local,W')"; }
 done
 
 "$HERE/stop.sh" >/dev/null 2>&1 || true
@@ -42,6 +44,8 @@ http {
   server {
     listen 127.0.0.1:$PORT; root $ROOT; index index.aspx;
     include $RUN/rewrite.conf;
+    # system avatars face/10001..11450.gif: the blank face/10000.gif stands for any that is missing
+    location ~ ^/face/[0-9]+\\.gif\$ { try_files \$uri /face/10000.gif; }
     location ~ \.(aspx|asmx|ashx)\$ {
       include /etc/nginx/fastcgi_params;
       fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;

@@ -68,6 +68,168 @@ INSERT INTO P_QZ_W1 (W1_1, W1_2, W1_3, W1_4) VALUES
 COMMIT;
 
 -- ===== member templates (U/..) =====
+-- 会员系统的模版（AspxOS_User.aspx 和 AspxOS_UpLoad.aspx 读取），每个模版含其处理程序读取的表单字段和分割标记
+INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5) VALUES
+ ('U', '00', '上传页的CSS', 'Y', '<html><head><meta http-equiv=Content-Type content="text/html; charset=utf-8"><style>body,td,input{font-size:12px;margin:0}</style></head><body>'),
+ ('U', '02', '导航模版', 'Y', '<style>body,td,input,select,textarea{font-size:12px} .c1{background:#ffffff} .c2{background:#f4f7fb} .c12_1{background:#ffffff} .c12_2{background:#f4f7fb} .T{background:#688BC3;color:#fff;font-weight:bold}</style>
+<table width="100%" cellspacing=0 cellpadding=3 bgcolor="#eef2f8"><tr><td>会员中心：
+<a href="AspxOS_User.aspx?A=D1_1_3">我的资料</a> | <a href="AspxOS_User.aspx?A=D1_2">修改资料</a> | <a href="AspxOS_User.aspx?A=D1_3">修改密码</a> |
+<a href="AspxOS_User.aspx?A=D1_4">社区信箱</a> | <a href="AspxOS_User.aspx?A=D1_5">网址收藏</a> | <a href="AspxOS_User.aspx?A=D1_6">通讯录</a> |
+<a href="AspxOS_User.aspx?A=D1_7">记事本</a> | <a href="AspxOS_User.aspx?A=LookOnline">在线会员</a> | <a href="AspxOS_User.aspx?A=LookOnline_Guest">在线游客</a> |
+<a href="AspxOS_User.aspx?A=D1_1_4">登陆</a> | <a href="AspxOS_User.aspx?A=D1_1_1">注册</a> | <a href="AspxOS_User.aspx?A=D1_1_6">退出</a></td></tr></table>'),
+ ('U', '1', '申请帐号', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=12><tr><td><b>申请帐号</b><br><br>注册成为本站会员后，可以使用社区信箱、网址收藏、通讯录、记事本，并参与论坛交流。<br><br>
+<a href="AspxOS_User.aspx?A=D1_1_1">我同意，马上注册</a> &nbsp; <a href="AspxOS_User.aspx?A=D1_1_4">已有帐号，登陆</a></td></tr></table>'),
+ ('U', '2', '会员注册', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=6><tr><td class=T colspan=2>会员注册</td></tr>
+<form name=L method=post action="AspxOS_User.aspx?A=D1_1_2" target=temp onsubmit="return ck()">
+<tr><td align=right width=120>登陆帐号：</td><td><input name=LoginName maxlength=20> （3-20个字）</td></tr>
+<tr><td align=right>登陆密码：</td><td><input type=password name=LoginPwd maxlength=20></td></tr>
+<tr><td align=right>确认密码：</td><td><input type=password name=LoginPwd2 maxlength=20></td></tr>
+<tr><td align=right>电子邮箱：</td><td><input name=EMail maxlength=50> （找回密码时使用）</td></tr>
+<tr><td align=right>手机号码：</td><td><input name=CName maxlength=20></td></tr>
+<tr><td align=right>性别：</td><td><input type=radio name=Sex value=1 checked>男 <input type=radio name=Sex value=2>女</td></tr>
+<tr><td></td><td><input type=submit value=" 注 册 "></td></tr></form></table>'),
+ ('U', '2A', '会员注册2', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=12><tr><td><b>会员注册</b><br><br>现在是暂停注册的时间（每天的 <!--时间范围--> 点），请在其他时间再来注册。</td></tr></table>'),
+ ('U', '3', '会员登陆', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=6><tr><td class=T colspan=2>会员登陆</td></tr>
+<form name=L method=post action="AspxOS_User.aspx?A=D1_1_5" onsubmit="return ck()">
+<tr><td align=right width=120>登陆帐号：</td><td><input name=LoginName maxlength=20></td></tr>
+<tr><td align=right>登陆密码：</td><td><input type=password name=LoginPwd maxlength=20></td></tr>
+<tr><td align=right>保存登陆：</td><td><select name=Cook><option value=0>不保存</option><option value=1>一天</option><option value=30>一个月</option><option value=365>一年</option></select>
+<input type=checkbox name=Hidden value=Y>隐身登陆<input type=hidden name=GoToBack value=""></td></tr>
+<tr><td></td><td><input type=submit value=" 登 陆 "> &nbsp; <a href="AspxOS_User.aspx?A=D1_1_1">注册帐号</a> | <a href="AspxOS_User.aspx?A=D1_3_2">忘记密码</a></td></tr></form></table>'),
+ ('U', '4', '会员资料', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=5><tr><td class=T colspan=3>会员资料</td></tr>
+<tr><td align=right width=120>帐号：</td><td><!--帐号--> &nbsp; 等级：<!--等级--> <!--等级称号--></td><td rowspan=8 align=center><!--头像--></td></tr>
+<tr><td align=right>手机：</td><td><!--手机--></td></tr>
+<tr><td align=right>性别：</td><td><!--性别--></td></tr>
+<tr><td align=right>邮箱：</td><td><!--邮箱--></td></tr>
+<tr><td align=right>注册时间：</td><td><!--注册时间--></td></tr>
+<tr><td align=right>上次活动时间：</td><td><!--上次活动时间--></td></tr>
+<tr><td align=right>上次登陆IP：</td><td><!--上次登陆IP--> （<!--登陆方式-->）</td></tr>
+<tr><td align=right>联络方式：</td><td><!--联络方式1--> <!--联络方式2--></td></tr>
+<tr><td align=right>发贴：</td><td colspan=2>发贴总数 <!--发贴总数-->，精华总数 <!--精华总数-->，被删贴数 <!--被删贴数--></td></tr>
+<tr><td align=right>积分：</td><td colspan=2>积分 <!--积分-->，专家分 <!--专家分-->，信用值 <!--信用值-->，在线积分 <!--在线积分-->，积分池 <!--积分池--></td></tr>
+<tr><td align=right>等级分：</td><td colspan=2><!--等级分-->（升级需要 <!--升级级分-->）</td></tr>
+<tr><td align=right>财富：</td><td colspan=2>银砂 <!--银砂-->，金砂 <!--金砂-->，总存款 <!--总存款-->，冻结款 <!--冻结款-->，累计支出 <!--累计支出--></td></tr>
+<tr><td align=right>签名：</td><td colspan=2><!--签名--></td></tr>
+<tr><td align=right>积分池转换：</td><td colspan=2>可转积分 <!--可转积分--> <!--时间距离--></td></tr></table>'),
+ ('U', '5', '修改资料', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=5><tr><td class=T colspan=2>修改资料（<!--帐号-->）</td></tr>
+<form name=Reg method=post action="AspxOS_User.aspx?A=D1_2_1">
+<tr><td align=right width=120>当前头像：</td><td><img name=SelPic src="<!--头像编号-->"> <!--头像--></td></tr>
+<tr><td align=right>系统头像：</td><td><img name=LookPic src="face/10000.gif"> <input type=hidden name=Face value="<!--头像编号-->">
+<input type=hidden name=NowP value=10000> <input type=hidden name=F1 value="face/10001.gif"><input type=hidden name=F2 value="face/10002.gif"><input type=hidden name=F3 value="face/10003.gif"><input type=hidden name=F4 value="face/10004.gif"><input type=hidden name=F5 value="face/10005.gif"><input type=hidden name=F6 value="face/10006.gif"><br>
+<a href="javascript:SF(&quot;F1&quot;)"><img name=F1 src="face/10001.gif" border=0></a><a href="javascript:SF(&quot;F2&quot;)"><img name=F2 src="face/10002.gif" border=0></a><a href="javascript:SF(&quot;F3&quot;)"><img name=F3 src="face/10003.gif" border=0></a><a href="javascript:SF(&quot;F4&quot;)"><img name=F4 src="face/10004.gif" border=0></a><a href="javascript:SF(&quot;F5&quot;)"><img name=F5 src="face/10005.gif" border=0></a><a href="javascript:SF(&quot;F6&quot;)"><img name=F6 src="face/10006.gif" border=0></a><br>
+<a href="javascript:AddP(&quot;Jian&quot;)">上一页</a> 第<input name=AddNum value=1 size=3>页 <input type=button value=GO onclick="ck2()"> <a href="javascript:AddP(&quot;Jia&quot;)">下一页</a></td></tr>
+<tr><td align=right>上传头像：</td><td><img name=LookPicUP src="face/10000.gif"> <iframe src="AspxOS_UpLoad.aspx?A=User" width=360 height=40 frameborder=0 scrolling=no></iframe><br><span id=S10_8></span></td></tr>
+<tr><td align=right>使用头像：</td><td><span id=SelPicHTML></span></td></tr>
+<tr><td align=right>签名：</td><td><textarea name=U1_11 cols=60 rows=4><!--签名--></textarea></td></tr>
+<tr><td align=right>联络方式1：</td><td><input name=U1_12 value="<!--联络方式1-->" maxlength=20></td></tr>
+<tr><td align=right>联络方式2：</td><td><input name=U1_13 value="<!--联络方式2-->" maxlength=50></td></tr>
+<tr><td></td><td><input type=submit value=" 保 存 "></td></tr></form></table>'),
+ ('U', '6', '修改资料2', 'Y', '<!--修改资料的附加说明：头像上传后需要管理员审核-->'),
+ ('U', '7', '修改密码', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=5><tr><td class=T colspan=2>修改密码</td></tr>
+<form name=L method=post action="AspxOS_User.aspx?A=D1_3_1" onsubmit="return ck()"><input type=hidden name=GoToBack value="">
+<tr><td align=right width=120>登陆帐号：</td><td><input name=LoginName maxlength=20></td></tr>
+<tr><td align=right>原来的密码：</td><td><input type=password name=LoginPwd></td></tr>
+<tr><td align=right>新的密码：</td><td><input type=password name=NewLoginPwd></td></tr>
+<tr><td align=right>确认新密码：</td><td><input type=password name=NewLoginPwd2></td></tr>
+<tr><td></td><td><input type=submit value=" 修 改 "></td></tr></form></table>'),
+ ('U', '8', '找回密码', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=5><tr><td class=T colspan=2>找回密码（第一步：把执行号发到注册时的邮箱）</td></tr>
+<form name=L method=post action="AspxOS_User.aspx?A=D1_3_3" onsubmit="return ck()"><input type=hidden name=GoToBack value="">
+<tr><td align=right width=120>登陆帐号：</td><td><input name=LoginName maxlength=20> <input type=submit value=" 发 送 "></td></tr></form></table>'),
+ ('U', '9', '找回密码2', 'Y', '<table width="100%" cellpadding=5><tr><td class=T colspan=2>找回密码（第二步：按邮件中的执行号和原密码的乱码设置新密码）</td></tr>
+<form name=L2 method=post action="AspxOS_User.aspx?A=D1_3_4" onsubmit="return ck2()"><input type=hidden name=GoToBack value="">
+<tr><td align=right width=120>登陆帐号：</td><td><input name=LoginName maxlength=20></td></tr>
+<tr><td align=right>执行号：</td><td><input name=U1_23 maxlength=8></td></tr>
+<tr><td align=right>原密码的乱码：</td><td><input name=LoginPwd size=40></td></tr>
+<tr><td align=right>新的密码：</td><td><input type=password name=NewLoginPwd></td></tr>
+<tr><td align=right>确认新密码：</td><td><input type=password name=NewLoginPwd2></td></tr>
+<tr><td></td><td><input type=submit value=" 重 置 "></td></tr></form></table>'),
+ ('U', '10', '社区信箱', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=5><tr><td class=T>社区信箱：<a style="color:#fff" href="AspxOS_User.aspx?A=D1_4">收件箱</a> | <a style="color:#fff" href="AspxOS_User.aspx?A=D1_4_8">已发送</a> | <a style="color:#fff" href="AspxOS_User.aspx?A=D1_4_7">已删除</a> | <a style="color:#fff" href="javascript:CO(&quot;SE&quot;)">写信</a></td></tr></table>
+<div id=SE><table width="100%" cellpadding=4><form name=L method=post action="AspxOS_User.aspx?A=D1_4_1" onsubmit="return ck()"><input type=hidden name=U1_1 value="">
+<tr><td align=right width=120>收信人帐号：</td><td><input name=U1_1_2 maxlength=20> <select name=friend onchange="MF()"><option value="">好友名单</option><!--好友名单--></select></td></tr>
+<tr><td align=right>标题：</td><td><input name=U7_1 size=60 maxlength=100></td></tr>
+<tr><td align=right>内容：</td><td><textarea name=U7_2 cols=60 rows=6></textarea></td></tr>
+<tr><td></td><td><input type=submit value=" 发 送 "></td></tr></form></table></div>
+<table width="100%" cellspacing=1 cellpadding=4><form name=L2 method=post action="AspxOS_User.aspx" onsubmit="CZ();return false;"><input type=hidden name=A value="D1_4">
+<tr class=T><td width=28>选</td><td width=30>状态</td><td>标题</td><td width=120>发信人</td><td width=150>时间</td></tr>
+<!--信件列表--><tr class=c<!--CSS变换号-->><td><input type=checkbox name=SelID value="<!--信件编号-->"></td><td><!--信件状态--></td><td><a href="AspxOS_User.aspx?A=D1_4_6&ID=<!--信件编号-->"><!--信件标题--></a></td><td><!--发信人--></td><td><!--发信时间--></td></tr>
+<!--信件列表--><tr><td colspan=5><input type=checkbox name=All onclick="Sel()">全选 &nbsp; <input type=radio name=MySel value="Del">删 除 &nbsp; <input type=submit value=" 执行命令 "></td></tr>
+<!--信件列表--></form></table>'),
+ ('U', '12', '信件阅读', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=5><tr><td class=T colspan=2>信件阅读 &nbsp; <a style="color:#fff" href="AspxOS_User.aspx?A=D1_4">返回收件箱</a></td></tr>
+<tr><td align=right width=120>标题：</td><td><!--信件标题--></td></tr>
+<tr><td align=right>发信人：</td><td><!--发信人--> &nbsp; <!--发信日期--></td></tr>
+<tr><td align=right valign=top>内容：</td><td><!--信件内容--></td></tr>
+<tr><td></td><td><a href="javascript:HF()">回复</a></td></tr></table>
+<div id=SE style="display:none"><table width="100%" cellpadding=4><form name=L method=post action="AspxOS_User.aspx?A=D1_4_1" onsubmit="return ck()">
+<tr><td align=right width=120>收信人帐号：</td><td><input name=U1_1_2 maxlength=20></td></tr>
+<tr><td align=right>标题：</td><td><input name=U7_1 size=60 maxlength=100></td></tr>
+<tr><td align=right>内容：</td><td><textarea name=U7_2 cols=60 rows=6></textarea></td></tr>
+<tr><td></td><td><input type=submit value=" 发 送 "></td></tr></form></table></div>'),
+ ('U', '13', '网址收藏', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=4><form name=L method=post action="AspxOS_User.aspx"><input type=hidden name=A value="D1_5"><input type=hidden name=U1_1 value=""><input type=hidden name=LookNBID value="">
+<tr><td class=T colspan=2>网址收藏</td></tr>
+<tr><td align=right width=120>网站分类：</td><td><select name=U4_1_2><!--网站分类--></select>
+新名称 <input name=NewU4_1 size=12 maxlength=50> <input type=button value="改名" onclick="AddC()"> <input type=button value="删除这个分类" onclick="AddD()"></td></tr>
+<tr><td align=right>收藏网站：</td><td>网址 <input name=U4_1 value="http://" size=30> 名称 <input name=U4_2 size=16> <input type=button value="加入所选分类" onclick="AddU()"></td></tr>
+<tr><td align=right>新建分类：</td><td><input name=U4_1N size=16 maxlength=50> <input type=button value="新建" onclick="AddN()"></td></tr>
+<tr><td align=right>查看分类：</td><td><select name=LookUrlNB onchange="GoToSel()"><option value="ALL">全部网站</option><!--网站分类--></select></td></tr></form></table>
+<table width="100%" cellspacing=1 cellpadding=4><form name=L2 method=post action="AspxOS_User.aspx" onsubmit="CZ();return false;"><input type=hidden name=A value="D1_5">
+<!--网址列表--><td width="25%"><input type=checkbox name=SelID value="<!--网址编号-->"><a href="<!--网站网址-->" target=_blank><!--网站名称--></a></td>
+<!--网址列表--></form></table>'),
+ ('U', '14', '翻页模版', 'Y', '<table width="100%" cellspacing=0 cellpadding=4><form method=get action="<!--翻页页面-->"><tr><td align=right>共<!--记录总数-->条 每页<!--每页数量-->条 第<!--当前页数-->/<!--总页数-->页
+<a href="<!--首页地址-->">首页</a> <a href="<!--上页地址-->">上一页</a> <a href="<!--下页地址-->">下一页</a> <a href="<!--尾页地址-->">尾页</a>
+<!--翻页参数-->转到<input name=NextPage8 size=3>页 <input type=submit value=GO></td></tr></form></table>'),
+ ('U', '15', '通 讯 录', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=4><form name=L method=post action="AspxOS_User.aspx?A=D1_6_1" onsubmit="return ck()"><input type=hidden name=U1_1 value="">
+<tr><td class=T colspan=2>通讯录</td></tr>
+<tr><td align=right width=120>姓名：</td><td><input name=U5_1 maxlength=50> 电话 <input name=U5_2 maxlength=50> 地址 <input name=U5_3 size=40 maxlength=250> <input type=submit value=" 添 加 "></td></tr></form></table>
+<table width="100%" cellspacing=1 cellpadding=4><form name=L2 method=post action="AspxOS_User.aspx" onsubmit="CZ();return false;"><input type=hidden name=A value="D1_6">
+<tr class=T><td width=28>选</td><td>姓名</td><td>电话</td><td>地址</td></tr>
+<!--通讯列表--><tr class=c<!--CSS变换号-->><td><input type=checkbox name=SelID value="<!--通讯编号-->"></td><td><!--通讯姓名--></td><td><!--通讯电话--></td><td><!--通讯地址--></td></tr>
+<!--通讯列表--></form></table>'),
+ ('U', '17', '通讯修改', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=4><form name=L method=post action="AspxOS_User.aspx?A=D1_6_5" onsubmit="return ck()"><input type=hidden name=U1_1 value=""><input type=hidden name=U5_ID value="<!--通讯编号-->">
+<tr><td class=T colspan=2>修改通讯记录</td></tr>
+<tr><td align=right width=120>姓名：</td><td><input name=U5_1 value="<!--通讯姓名-->" maxlength=50></td></tr>
+<tr><td align=right>电话：</td><td><input name=U5_2 value="<!--通讯电话-->" maxlength=50></td></tr>
+<tr><td align=right>地址：</td><td><input name=U5_3 value="<!--通讯地址-->" size=40 maxlength=250></td></tr>
+<tr><td></td><td><input type=submit value=" 保 存 "></td></tr></form></table>'),
+ ('U', '18', '记 事 本', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=4><form name=L method=post action="AspxOS_User.aspx?A=D1_7_1" onsubmit="return ck()"><input type=hidden name=U1_1 value="">
+<tr><td class=T colspan=2>记事本</td></tr>
+<tr><td align=right width=120>标题：</td><td><input name=U6_1 size=60 maxlength=100></td></tr>
+<tr><td align=right>内容：</td><td><textarea name=U6_2 cols=60 rows=5></textarea> <input type=submit value=" 添 加 "></td></tr></form></table>
+<table width="100%" cellspacing=1 cellpadding=4><form name=L2 method=post action="AspxOS_User.aspx" onsubmit="CZ();return false;"><input type=hidden name=A value="D1_7">
+<tr class=T><td width=28>选</td><td>标题</td><td width=150>日期</td></tr>
+<!--记事列表--><tr class=c<!--CSS变换号-->><td><input type=checkbox name=SelID value="<!--记事编号-->"></td><td><a href="AspxOS_User.aspx?A=D1_7_2&ID=<!--记事编号-->"><!--记事标题--></a></td><td><!--记事日期--></td></tr>
+<!--记事列表--></form></table>'),
+ ('U', '20', '记事修改', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=4><form name=L method=post action="AspxOS_User.aspx?A=D1_7_5" onsubmit="return ck()"><input type=hidden name=U1_1 value=""><input type=hidden name=U6_ID value="<!--记录编号-->">
+<tr><td class=T colspan=2>修改记事</td></tr>
+<tr><td align=right width=120>标题：</td><td><input name=U6_1 value="<!--记录标题-->" size=60 maxlength=100></td></tr>
+<tr><td align=right>内容：</td><td><textarea name=U6_2 cols=60 rows=6><!--记录内容--></textarea></td></tr>
+<tr><td></td><td><input type=submit value=" 保 存 "></td></tr></form></table>'),
+ ('U', '21', '记事阅读', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=5><tr><td class=T colspan=2>记事阅读 &nbsp; <a style="color:#fff" href="AspxOS_User.aspx?A=D1_7">返回记事本</a></td></tr>
+<tr><td align=right width=120>标题：</td><td><!--记录标题--></td></tr>
+<tr><td align=right>日期：</td><td><!--记录日期--></td></tr>
+<tr><td align=right valign=top>内容：</td><td><!--记录内容--></td></tr></table>'),
+ ('U', '22', '查看在线', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellspacing=1 cellpadding=4><tr><td class=T colspan=7>在线名单：<a style="color:#fff" href="AspxOS_User.aspx?A=LookOnline_Reg">会员</a> | <a style="color:#fff" href="AspxOS_User.aspx?A=LookOnline_Guest">游客</a> &nbsp; 会员总数 <!--会员总数-->，最新会员 <!--最新会员--></td></tr>
+<tr><td>帐号</td><td>位置</td><td>上次活动时间</td><td>发表贴子</td><td>可用积分</td><td>等级</td><td>信用</td></tr>
+<!--在线列表--><tr class=c<!--CSS变换号-->><td><!--在线帐号--></td><td><!--上次位置--></td><td><!--上次活动时间--></td><td><!--发表贴子--></td><td><!--可用积分--></td><td><!--等级--></td><td><!--信用--></td></tr>
+<!--在线列表--></table>'),
+ ('B', '00', '上传页的CSS', 'Y', '<html><head><meta http-equiv=Content-Type content="text/html; charset=utf-8"><style>body,td,input{font-size:12px;margin:0}</style></head><body>');
+
 
 
 -- ===== forum templates and boards (B/..) =====
