@@ -13,4 +13,8 @@ rm -rf .run/test && mkdir -p .run/test
 cp -r web .run/test/web && rm -f .run/test/web/Data/*.MDB .run/test/web/MySet.aspx
 ./start.sh
 trap ./stop.sh EXIT
-mono "$(find ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48 -name xunit.console.exe)" tests/bin/AspxOS.Tests.dll -parallel none -noshadow "$@"
+set +e
+mono "$(find ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48 -name xunit.console.exe)" tests/bin/AspxOS.Tests.dll -parallel none -noshadow "$@" | tee .run/test/xunit.log
+rc=${PIPESTATUS[0]}
+sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/echo "$((\1-\2-\3-\4)) passed, $((\2+\3)) failed, \4 skipped"/p' .run/test/xunit.log | sh
+exit $rc

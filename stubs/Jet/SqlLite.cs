@@ -56,6 +56,7 @@ namespace AspxOS_Stubs
             // [decimal](18, 0) IDENTITY (1, 1) NOT NULL
             { @"(?:\[\w+\]|\b\w+)\s*(?:\(\s*\d+\s*(?:,\s*\d+\s*)?\))?\s*\bidentity\s*\(\s*\d+\s*,\s*\d+\s*\)(?:\s+not\s+null)?",
               "INTEGER PRIMARY KEY AUTOINCREMENT" },
+            { @"\[(decimal|int|nvarchar|nchar|varchar|char|text|ntext|datetime)\]\s*(?=\(\s*\d)", "$1" }, // keeps the size
             { @"\[([^\]]*)\]", "\"$1\"" },
             { @"@@identity\b|\bscope_identity\s*\(\s*\)", "last_insert_rowid()" },
             { @"\blen\s*\(", "length(" },
