@@ -519,7 +519,7 @@ namespace AspxOS_EvviTor
 			
 			MyTd=pnx.cf("TD");
 
-			B7_ID= pnx.cf(""); 
+			B7_ID= pnx.cf("B8_1"); 
 
 			if(B7_ID=="" || !IsIdList(B7_ID) || !IsId(Mytp2))
 			{

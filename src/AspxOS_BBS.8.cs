@@ -228,10 +228,5 @@ namespace AspxOS_EvviTor
 			pnx.WriteDB(strSQL);
 		}
 
-		private static string SqlStr(string s)
-		{
-			return s==null?"":s.Replace("'","''");
-		}
-
 	}
 }

@@ -89,25 +89,13 @@ namespace AspxOS_EvviTor
 			Application["XZB_TreeID_ID_"+TreeID]=cssfile;
 		}
         //↑公告展示↑
-        //数字参数
-        private static string SqlNum(string Str)
-        {
-            if (Str != null && Regex.IsMatch(Str, "^-?[0-9]{1,18}$")) return Str;
-            return "0";
-        }
-        //字符参数
-        private static string SqlStr(string Str)
-        {
-            if (Str == null) return "";
-            return Str.Replace("'", "''");
-        }
         //↓转账管理↓
         private void D1_6()
         {
             if (belrinia.User_HY(LoginName, "") != "Y") belrinia.GoTo("AspxOS_User.aspx?A=D1_1_3", "很抱歉！您还没有登陆。");
             belrinia.IsReg(evvitor());
             String SQL;
-            string TreeID = belrinia.cf("TreeID");
+            string TreeID = belrinia.cf("T");
             String TD = belrinia.cf("TD");
             String B6_ID = belrinia.cf("B6_ID");
             int B6_6 = Convert.ToInt32(belrinia.cf("B6_6"));
@@ -316,7 +304,7 @@ namespace AspxOS_EvviTor
                 N19_U1_1 = U1_1;
                 N19_B6_5 = B6_5;
                 N19_B6_6 = B6_6;
-                LookTxt(MyPower, Power_Admin, U1_3, U1_21, N19_U1_1, U1_1, TreeID, TD, J, N19_B6_5, B6_5, N19_B6_6, B6_6, out B6_4, out HuiFu);
+                LookTxt(MyPower, Power_Admin, U1_3, U1_21, N19_U1_1, U1_1, TreeID, TD, J, N19_B6_5, B6_5, N19_B6_6, B6_6, ref B6_4, ref HuiFu);
                 //输出:内容
                 B6Text.Append("<div class=BLK>" + belrinia.ubb3(HuiFu));
                 if (B6_4 == "Y")
@@ -355,7 +343,7 @@ namespace AspxOS_EvviTor
                 B6_15 = myReader["B6_15"].ToString();
                 B6_16 = myReader["B6_16"].ToString();
                 U1_1 = myReader["U1_1"].ToString();
-                LookTxt(MyPower, Power_Admin, U1_3, U1_21, N19_U1_1, U1_1, TreeID, TD, J, N19_B6_5, B6_5, N19_B6_6, B6_6, out B6_4, out HuiFu);
+                LookTxt(MyPower, Power_Admin, U1_3, U1_21, N19_U1_1, U1_1, TreeID, TD, J, N19_B6_5, B6_5, N19_B6_6, B6_6, ref B6_4, ref HuiFu);
                 //输出:内容
                 B6Text.Append("<div class=BLK>");
                 if (B6_4 == "Y")
@@ -421,7 +409,7 @@ namespace AspxOS_EvviTor
                 N19_U1_1 = U1_1;
                 N19_B6_5 = B6_5;
                 N19_B6_6 = B6_6;
-                LookTxt(MyPower, Power_Admin, U1_3, U1_21, N19_U1_1, U1_1, TreeID, TD, J, N19_B6_5, B6_5, N19_B6_6, B6_6, out B6_4, out HuiFu);
+                LookTxt(MyPower, Power_Admin, U1_3, U1_21, N19_U1_1, U1_1, TreeID, TD, J, N19_B6_5, B6_5, N19_B6_6, B6_6, ref B6_4, ref HuiFu);
                 //输出:内容
                 B6Text.Append("<div class=BLK>" + belrinia.ubb3(HuiFu));
                 if (B6_4 == "Y")
@@ -460,7 +448,7 @@ namespace AspxOS_EvviTor
                 B6_15 = myReader["B6_15"].ToString();
                 B6_16 = myReader["B6_16"].ToString();
                 U1_1 = myReader["U1_1"].ToString();
-                LookTxt(MyPower, Power_Admin, U1_3, U1_21, N19_U1_1, U1_1, TreeID, TD, J, N19_B6_5, B6_5, N19_B6_6, B6_6, out B6_4, out HuiFu);
+                LookTxt(MyPower, Power_Admin, U1_3, U1_21, N19_U1_1, U1_1, TreeID, TD, J, N19_B6_5, B6_5, N19_B6_6, B6_6, ref B6_4, ref HuiFu);
                 //输出:内容
                 B6Text.Append("<div class=BLK>");
                 if (B6_4 == "Y")

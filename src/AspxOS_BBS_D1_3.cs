@@ -558,9 +558,9 @@ namespace AspxOS_EvviTor
                     {
                         pnx.GoTo("AspxOS_BBS.aspx?A=D1_2&T=" + T, "权限不够！");
                     }
-                    sql = "select B6_4 from P_QZ_B6 where B6_4='1' and SubID=0 and (B6_ID in(" + ID_Array + ") or SubID in(" + ID_Array + "))";
+                    sql = "select B6_ID,B6_4 from P_QZ_B6 where B6_4='1' and SubID=0 and (B6_ID in(" + ID_Array + ") or SubID in(" + ID_Array + "))";
                     DelTP(sql);
-                    sql = "select B6_4 from P_QZ_B3 where B6_4='1' and SubID=0 and (B6_ID in(" + ID_Array + ") or SubID in(" + ID_Array + "))";
+                    sql = "select B6_ID,B6_4 from P_QZ_B3 where B6_4='1' and SubID=0 and (B6_ID in(" + ID_Array + ") or SubID in(" + ID_Array + "))";
                     DelTP(sql);
                     sql = "select U1_1 from P_QZ_B6 where B6_ID in(" + ID_Array + ") ";
                     Del_16(sql);
@@ -590,9 +590,9 @@ namespace AspxOS_EvviTor
                     {
                         pnx.GoTo("AspxOS_BBS.aspx?A=D1_2&T=" + T, "权限不够！");
                     }
-                    sql = "select B6_4 from P_QZ_B6 where B6_4='1' and SubID=0 and B6_7='0'";
+                    sql = "select B6_ID,B6_4 from P_QZ_B6 where B6_4='1' and SubID=0 and B6_7='0'";
                     DelTP(sql);
-                    sql = "select B6_4 from P_QZ_B3 where B6_4='1' and SubID=0 and B6_7='0'";
+                    sql = "select B6_ID,B6_4 from P_QZ_B3 where B6_4='1' and SubID=0 and B6_7='0'";
                     DelTP(sql);
                     sql = "select B6_ID from P_QZ_B6 where  B6_7='0'";
                     DelB5(sql);
@@ -610,9 +610,9 @@ namespace AspxOS_EvviTor
                     {
                         pnx.GoTo("AspxOS_BBS.aspx?A=D1_2&T=" + T, "权限不够！");
                     }
-                    sql = "select B6_4 from P_QZ_B6 where B6_4='1' and SubID=0 and B6_7='0'";
+                    sql = "select B6_ID,B6_4 from P_QZ_B6 where B6_4='1' and SubID=0 and B6_7='0'";
                     DelTP(sql);
-                    sql = "select B6_4 from P_QZ_B3 where B6_4='1' and SubID=0 and B6_7='0'";
+                    sql = "select B6_ID,B6_4 from P_QZ_B3 where B6_4='1' and SubID=0 and B6_7='0'";
                     DelTP(sql);
                     sql = "select U1_1 from P_QZ_B6 where B6_7='0'";
                     Del_16(sql);
