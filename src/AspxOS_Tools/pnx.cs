@@ -78,6 +78,11 @@ namespace AspxOS_Tools
                     string[] Item = JieMi("", JieMi("", Body.Trim(), "5"), "3").Split('|');
                     for (int n = 0; n < Item.Length && n < 10; n++) My[n] = JieMi("", Item[n], "8");
                 }
+                else
+                {
+                    //还没有安装：免费版，Access 数据库在默认路径，安全检查开关为放行
+                    My[4] = "Data/#AspxOS.MDB"; My[8] = "1"; My[9] = "0";
+                }
                 App.Lock(); App["Myset_ID"] = My; App.UnLock();
             }
             int No;
