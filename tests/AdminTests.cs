@@ -90,7 +90,7 @@ namespace AspxOS.Tests
         {
             var s = Boss();
             var guest = new Site();
-            Assert.Contains("权限不够", guest.Get(Admin + "?A=D1_3"));
+            Assert.Contains("还没有登陆", guest.Get(Admin + "?A=D1_3"));
             try
             {
                 // another Access file: the site writes there
@@ -106,7 +106,7 @@ namespace AspxOS.Tests
             {
                 guest.Post("AspxOS.aspx", With(Core("1"), "A", "D1_4"));
             }
-            Assert.Contains("权限不够", guest.Get(Admin + "?A=D1_3"));
+            Assert.Contains("还没有登陆", guest.Get(Admin + "?A=D1_3"));
             Assert.Contains("数据库参数设置", s.Get(Admin + "?A=D1_3"));
         }
 
@@ -161,6 +161,10 @@ namespace AspxOS.Tests
             }
             finally { s.Post(Admin, "A", "D2_1_1", "S1_1", "0", "S1_2", "网站门户"); }
             Assert.Contains("头像", s.Post(Admin, "A", "D2_1_3", "S1_1", "10_8"));
+            // the mail test sends through the server the mail setting names (the run's local SMTP server)
+            string server = Id(s.Post(Admin, "A", "D2_1", "S1_1", "9_2"), @"name=S1_2 value='([^']+)'");
+            Assert.Contains("邮件服务器设置正确，邮件发送成功", s.Post(Admin, "A", "D1_8", "S1_1", "9_2",
+                "S1_2", server + ",web,,@aspxos.local,W", "EMail", "a3@example.com"));
         }
 
         [Fact]
@@ -217,11 +221,11 @@ namespace AspxOS.Tests
             string name = Site.NewName("acct");
             Register(name);
             string list = s.Post(Admin, "A", "D1_6_3", "Search", name);
-            string id = Id(Row(list, name), @"name=SelID value='(\d+)'");
+            string id = Id(Row(list, ">" + name + "</a>"), @"name=SelID value='(\d+)'");
             s.Post(Admin, "A", "D1_6_5", "SelID", id, "U8_1", "H2", "U8_2", "5");
-            Assert.Contains("禁止发言", Row(s.Post(Admin, "A", "D1_6_3", "Search", name), name));
+            Assert.Contains("禁止发言", Row(s.Post(Admin, "A", "D1_6_3", "Search", name), ">" + name + "</a>"));
             s.Post(Admin, "A", "D1_6_6", "SelID", id);
-            Assert.DoesNotContain("禁止发言", Row(s.Post(Admin, "A", "D1_6_3", "Search", name), name));
+            Assert.DoesNotContain("禁止发言", Row(s.Post(Admin, "A", "D1_6_3", "Search", name), ">" + name + "</a>"));
             s.Post(Admin, "A", "D1_6_J", "U8_1", "JI", "U8_2", "7");
             Assert.Contains("location.href", s.Post(Admin, "A", "D1_6_4", "SelID", id));
             Assert.DoesNotContain(">" + name + "<", s.Post(Admin, "A", "D1_6_3", "Search", name));
@@ -247,7 +251,7 @@ namespace AspxOS.Tests
             Grant(bossName, "A3", "1,2");
             string list = s.Post(Admin, "A", "D2_1_4", "S1_1", "I", "MSG", "02");
             Assert.Contains("模 板 列 表", list);
-            string old = Id(Row(list, "导航链接</a><td>"), @"ChgU\('(\d+)'\)");
+            string old = Id(Row(list, "启用中"), @"ChgU\('(\d+)'\)");
             string mark = Site.NewName("nav");
             s.Post(Admin, "A", "D2_1_6", "M1_1", "I", "M1_2", "02", "M1_3", mark, "M1_4", "N", "M1_5", "<b>" + mark + "</b>");
             string id = Id(Row(s.Post(Admin, "A", "D2_1_4", "S1_1", "I", "MSG", "02"), mark), @"ChgU\('(\d+)'\)");
