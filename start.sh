@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
-# Builds the site if needed, makes missing database files from their seeds, starts the stand-ins (mail server)
-# and the host (nginx in front of fastcgi-mono-server4, both on 127.0.0.1), and prints the URL.
+# Builds the site if needed, makes missing database files from their seeds, starts the stand-ins (mail server,
+# SQL Server stand-in on port ASPXOS_PORT+3000 with its databases in ASPXOS_RUN/sqlserver) and the host (nginx in front of fastcgi-mono-server4, both on 127.0.0.1), and prints the URL.
 #   ASPXOS_PORT  web port (default 8080)      ASPXOS_ROOT  site root (default ./web)
 #   ASPXOS_RUN   folder for logs, pids, config (default ./.run/site)
 # Stop with ./stop.sh (same ASPXOS_RUN).
@@ -10,11 +10,14 @@ HERE=$PWD
 PORT=${ASPXOS_PORT:-8080}
 ROOT=$(readlink -f "${ASPXOS_ROOT:-web}")
 RUN=$(mkdir -p "${ASPXOS_RUN:-.run/site}" && readlink -f "${ASPXOS_RUN:-.run/site}")
-FCGI=$((PORT + 1000)); SMTP=$((PORT + 2000))
+FCGI=$((PORT + 1000)); SMTP=$((PORT + 2000)); MSSQL=$((PORT + 3000))
 export MONO_IOMAP=all
 
 if [ ! -f web/bin/AspxOS.dll ] || [ -n "$(find src stubs AspxOS.csproj -newer web/bin/AspxOS.dll -print -quit)" ]; then
   dotnet build AspxOS.csproj -nologo -v q -c Release >"$RUN/build.log" || { cat "$RUN/build.log"; exit 1; }
+fi
+if [ ! -f stubs/SqlServer/bin/Debug/net48/SqlServer.exe ] || [ -n "$(find stubs/SqlServer stubs/Jet/SqlLite.cs -name '*.cs*' -newer stubs/SqlServer/bin/Debug/net48/SqlServer.exe -print -quit)" ]; then
+  dotnet build stubs/SqlServer/SqlServer.csproj -nologo -v q >"$RUN/build-sqlserver.log" || { cat "$RUN/build-sqlserver.log"; exit 1; }
 fi
 [ "$ROOT" = "$HERE/web" ] || { mkdir -p "$ROOT/bin" && cp -r web/bin/. "$ROOT/bin/"; }
 for seed in "$ROOT"/Data/*.sql; do
@@ -27,6 +30,9 @@ done
 "$HERE/stop.sh" >/dev/null 2>&1 || true
 /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:$SMTP -c aiosmtpd.handlers.Mailbox "$RUN/mail" >"$RUN/smtp.log" 2>&1 &
 echo $! >"$RUN/smtp.pid"
+# SQL Server stand-in: setting I1 = 127.0.0.1,$MSSQL points the site at it (database I4 = <name>.db in $RUN/sqlserver)
+mono stubs/SqlServer/bin/Debug/net48/SqlServer.exe $MSSQL "$RUN/sqlserver" >"$RUN/sqlserver.log" 2>&1 &
+echo $! >"$RUN/sqlserver.pid"
 fastcgi-mono-server4 --applications=/:"$ROOT" --socket=tcp:127.0.0.1:$FCGI --printlog >"$RUN/mono.log" 2>&1 &
 echo $! >"$RUN/mono.pid"
 
@@ -61,4 +67,5 @@ echo $! >"$RUN/nginx.pid.sh"
 for i in $(seq 1 60); do
   curl -sf -o /dev/null "http://127.0.0.1:$PORT/temp.aspx" && break; sleep 1
 done
+echo "SQL Server stand-in: 127.0.0.1,$MSSQL (setting I1)"
 echo "http://127.0.0.1:$PORT/index.aspx"

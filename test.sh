@@ -5,9 +5,10 @@ set -e
 cd "$(dirname "$0")"
 export ASPXOS_PORT=${ASPXOS_TEST_PORT:-8190}
 export ASPXOS_RUN=$PWD/.run/test ASPXOS_ROOT=$PWD/.run/test/web
-export ASPXOS_URL=http://127.0.0.1:$ASPXOS_PORT/
+export ASPXOS_URL=http://127.0.0.1:$ASPXOS_PORT/ ASPXOS_MSSQL=127.0.0.1,$((ASPXOS_PORT + 3000))
 dotnet build AspxOS.csproj -nologo -v q -c Release
 dotnet build tests/AspxOS.Tests.csproj -nologo -v q
+dotnet build stubs/SqlServer/SqlServer.csproj -nologo -v q
 ./stop.sh
 rm -rf .run/test && mkdir -p .run/test
 cp -r web .run/test/web && rm -f .run/test/web/Data/*.MDB .run/test/web/MySet.aspx

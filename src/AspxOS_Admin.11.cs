@@ -21,7 +21,7 @@ namespace AspxOS_EvviTor
             if (Begin < 1)
             {
                 tsql = "delete from P_QZ_BT1";
-                pnx.WriteMdb(tsql);
+                pnx.WriteSql(tsql);
 
                 tsql = "delete from P_QZ_B1";
                 pnx.WriteSql(tsql);
@@ -126,7 +126,7 @@ namespace AspxOS_EvviTor
                             {
 
                                 tsql = "insert into P_QZ_BT1(BT1_1,BT1_2,BT1_3,BT1_ID,B1_ID) " + "values('" + B1_1 + "','" + B1_2 + "','" + B1_3 + "'," + NumLiteral(BT1_ID) + "," + NumLiteral(B1_ID) + ")";
-                                pnx.WriteMdb(tsql);
+                                pnx.WriteSql(tsql);
                                 Max++;
 
                             }
@@ -142,34 +142,6 @@ namespace AspxOS_EvviTor
             cnn.Close();
 
 
-            // This step runs after every batch, not only on the first call.
-            tsql = "delete from P_QZ_BT1";
-            pnx.WriteSql(tsql);
-
-            tsql = "select * from P_QZ_BT1";
-            cnn.Open();
-            cmd = new System.Data.OleDb.OleDbCommand(tsql, cnn);
-            dr = cmd.ExecuteReader();
-            while (dr.Read())
-            {
-                BT1_ID = dr["BT1_ID"].ToString();
-                B1_ID = dr["B1_ID"].ToString();
-                B1_1 = dr["BT1_1"].ToString().Replace("'", "''");
-                B1_2 = dr["BT1_2"].ToString();
-                B1_3 = dr["BT1_3"].ToString().Replace("'", "''");
-                //再
-                try
-                {
-                    // Unlike the per-parent copy above, BT1_2 here goes through NumLiteral, so a
-                    // non-numeric value counts as an error.
-                    tsql = "insert into P_QZ_BT1(BT1_1,BT1_2,BT1_3,BT1_ID,B1_ID) " + "values('" + B1_1 + "'," + NumLiteral(B1_2) + ",'" + B1_3 + "'," + NumLiteral(BT1_ID) + "," + NumLiteral(B1_ID) + ")";
-
-                    pnx.WriteMdb(tsql);
-                    Max++;
-                }
-                catch (Exception) { ERR++; }
-            }
-            cnn.Close();
 
 
         }

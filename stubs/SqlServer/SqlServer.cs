@@ -151,7 +151,9 @@ namespace AspxOS_Stubs
             {
                 if (name.IndexOfAny(new[] { '/', '\\', ':' }) >= 0 || name.StartsWith(".")) throw new ArgumentException("bad name");
                 string file = Path.Combine(folder, name + ".db");
-                using (new FileStream(file, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite)) { }   // empty file = empty database
+                // empty file = empty database; an existing file is not opened here, since closing a descriptor
+                // would drop the POSIX locks SQLite holds on it for the other sessions of this process
+                if (!File.Exists(file)) using (new FileStream(file, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite)) { }
                 db = SqlLite.Open(file);
             }
             catch (Exception e)
