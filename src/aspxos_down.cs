@@ -579,7 +579,7 @@ using AspxOS_Tools;
             int U1_16a = 0;
             int U1_16b = 0;
             int U1_16c = 0;
-            pNX.MyU(LoginName, ref U1_16, ref U1_16a, ref U1_16b, ref U1_16c);
+            pNX.MyU(LoginName, ref U1_16a, ref U1_16, ref U1_16b, ref U1_16c);
 
             StringBuilder web_outMsg = new StringBuilder();
             web_outMsg.Append(pNX.ReadMB(M1_1, "5"));

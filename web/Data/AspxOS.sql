@@ -239,4 +239,50 @@ INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5) VALUES
 
 
 -- ===== downloads (D/..) =====
+-- 下载系统的模版（AspxOS_Down.aspx 读取）：D/02 导航条，D/2 分类首页，D/3 软件列表，D/4 发布表单，D/5 发布结果，D/6 翻页
+INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5) VALUES
+ ('D', '02', '导航模版', 'Y', '<style>body,td,input,select,textarea{font-size:12px} .c1{background:#ffffff} .c2{background:#f4f7fb} .T{background:#688BC3;color:#fff;font-weight:bold} a.dl1{text-decoration:none} .d1{margin:2px 0} .d2{display:inline-block;margin-right:12px} a.wz{color:#333}</style>
+<table width="100%" cellspacing=0 cellpadding=3 bgcolor="#eef2f8"><tr><td>下载中心：
+<a href="AspxOS_Down.aspx?A=D1_2">下载首页</a> | <a href="AspxOS_Down.aspx?A=D2_1">发布软件</a> | <a href="AspxOS_User.aspx?A=D1_1_3">会员中心</a> |
+<a href="AspxOS_User.aspx?A=D1_1_4">登陆</a> | <a href="AspxOS_User.aspx?A=D1_1_1">注册</a></td></tr></table>'),
+ ('D', '2', '下载分类', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellspacing=1 cellpadding=6><tr><td class=T>软件分类</td></tr>
+<!--下载分类页代码--><tr class=c1><td><b><!--大类名称--></b><br><!--小类名称--></td></tr>
+<!--下载分类页代码--></table>'),
+ ('D', '3', '软件列表', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=4><tr><td>你的位置：<a class=wz href="AspxOS_Down.aspx?A=D1_2">下载首页</a><!--当前位置--></td>
+<td align=right><a href="AspxOS_Down.aspx?A=D2_1" onclick="var m=/[?&]TD=(\d+)/.exec(location.search);if(m)this.href+=''&TD=''+m[1];">发布软件</a></td></tr>
+<tr><td colspan=2><!--子类名称--></td></tr></table>
+<table width="100%" cellspacing=1 cellpadding=4><tr class=T><td width="30%">软件名称</td><td>简介</td></tr>
+<!--列表代码--><tr class=c<!--CSS编号-->><td><!--名称--></td><td><!--简介--></td></tr>
+<!--列表代码--></table>'),
+ ('D', '4', '发布软件', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=4><tr><td><!--子类名称--></td></tr></table>
+<table width="100%" cellpadding=4><form name=L method=post action="AspxOS_Down.aspx?A=D2_1_1" onsubmit="return ck()">
+<tr><td class=T colspan=2>发布软件</td></tr>
+<tr><td align=right width=120>所属分类：</td><td><select name=B1_ID><!--选择分类--></select></td></tr>
+<tr><td align=right>软件名称：</td><td><input name=D1_1 size=40 maxlength=100></td></tr>
+<tr><td align=right>版本：</td><td><input name=D1_2 maxlength=20></td></tr>
+<tr><td align=right>大小：</td><td><input name=D1_3 maxlength=20> （如 1.2MB）</td></tr>
+<tr><td align=right>语言：</td><td><select name=D1_4><option>简体中文</option><option>繁体中文</option><option>英文</option><option>多国语言</option></select></td></tr>
+<tr><td align=right>价格：</td><td><input name=D1_5 value=0 size=6 maxlength=8 onkeypress=isnum()> 元（0 为免费）</td></tr>
+<tr><td align=right>发布时间：</td><td><input name=D1_6 maxlength=20></td></tr>
+<tr><td align=right>运行平台：</td><td><input name=D1_13 size=40 maxlength=50 value="Win2000/XP/2003"></td></tr>
+<tr><td align=right>下载地址：</td><td><input name=D1_14 size=60 maxlength=250 value="http://"></td></tr>
+<tr><td align=right>简介：</td><td><textarea name=D1_15 cols=60 rows=5></textarea> （250字节以内）</td></tr>
+<tr><td align=right>附加说明：</td><td><textarea name=D1_19 cols=60 rows=3></textarea></td></tr>
+<tr><td></td><td><input type=submit value=" 发 布 "></td></tr></form></table>
+<script>function ck(){var f=document.L;
+if(f.B1_ID.value==""){alert("请选择一个分类！");return false;}
+if(CkTxt2(f.D1_1.value,"软件名称")==0){f.D1_1.focus();return false;}
+if(CkTxt2(f.D1_14.value,"下载地址")==0){f.D1_14.focus();return false;}
+if(GetLen(f.D1_15.value)>250){alert("简介不能超过250字节！");f.D1_15.focus();return false;}
+return true;}</script>'),
+ ('D', '5', '发布结果', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
+<table width="100%" cellpadding=12><tr><td><b>软件发布成功！</b> <!--审核信息--><br><br>
+可用分变动：+<!--可用分变动--> &nbsp; 现有可用分：<!--可用分--><br><br>
+<a href="AspxOS_Down.aspx?A=D1_3&TD=<!--分类编号-->">返回该分类</a> &nbsp; <a href="AspxOS_Down.aspx?A=D2_1&TD=<!--分类编号-->">继续发布</a> &nbsp; <a href="AspxOS_Down.aspx?A=D1_2">下载首页</a></td></tr></table>'),
+ ('D', '6', '翻页模版', 'Y', '<table width="100%" cellspacing=0 cellpadding=4><form method=get action="<!--翻页页面-->"><tr><td align=right>共<!--记录总数-->条 每页<!--每页数量-->条 第<!--当前页数-->/<!--总页数-->页
+<a href="<!--首页地址-->">首页</a> <a href="<!--上页地址-->">上一页</a> <a href="<!--下页地址-->">下一页</a> <a href="<!--尾页地址-->">尾页</a>
+<!--翻页参数-->转到<input name=NextPage8 size=3>页 <input type=submit value=GO></td></tr></form></table>');
 
