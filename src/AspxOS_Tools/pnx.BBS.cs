@@ -28,9 +28,9 @@ namespace AspxOS_Tools
                 foreach (string F in NB_Field) App["NB_Read_" + ID + "_" + F] = Str(R[F]);
                 All.Append(ID).Append(',');
             }
-            App["NB_All_ID_" + M1_1] = All.ToString();
+            App["NB_All_ID_" + M1_1] = All.ToString().TrimEnd(',');
             App.UnLock();
-            return All.ToString();
+            return All.ToString().TrimEnd(',');
         }
         //刷新版块缓存（后台修改版块后调用）
         public void Ref_NB(string M1_1)
@@ -44,7 +44,7 @@ namespace AspxOS_Tools
             App.Remove("NB_List_" + M1_1);
             App.UnLock();
         }
-        //本模块所有版块的编号，以逗号分隔（以逗号结尾）
+        //本模块所有版块的编号，以逗号分隔（下载系统逐项读取缓存，不能有空项）
         public string NB_All_ID(string M1_1) { return NB_Load(M1_1); }
         //版块的字段：B1_1名称 B1_3首页显示 B1_4开放 SubID上级编号
         public string NB_Get(string M1_1, string B1_ID, string Field)
