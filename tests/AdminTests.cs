@@ -5,18 +5,20 @@ using Xunit;
 
 namespace AspxOS.Tests
 {
-    // Install page (E1, E2) and administration console (A1-A13, A18-A20), over HTTP.
-    // The first-run steps (DESIGN.md) run once per test run: register a member, make it 系统主管 while
-    // the security switch is open, then switch it to check. Later tests use that administrator.
-    public class AdminTests
+    /// <summary>
+    /// The administrator of a test run, made once by the first-run steps (DESIGN.md): register a member,
+    /// make it 系统主管 while the security switch is open, then switch it to check (Access, default path).
+    /// Other areas' tests that need an administrator or moderator use Boss() and Grant().
+    /// </summary>
+    public static class Admins
     {
-        const string Pwd = "pass1234";
-        const string Admin = "AspxOS_Admin.aspx";
+        public const string Pwd = "pass1234";
+        public const string Admin = "AspxOS_Admin.aspx";
         static Site boss;
-        static string bossName;
+        public static string BossName { get; private set; }
 
-        // registration logs the new member in
-        static Site Register(string name)
+        /// <summary>Registers a member; registration logs it in.</summary>
+        public static Site Register(string name)
         {
             var s = new Site();
             string r = s.Post("AspxOS_User.aspx?A=D1_1_2", "LoginName", name, "LoginPwd", Pwd,
@@ -25,38 +27,50 @@ namespace AspxOS.Tests
             return s;
         }
 
-        // the core settings as the first-run steps leave them: Access at the default path, switch on check
-        static string[] Core(string i10, string i5 = "Data/#AspxOS.MDB", string i7 = "")
+        /// <summary>The core settings (D1_4 / install page fields) as the first-run steps leave them.</summary>
+        public static string[] Core(string i10, string i5 = "Data/#AspxOS.MDB", string i7 = "")
         {
             return new[] { "I1", "127.0.0.1", "I2", "", "I3", "", "I4", "", "I5", i5, "I6", Site.Url.TrimEnd('/'),
                 "I7", i7, "I8", "", "I9", "1", "I10", i10, "I9_25", "1" };
         }
 
-        static string[] With(string[] a, params string[] b)
+        public static string[] With(string[] a, params string[] b)
         {
             var r = new string[a.Length + b.Length];
             a.CopyTo(r, 0); b.CopyTo(r, a.Length);
             return r;
         }
 
-        // the administrator made by the first-run steps
-        static Site Boss()
+        /// <summary>The logged-in 系统主管 of this run.</summary>
+        public static Site Boss()
         {
             if (boss != null) return boss;
-            bossName = Site.NewName("boss");
-            var s = Register(bossName);
+            BossName = Site.NewName("boss");
+            var s = Register(BossName);
             Assert.Contains("系 统 管 理 员 列 表", s.Get(Admin + "?A=D1_3_1"));
-            string r = s.Post(Admin, "A", "D1_3_2", "U1_1", bossName, "U3_1", "A0", "U3_2", "1", "GoToBack", "D1_3_1");
+            string r = s.Post(Admin, "A", "D1_3_2", "U1_1", BossName, "U3_1", "A0", "U3_2", "1", "GoToBack", "D1_3_1");
             Assert.Contains("location.href='AspxOS_Admin.aspx?A=D1_3_1'", r);
             Assert.Contains("参数存档成功", s.Post(Admin, With(Core("1"), "A", "D1_4")));
             boss = s;
             return s;
         }
 
-        static void Grant(string name, string U3_1, string U3_2)
+        /// <summary>Gives a member an administrator group (U3_1, e.g. A4) with the listed powers (U3_2, e.g. "2,5").</summary>
+        public static void Grant(string name, string U3_1, string U3_2)
         {
-            Boss().Post(Admin, "A", "D1_3_2", "U1_1", name, "U3_1", U3_1, "U3_2", U3_2, "GoToBack", "D1_2");
+            Assert.Contains("location.href", Boss().Post(Admin, "A", "D1_3_2", "U1_1", name, "U3_1", U3_1, "U3_2", U3_2, "GoToBack", "D1_2"));
         }
+    }
+
+    // Install page (E1, E2) and administration console (A1-A13, A18-A20), over HTTP.
+    public class AdminTests
+    {
+        const string Admin = Admins.Admin;
+        static Site Boss() { return Admins.Boss(); }
+        static Site Register(string name) { return Admins.Register(name); }
+        static string[] Core(string i10, string i5 = "Data/#AspxOS.MDB", string i7 = "") { return Admins.Core(i10, i5, i7); }
+        static string[] With(string[] a, params string[] b) { return Admins.With(a, b); }
+        static void Grant(string name, string U3_1, string U3_2) { Admins.Grant(name, U3_1, U3_2); }
 
         // the row (or block) of a list that holds the given text
         static string Row(string page, string text, string start = "<tr", string end = "</tr>")
@@ -199,7 +213,7 @@ namespace AspxOS.Tests
         public void A6_SectionAdministrators()
         {
             var s = Boss();
-            Grant(bossName, "A1", "1,2,3,4");
+            Grant(Admins.BossName, "A1", "1,2,3,4");
             string name = Site.NewName("sect");
             Register(name);
             Assert.Contains("普 通 管 理 员 列 表", s.Post(Admin, "A", "D1_7_1", "S1_1", "A3", "MSG", "3", "MSG2", "A1"));
@@ -217,7 +231,7 @@ namespace AspxOS.Tests
         public void A7_MemberAccounts()
         {
             var s = Boss();
-            Grant(bossName, "A1", "1,2,3,4");
+            Grant(Admins.BossName, "A1", "1,2,3,4");
             string name = Site.NewName("acct");
             Register(name);
             string list = s.Post(Admin, "A", "D1_6_3", "Search", name);
@@ -235,7 +249,7 @@ namespace AspxOS.Tests
         public void A8_IpBlocking()
         {
             var s = Boss();
-            Grant(bossName, "A1", "1,2,3,4");
+            Grant(Admins.BossName, "A1", "1,2,3,4");
             string ip = "10.9." + new Random().Next(1, 250) + "." + new Random().Next(1, 250);
             s.Post(Admin, "A", "D1_6_8", "U8_1", "H5", "U8_2", "5", "IP", ip);
             string row = Row(s.Get(Admin + "?A=D1_6_IP"), ip);
@@ -248,7 +262,7 @@ namespace AspxOS.Tests
         public void A9_ActivatingAnotherTemplateChangesThePage()
         {
             var s = Boss();
-            Grant(bossName, "A3", "1,2");
+            Grant(Admins.BossName, "A3", "1,2");
             string list = s.Post(Admin, "A", "D2_1_4", "S1_1", "I", "MSG", "02");
             Assert.Contains("模 板 列 表", list);
             string old = Id(Row(list, "启用中"), @"ChgU\('(\d+)'\)");
@@ -271,7 +285,7 @@ namespace AspxOS.Tests
         public void A10_NewWebPageAppearsAtItsCode()
         {
             var s = Boss();
-            Grant(bossName, "A1", "1,2,3,4");
+            Grant(Admins.BossName, "A1", "1,2,3,4");
             string code = "p" + DateTime.Now.Ticks.ToString().Substring(11);
             s.Post(Admin, "A", "D4_1_2", "W1_1", "页" + code, "W1_2", code, "W1_4", "<p>内容" + code + "</p>");
             string id = Id(Row(s.Get(Admin + "?A=D4_1"), "页" + code), @"ChgU\('(\d+)'\)");
@@ -300,7 +314,7 @@ namespace AspxOS.Tests
         public void A12_NewBoardAppearsInTheForumTree()
         {
             var s = Boss();
-            Grant(bossName, "A1", "1,2,3,4");
+            Grant(Admins.BossName, "A1", "1,2,3,4");
             string name = Site.NewName("版");
             s.Post(Admin, "A", "D3_1_1", "B1_1", name, "B1_2", "100", "B1_3", "Y", "B1_4", "Y", "B1_5", "B");
             string block = Row(s.Get(Admin + "?A=D3_1&B1_5=B"), name, "<div class=IL2>", "</div>");
@@ -312,7 +326,7 @@ namespace AspxOS.Tests
         public void A13_BoardFeatureRules()
         {
             var s = Boss();
-            Grant(bossName, "A1", "1,2,3,4");
+            Grant(Admins.BossName, "A1", "1,2,3,4");
             string name = Site.NewName("规");
             s.Post(Admin, "A", "D3_1_1", "B1_1", name, "B1_2", "100", "B1_3", "Y", "B1_4", "Y", "B1_5", "B");
             string id = Id(Row(s.Get(Admin + "?A=D3_1&B1_5=B"), name, "<div class=IL2>", "</div>"), @"name=B1_ID value='(\d+)'");
