@@ -233,6 +233,142 @@ INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5) VALUES
 
 
 -- ===== forum templates and boards (B/..) =====
+-- 论坛的模版（AspxOS_BBS.aspx 读取）：每个模版含其处理程序读取的表单字段，分割标记各出现两次
+INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5) VALUES
+ ('B', '02', '导航模版', 'Y', '<table width="100%" cellspacing=0 cellpadding=3 bgcolor="#f0f0f0"><tr><td><a href="AspxOS_BBS.aspx?A=index">论坛首页</a> | <a href="AspxOS_BBS.aspx?A=D1_1_5">我感兴趣的版块</a> | <a href="AspxOS_User.aspx?A=D1_1_4">会员登陆</a> | <a href="AspxOS_User.aspx?A=D1_1_1">注册帐号</a> | <a href="AspxOS_User.aspx">会员中心</a></td></tr></table>'),
+ ('B', '1', '左面目录树', 'Y', '<style>body,td{font-size:12px}</style><div style="padding:4px"><a href="AspxOS_BBS.aspx?A=index" target=main><b>论坛首页</b></a></div>
+<!--我感兴趣的-->
+'),
+ ('B', '2', '框架中间页', 'Y', '<body style="margin:0" bgcolor="#688BC3" onload="showpic()"><table height="100%" cellspacing=0 cellpadding=0><tr><td valign=middle><img ID=OC src="bbs/img/turn_left.gif" style="cursor:pointer" onclick="shiftwindow()"></td></tr></table></body>'),
+ ('B', '3', '主题列表页', 'Y', '<style>body,td,input,select,textarea{font-size:12px}.tr1{background:#fff}.tr2{background:#f4f7fc}.need{color:#c00}</style>
+<!--公用代码-->
+<!--总导航条-->
+<!--导航条模板-->
+<table width="100%" cellpadding=4><tr><td><b><!--本版名称--></b> 版主：<!--本版版主--> <!--本版广播--></td><td align=right>你的位置：<!--你的位置--></td></tr></table>
+<div>树形导航：<!--树形导航--></div><div>我感兴趣的栏目：<!--我感兴趣的栏目--></div>
+<div>网站在线 <!--网站在线--> 人，论坛在线 <!--论坛在线--> 人，本版在线 <!--本版在线--> 人（会员 <!--在线会员-->，游客 <!--在线游客-->）<!--在线名单--></div>
+<div>待审核 <a href="javascript:SK()"><!--待审核数--></a> 篇</div>
+<table width="100%"><tr><td><span class=FT><input type=button value="发表新主题" onclick="BBS_CZ(''SendNew'')"> <input type=button value="发小字报" onclick="BBS_CZ(''SendXzb'')"></span> <a href="javascript:MySend()">我的主题</a> <a href="javascript:MyBBS()">我的回复</a> <a href="javascript:BBS3Day()">三天内</a> <a href="javascript:BBS24Hour()">24小时</a> <a href="javascript:BBS_Good()">推荐</a> <a href="javascript:BBS_Best()">精华</a> <a href="javascript:GoDel()">回收站</a></td><td align=right><form name=SH_1 onsubmit="Search1();return false;">搜索：<input name=Search size=12><select name=Sel><option value="1">标题</option><option value="10">作者</option></select> <input name=TT size=3 value="30">天 <input type=submit value="搜索"></form></td></tr></table>
+<form name=List>打开方式：<input type=radio name=win checked>本窗口 <input type=radio name=win>新窗口</form>
+<table width="100%" cellpadding=3 bgcolor="#dde6f4"><tr><td width=20></td><td width=40>状态</td><td>标题</td><td width=100>作者</td><td width=80>回复/点击</td><td width=200>最后回复</td></tr></table>
+<!--主题列表-->
+<table width="100%" cellpadding=3 class=tr<!--CSS变换号-->><tr><td width=20><input type=checkbox name=B6_ID value="<!--贴子编号-->"></td><td width=40><!--贴子状态--> <img ID=EE<!--贴子编号--> src="bbs/img/p.gif" onclick="E(''E<!--贴子编号-->'')"></td><td><!--精华推荐--><a href="AspxOS_BBS.aspx?A=D1_4&T=<!--本类编号-->&TD=<!--主贴编号-->&NP=<!--下一页号-->&ST=<!--回收-->"><!--贴子标题--></a> <!--贴数链接--> <!--贴子类型--> [<!--分类名称-->] <!--字节数-->字节</td><td width=100><!--作者帐号--><br><!--发贴时间--></td><td width=80><!--回复点击--></td><td width=200><!--回贴时间--> <!--回贴帐号--></td></tr><tr ID=E<!--贴子编号--> style="display:none"><td colspan=6><div ID=BT_<!--贴子编号-->></div></td></tr></table>
+<!--主题列表-->
+<div style="padding:4px">本版编号 <!--分类编号--></div>
+'),
+ ('B', '4', '配置兴趣页', 'Y', '<style>body,td,input,select,textarea{font-size:12px}.tr1{background:#fff}.tr2{background:#f4f7fc}.need{color:#c00}</style>
+<!--公用代码-->
+<!--总导航条-->
+<!--导航条模板-->
+<div>我感兴趣的栏目：<!--我感兴趣的栏目--></div><div>树形导航：<!--树形导航--></div>
+<form name=L method=post action="AspxOS_BBS.aspx"><input type=hidden name=A value="D1_1_5_3"><table cellpadding=3>
+<!--分类列表-->
+<tr><td><input type=checkbox name=ID value="<!--分类编号-->" <!--分类选择-->><b><!--分类名称--></b></td></tr>
+<!--子类列表-->
+<tr><td><!--空格宽度--><input type=checkbox name=ID value="<!--分类编号-->" <!--分类选择-->><!--分类名称--></td></tr>
+<!--子类列表-->
+<!--分类列表-->
+</table><input type=submit value="保存我的版块"></form>
+'),
+ ('B', '5', '发贴返回页', 'Y', '<style>body,td,input,select,textarea{font-size:12px}.tr1{background:#fff}.tr2{background:#f4f7fc}.need{color:#c00}</style>
+<!--公用代码-->
+<!--总导航条-->
+<!--导航条模板-->
+<table width="100%" cellpadding=4><tr><td><b><!--本版名称--></b> 版主：<!--本版版主--> <!--本版广播--></td><td align=right>你的位置：<!--你的位置--></td></tr></table>
+<div>树形导航：<!--树形导航--></div><div>我感兴趣的栏目：<!--我感兴趣的栏目--></div>
+<div>网站在线 <!--网站在线--> 人，论坛在线 <!--论坛在线--> 人，本版在线 <!--本版在线--> 人（会员 <!--在线会员-->，游客 <!--在线游客-->）<!--在线名单--></div>
+<table width="100%" cellpadding=12><tr><td><b>发贴成功！</b><!--审核信息--><br>可用分变动 <!--可用分变动-->，可用分 <!--可用分-->；信用分变动 <!--信用分变动-->，信用分 <!--信用分-->；积分池变动 <!--积分池变动--><br><a href="AspxOS_BBS.aspx?A=D1_4&T=<!--分类编号-->&TD=<!--贴子编号-->">查看贴子</a> | <a href="AspxOS_BBS.aspx?A=D1_2&T=<!--分类编号-->">返回版块</a></td></tr></table>
+'),
+ ('B', '7', '翻页模版', 'Y', '<table width="100%" cellspacing=0 cellpadding=4><form method=get action="<!--翻页页面-->"><tr><td align=right>共<!--记录总数-->条 每页<!--每页数量-->条 第<!--当前页数-->/<!--总页数-->页 <a href="<!--首页地址-->">首页</a> <a href="<!--上页地址-->">上一页</a> <a href="<!--下页地址-->">下一页</a> <a href="<!--尾页地址-->">尾页</a> <!--翻页参数-->转到<input name=NextPage8 size=3>页 <input type=submit value=GO></td></tr></form></table>'),
+ ('B', '9', '论坛发贴页', 'Y', '<style>body,td,input,select,textarea{font-size:12px}.tr1{background:#fff}.tr2{background:#f4f7fc}.need{color:#c00}</style>
+<!--公用代码-->
+<!--总导航条-->
+<!--导航条模板-->
+<div><!--本版广播--></div><div>树形导航：<!--树形导航--></div>
+<!--发贴页面-->
+<table cellpadding=3><tr><td align=right>标题：</td><td><select name=bt2 onchange="BT()"><option value="">话题</option><option value="[原创]">[原创]</option><option value="[转帖]">[转帖]</option><option value="[求助]">[求助]</option></select> <input name=B1 size=60 maxlength=50></td></tr><tr><td align=right>表情：</td><td><input type=radio name=btC value="1"><img src="bbs/face/face1.gif"> <input type=radio name=btC value="2"><img src="bbs/face/face2.gif"> <input type=radio name=btC value="3"><img src="bbs/face/face3.gif"> 标题颜色：<select name=BQ><option value="">默认</option><option value="#ff0000">红</option><option value="#0000ff">蓝</option><option value="#008000">绿</option></select></td></tr><tr><td align=right>类型：</td><td><!--版权盾-->版权盾 &nbsp; <!--收费帖-->收费 <!--专家帖-->专家 <!--回复帖-->回复可见 <!--版主帖-->版主可见 <!--将军帖-->等级 <!--文章帖-->文章数 <!--散分帖-->散分 &nbsp; 数值：<input name=B4 size=6 onKeyPress="isnum()"></td></tr><tr><td align=right valign=top>内容：</td><td><input type=button value="B" onclick="AddUbb(''b'')"> <input type=button value="I" onclick="AddUbb(''i'')"> <input type=button value="U" onclick="AddUbb(''u'')"> <input type=button value="链接" onclick="AddUbbUrl()"> <input type=button value="图片" onclick="AddUbbImg()"> <a href="AspxOS_BBS.aspx?A=D1_9&Sel=1" target=_blank>附件</a><br><textarea name=story rows=12 cols=80 onkeydown="ctlent()"><!--内容--></textarea></td></tr><tr><td align=right valign=top>源代码：</td><td><textarea name=Code rows=4 cols=80><!--源代码--></textarea></td></tr><tr><td align=right valign=top>投票：</td><td><input type=radio name=TypeTP value="0" checked>单选 <input type=radio name=TypeTP value="1">多选（每行一个选项）<br><textarea name=TP_TXT rows=4 cols=60></textarea></td></tr><tr><td></td><td><input type=submit value="发 表"></td></tr></table>
+<!--发贴页面-->
+'),
+ ('B', '10', '上传查看页', 'Y', '<style>body,td,input{font-size:12px}.tr1{background:#fff}.tr2{background:#f4f7fc}</style><form name=O><input name=U size=60></form><table width="100%" cellpadding=3><tr bgcolor="#dde6f4"><td>编号</td><td>文件名</td><td>类型</td><td>大小</td><td>上传日期</td><td>管理</td></tr>
+<!--列表代码-->
+<tr class=tr<!--CSS变换号-->><td><!--编号--></td><td><a href="javascript:GetS(''<!--取出号-->'')"><!--文件名--></a></td><td><!--文件类型--></td><td><!--文件大小--></td><td><!--上传日期--></td><td><!--操作管理--></td></tr>
+<!--列表代码-->
+</table>'),
+ ('B', '14', '阅读贴子页', 'Y', '<style>body,td,input,select,textarea{font-size:12px}.tr1{background:#fff}.tr2{background:#f4f7fc}.need{color:#c00}</style>
+<!--公用代码-->
+<!--总导航条-->
+<!--导航条模板-->
+<table width="100%" cellpadding=4><tr><td><b><!--本版名称--></b> 版主：<!--本版版主--> <!--本版广播--></td><td align=right>你的位置：<!--你的位置--></td></tr></table>
+<div>树形导航：<!--树形导航--></div><div>我感兴趣的栏目：<!--我感兴趣的栏目--></div>
+<div>网站在线 <!--网站在线--> 人，论坛在线 <!--论坛在线--> 人，本版在线 <!--本版在线--> 人（会员 <!--在线会员-->，游客 <!--在线游客-->）<!--在线名单--></div>
+<table width="100%"><tr><td><span class=FT><input type=button value="发表新主题" onclick="BBS_CZ(''SendNew'')"> <input type=button value="回复主题" onclick="BBS_CZ(''HuiFu'')"></span> 版块 <!--分类编号--></td></tr></table>
+<!--主题内容-->
+<table width="100%" cellpadding=4 class=tr<!--CSS变换号--> style="border-bottom:1px solid #ccc"><tr><td width=160 valign=top><!--在线图标--> <b><!--作者帐号--></b><br><!--作者身份--><br><!--作者头像--><br><!--作者等级称号-->（<!--作者等级-->级，等级分 <!--作者等级分-->/<!--升级级分-->）<br>发贴 <!--发贴数量--> 精华 <!--精华总数--> 被删 <!--被删贴数--><br>可用积分 <!--可用积分--> 积分池 <!--积分池--> 信誉 <!--总信誉值--></td><td valign=top><div><!--删除贴子-->第<!--楼层编号/2-->楼 <!--贴子类型--> <b><!--主题标题--></b> <!--版权盾标记--> 发表于 <!--发贴时间--> IP <!--作者IP--> 收入 <!--收入累计--> 编号 <!--贴子编号-->/<!--主题编号--> [<!--网站名称-->]</div><div class=TXT><!--贴子内容--></div><div class=SJ><!--事件记录--></div><div style="color:#888"><!--会员签名--></div></td></tr></table>
+<!--主题内容-->
+<div>贴子列表结束</div>
+<!--发贴页面-->
+<form name=LgS method=post action="AspxOS_BBS.aspx"><input type=hidden name=A value="D1_3_1"><input type=hidden name=T value="<!--分类编号-->"><input type=hidden name=SelCZ value="HuiFu"><input type=hidden name=SelCZ_T value=""><input type=hidden name=SelCZ_T2 value="<!--贴子编号-->"><table cellpadding=3><tr><td>快速回复：<input name=B1 size=50><br><textarea name=story rows=5 cols=70></textarea><br><input type=submit value="回 复"></td></tr></table></form>
+<!--发贴页面-->
+'),
+ ('B', '19', '移动贴子页', 'Y', '<style>body,td,input,select,textarea{font-size:12px}.tr1{background:#fff}.tr2{background:#f4f7fc}.need{color:#c00}</style>
+<!--公用代码-->
+<!--总导航条-->
+<!--导航条模板-->
+<div>树形导航：<!--树形导航--></div>
+<form name=L method=post action="AspxOS_BBS.aspx"><input type=hidden name=A value="D1_3_3_3"><input type=hidden name=T value="<!--分类编号-->"><input type=hidden name=B6_ID value="<!--贴子编号-->"><table cellpadding=6><tr><td>把贴子 <!--贴子编号--> 移动到：<br><!--分类树列--></td></tr><tr><td><input type=submit value="移 动"></td></tr></table></form>
+'),
+ ('B', '22', '小字报发贴页', 'Y', '<style>body,td,input,select,textarea{font-size:12px}.tr1{background:#fff}.tr2{background:#f4f7fc}.need{color:#c00}</style>
+<!--公用代码-->
+<!--总导航条-->
+<!--导航条模板-->
+<div><b><!--本版名称--></b> 版主：<!--本版版主--> <!--本版广播--></div><div>树形导航：<!--树形导航--></div>
+<form name=LgS method=post action="AspxOS_BBS.aspx" onsubmit="return(ck())"><input type=hidden name=A value="D1_5_1"><input type=hidden name=T value="<!--分类编号-->"><table cellpadding=3><tr><td>发小字报需要积分：<!--积分设置--></td></tr><tr><td>标题：<select name=bt2 onchange="BT()"><option value="">话题</option><option value="[通知]">[通知]</option></select> <input name=B1 size=40 maxlength=30></td></tr><tr><td><textarea name=story rows=6 cols=70 onkeydown="ctlent()"></textarea></td></tr><tr><td><input type=submit value="发 表"></td></tr></table></form>
+'),
+ ('B', '26', '投票栏模板', 'Y', '<form method=post action="AspxOS_BBS.aspx?A=D1_3_4&T=<!--分类编号-->"><input type=hidden name=T value="<!--分类编号-->"><input type=hidden name=TD value="<!--主题编号-->"><input type=hidden name=B7_ID value="<!--投票贴编号-->"><input type=hidden name=B7_2 value="<!--类型编码-->"><table cellpadding=2 style="border:1px solid #ccc"><tr><td colspan=3>投票（贴子 <!--贴子编号-->，共 <!--总票数--> 票）</td></tr>
+<!--投票统计-->
+<tr><td><input type=<!--投票类型--> name=B8_1 value="<!--投票编号-->"> <!--投票项目--></td><td><img src="bbs/img/tp.gif" height=8 width="<!--投票棒宽-->" class=bar<!--投票棒号-->><img src="bbs/img/temp.gif" height=8 width="<!--投票棒宽2-->"></td><td><!--投票人数--> 票</td></tr>
+<!--投票统计-->
+<tr><td colspan=3><input type=submit value="投 票"></td></tr></table></form>
+'),
+ ('B', '28', '小字报阅读页', 'Y', '<style>body,td,input,select,textarea{font-size:12px}.tr1{background:#fff}.tr2{background:#f4f7fc}.need{color:#c00}</style>
+<!--公用代码-->
+<!--总导航条-->
+<!--导航条模板-->
+<div><b><!--本版名称--></b> 版主：<!--本版版主--> <!--本版广播--></div><div>树形导航：<!--树形导航--></div>
+<table cellpadding=8><tr><td><b><!--标题--></b>（编号 <!--编号-->）<br><!--内容--><br>发报人：<!--发报人--> 时间：<!--时间--></td></tr></table>
+'),
+ ('B', '32', '平铺式首页', 'Y', '<style>body,td,input,select,textarea{font-size:12px}.tr1{background:#fff}.tr2{background:#f4f7fc}.need{color:#c00}</style>
+<!--公用代码-->
+<!--总导航条-->
+<!--导航条模板-->
+<table width="100%" cellpadding=4 bgcolor="#eef3fb"><tr><td>网站在线 <!--网站在线--> 人，论坛在线 <!--论坛在线--> 人（会员 <!--在线会员-->，游客 <!--在线游客-->）<!--在线名单--><br>主题总数 <!--主题总数--> 帖子总数 <!--帖子总数--> 会员总数 <!--会员总数--> 最新会员 <!--最新会员--><br>最高日发贴 <!--最高日发贴-->（<!--最高日发贴发生时间-->） 最高日在线 <!--最高日在线-->（<!--最高日在线发生时间-->） 网站最高日在线 <!--网站最高日在线-->（<!--网站最高日在线发生时间-->） 开始统计日 <!--开始统计日--><br>今日发贴 <!--今日发贴--> 昨日发贴 <!--昨日发贴--></td></tr></table>
+<div>你的位置：<!--你的位置--> 树形导航：<!--树形导航--> 我感兴趣的栏目：<!--我感兴趣的栏目--></div>
+<div>友情链接：<!--友情链接--></div>
+<!--根类显示-->
+<table width="100%" cellpadding=4><tr bgcolor="#688BC3"><td colspan=6 style="color:#fff"><b><!--根类名称--></b>（<!--根类编号-->） 版主：<!--版主名单--></td></tr>
+<!--子类显示-->
+<tr><td width=30><!--图标代码--><img src="<!--图标路径-->"><!--图标代码--></td><td><a href="AspxOS_BBS.aspx?A=D1_2&T=<!--子类编号-->"><b><!--子类名称--></b></a><br><!--简要说明--><br>版主：<!--版主名单--></td><td>主题 <!--本版主题数--></td><td>今日 <!--本版新贴数--></td><td>贴子 <!--本版总贴数--></td><td><a href="AspxOS_BBS.aspx?A=D1_4&T=<!--子类编号-->&TD=<!--新贴编号-->"><!--新贴标题--></a><br><!--新贴作者--> <!--更新时间--></td></tr>
+<!--子类显示-->
+</table>
+<!--根类显示-->
+'),
+ ('B', '36', '总览式首页', 'Y', '<style>body,td,input,select,textarea{font-size:12px}.tr1{background:#fff}.tr2{background:#f4f7fc}.need{color:#c00}</style>
+<!--公用代码-->
+<!--总导航条-->
+<!--导航条模板-->
+<table width="100%" cellpadding=4 bgcolor="#eef3fb"><tr><td>网站在线 <!--网站在线--> 人，论坛在线 <!--论坛在线--> 人（会员 <!--在线会员-->，游客 <!--在线游客-->）<!--在线名单--><br>主题总数 <!--主题总数--> 帖子总数 <!--帖子总数--> 会员总数 <!--会员总数--> 最新会员 <!--最新会员--><br>最高日发贴 <!--最高日发贴-->（<!--最高日发贴发生时间-->） 最高日在线 <!--最高日在线-->（<!--最高日在线发生时间-->） 网站最高日在线 <!--网站最高日在线-->（<!--网站最高日在线发生时间-->） 开始统计日 <!--开始统计日--><br>今日发贴 <!--今日发贴--> 昨日发贴 <!--昨日发贴--></td></tr></table>
+<div>你的位置：<!--你的位置--> 树形导航：<!--树形导航--> 我感兴趣的栏目：<!--我感兴趣的栏目--></div>
+<div>友情链接：<!--友情链接--></div>
+<table width="100%" cellpadding=3 bgcolor="#dde6f4"><tr><td>状态</td><td>标题</td><td>版块</td><td>作者</td><td>回复/点击</td><td>最后回复</td></tr></table>
+<!--主题列表-->
+<table width="100%" cellpadding=3 class=tr<!--CSS变换号-->><tr><td width=40><!--贴子状态--></td><td><!--精华推荐--><a href="AspxOS_BBS.aspx?A=D1_4&T=<!--分类编号-->&TD=<!--贴子编号-->"><!--贴子标题--></a> <!--贴数链接--> <!--贴子类型--> <!--字节数-->字节</td><td><!--分类名称--></td><td><!--作者帐号--><br><!--发贴时间--></td><td><!--回复点击--></td><td><!--回贴时间--> <!--回贴帐号--></td></tr></table>
+<!--主题列表-->
+');
+-- 论坛版块 P_QZ_B1：根版块“社区广场”，其下“灌水乐园”（不许游客发言）、“站务公告”（关闭发贴栏 B_2）、“游客天地”（允许游客发言 B_6）
+INSERT INTO P_QZ_B1 (B1_ID, SubID, B1_1, B1_2, B1_3, B1_4, B1_5) VALUES (1, 0, '社区广场', 1, 'Y', 'Y', 'B'), (2, 1, '灌水乐园', 1, 'Y', 'Y', 'B'), (3, 1, '站务公告', 2, 'Y', 'Y', 'B'), (4, 1, '游客天地', 3, 'Y', 'Y', 'B');
+INSERT INTO P_QZ_BT1 (B1_ID, BT1_1, BT1_2, BT1_3) VALUES (1, 'B_4', '', '综合讨论区'), (2, 'B_4', '', '轻松话题，随便聊聊'), (3, 'B_2', '', 'Y'), (3, 'B_4', '', '本站的通知与公告'), (4, 'B_6', '', 'Y'), (4, 'B_4', '', '游客也可以发言');
+-- 论坛的参数：左侧目录树打开(12_8)，发小字报的积分(9_17)，自动审核关键词(9_23)，上传文件的类型(9_19)
+INSERT INTO P_QZ_S1 (S1_1, S1_2) VALUES ('12_8', '0'), ('9_23', '广告,代开发票'), ('9_19', 'gif,jpg,png,zip,rar,txt');
 
 
 -- ===== admin console =====
