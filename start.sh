@@ -31,7 +31,8 @@ done
 /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:$SMTP -c aiosmtpd.handlers.Mailbox "$RUN/mail" >"$RUN/smtp.log" 2>&1 &
 echo $! >"$RUN/smtp.pid"
 # SQL Server stand-in: setting I1 = 127.0.0.1,$MSSQL points the site at it (database I4 = <name>.db in $RUN/sqlserver)
-mono stubs/SqlServer/bin/Debug/net48/SqlServer.exe $MSSQL "$RUN/sqlserver" >"$RUN/sqlserver.log" 2>&1 &
+# (each new database first runs the T-SQL scripts in Data/SqlServer/, as SQL Server copies its model database)
+mono stubs/SqlServer/bin/Debug/net48/SqlServer.exe $MSSQL "$RUN/sqlserver" "$ROOT"/Data/SqlServer/*.sql >"$RUN/sqlserver.log" 2>&1 &
 echo $! >"$RUN/sqlserver.pid"
 fastcgi-mono-server4 --applications=/:"$ROOT" --socket=tcp:127.0.0.1:$FCGI --printlog >"$RUN/mono.log" 2>&1 &
 echo $! >"$RUN/mono.pid"

@@ -6,7 +6,10 @@
 // translation the Jet stand-in uses (../Jet/SqlLite.cs). Result columns carry the types the tables declare,
 // SQL errors go back as TDS errors (SqlException), and a failing statement leaves the connection usable.
 //
-//   mono SqlServer.exe <port> <datafolder>
+// Like SQL Server's model database, the T-SQL scripts named after the data folder are run in each database
+// when it is made (so every new database starts with the objects they create).
+//
+//   mono SqlServer.exe <port> <datafolder> [<model.sql> ...]
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -22,16 +25,20 @@ namespace AspxOS_Stubs
 {
     public static class SqlServer
     {
+        /// <summary>The model scripts: run in each new database.</summary>
+        public static readonly List<string> Model = new List<string>();
+
         public static int Main(string[] args)
         {
             int port;
-            if (args.Length != 2 || !int.TryParse(args[0], out port))
+            if (args.Length < 2 || !int.TryParse(args[0], out port))
             {
-                Console.Error.WriteLine("usage: mono SqlServer.exe <port> <datafolder>");
+                Console.Error.WriteLine("usage: mono SqlServer.exe <port> <datafolder> [<model.sql> ...]");
                 return 2;
             }
             string folder = Path.GetFullPath(args[1]);
             Directory.CreateDirectory(folder);
+            for (int i = 2; i < args.Length; i++) Model.Add(File.ReadAllText(args[i]));
             TcpListener listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
             Console.WriteLine("SQL Server stand-in on 127.0.0.1:" + port + ", databases in " + folder);
@@ -153,8 +160,10 @@ namespace AspxOS_Stubs
                 string file = Path.Combine(folder, name + ".db");
                 // empty file = empty database; an existing file is not opened here, since closing a descriptor
                 // would drop the POSIX locks SQLite holds on it for the other sessions of this process
-                if (!File.Exists(file)) using (new FileStream(file, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite)) { }
+                bool made = !File.Exists(file);
+                if (made) using (new FileStream(file, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite)) { }
                 db = SqlLite.Open(file);
+                if (made) foreach (string script in SqlServer.Model) Run(new TdsWriter(), script, new Dictionary<string, object>(), false);
             }
             catch (Exception e)
             {
