@@ -157,7 +157,9 @@ namespace AspxOS.Tests
             Assert.Contains("name=I10 value='1'  checked", p);
             Assert.Contains("参数存档成功", s.Post(Admin, With(Core("1", "Data/#AspxOS.MDB", "a2@example.com"), "A", "D1_4")));
             Assert.Contains("value='a2@example.com'", s.Get(Admin + "?A=D1_3"));
-            string t = s.Post(Admin, With(Core("1"), "A", "D1_5"));
+            string[] test = Core("1");
+            test[1] = "127.0.0.1,1";   // no SQL Server there
+            string t = s.Post(Admin, With(test, "A", "D1_5"));
             Assert.Contains("Access数据库连接成功", t);
             Assert.Contains("MSSQL数据库连接出错", t);
         }
