@@ -1,0 +1,255 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace AspxOS.Tests
+{
+    /// <summary>The SQL Server stand-in of this run (ASPXOS_MSSQL = host,port) and the settings that point the site at it.</summary>
+    public static class SqlSrv
+    {
+        public const string Admin = "AspxOS_Admin.aspx";
+        public static readonly string Server = Environment.GetEnvironmentVariable("ASPXOS_MSSQL") ?? "127.0.0.1,11190";
+
+        /// <summary>A database name no other test uses: the stand-in makes it empty at first log-in.</summary>
+        public static string NewDb(string prefix) { return prefix + DateTime.Now.Ticks.ToString().Substring(6); }
+
+        /// <summary>The install page's fields: SQL Server at the stand-in (database i4), Access at i5, type i9, switch i10.</summary>
+        public static string[] Core(string i4, string i9, string i10, string i5 = "Data/#AspxOS.MDB")
+        {
+            return new[] { "I1", Server, "I2", "sa", "I3", "x", "I4", i4, "I5", i5, "I6", Site.Url.TrimEnd('/'),
+                "I7", "", "I8", "", "I9", i9, "I10", i10, "I9_25", "1" };
+        }
+
+        /// <summary>Saves the settings through the install page (it has no check) and restarts the site (caches).</summary>
+        public static void Install(string i4, string i9, string i10, string i5 = "Data/#AspxOS.MDB")
+        {
+            var s = new Site();
+            Assert.Contains("参数存档成功", s.Post("AspxOS.aspx", Admins.With(Core(i4, i9, i10, i5), "A", "D1_4")));
+            if (i10 == "0") s.Post(Admin, "A", "D1_2_2", "OK", "Y");
+        }
+
+        /// <summary>The security switch as the install page shows it.</summary>
+        public static string Switch()
+        {
+            return new Site().Get("AspxOS.aspx").Contains("name=I10 value='1'  checked") ? "1" : "0";
+        }
+
+        /// <summary>Back to Access at the default path, the switch as it was (the site restarted while it is open).</summary>
+        public static void Restore(string i10)
+        {
+            Install("", "1", "0");
+            if (i10 != "0") Install("", "1", i10);
+        }
+
+        /// <summary>D2_2_4: creates the ticked tables (all 32) in the database the settings name.</summary>
+        public static string CreateTables(Site s)
+        {
+            var f = new List<string> { "A", "D2_2_4" };
+            for (int i = 1; i <= 32; i++) { f.Add("Sel"); f.Add(i.ToString()); }
+            return s.Post(Admin, f.ToArray());
+        }
+
+        /// <summary>D2_2_1: copies one table group (Sel 1..16) in direction S1 (MDB: Access to SQL Server, SQL: back),
+        /// following the batches' refreshes; returns the last page.</summary>
+        public static string Copy(Site s, string S1, int sel, List<string> pages = null)
+        {
+            string page = s.Post(Admin, "A", "D2_2_1", "S1", S1, "Sel", sel.ToString());
+            for (int n = 0; n < 50; n++)
+            {
+                if (pages != null) pages.Add(page);
+                Match m = Regex.Match(page, "url=(AspxOS_Admin\\.aspx\\?A=D2_2_1[^']*)'");
+                if (!m.Success) break;
+                page = s.Get(m.Groups[1].Value);
+            }
+            return page;
+        }
+
+        /// <summary>Rows of a query on the stand-in, columns joined by '|', rows by '\n'.</summary>
+        public static string Query(string db, string sql)
+        {
+            var sb = new StringBuilder();
+            using (var c = new SqlConnection("Data Source=" + Server + ";Initial Catalog=" + db + ";User ID=sa;Password=x;"))
+            {
+                c.Open();
+                using (var r = new SqlCommand(sql, c).ExecuteReader())
+                    while (r.Read())
+                    {
+                        for (int i = 0; i < r.FieldCount; i++) sb.Append(i > 0 ? "|" : "").Append(r.GetValue(i));
+                        sb.Append('\n');
+                    }
+            }
+            return sb.ToString().Trim();
+        }
+
+        /// <summary>Runs SQL on an Access file of the started site (sqlite3, the stand-in's file format).</summary>
+        public static string Mdb(string file, string sql)
+        {
+            var p = Process.Start(new ProcessStartInfo("sqlite3", "\"" + Path.Combine(Site.Root, "Data", file) + "\"")
+            { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 });
+            var w = new StreamWriter(p.StandardInput.BaseStream, new UTF8Encoding(false));
+            w.Write(sql); w.Close();
+            string o = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return o.Trim();
+        }
+
+        /// <summary>Registers a member (it is logged in) and, while the switch is open, gives it the listed groups.</summary>
+        public static Site Owner(string name)
+        {
+            var s = Admins.Register(name);
+            foreach (var g in new[] { "A0:1", "A1:0,1,2,3,4", "A2:1,2,3,4,5,6,7,8", "A3:1,2", "A4:1,2,4,5,6,7", "A5:2,4", "A9:2,3,4,5,6,7", "A11:1,3" })
+                Assert.Contains("location.href", s.Post(Admin, "A", "D1_3_2", "U1_1", name, "U3_1", g.Split(':')[0], "U3_2", g.Split(':')[1], "GoToBack", "D1_2"));
+            return s;
+        }
+    }
+
+    /// <summary>The settings of the SQL Server job tests: switch open, SQL Server at the stand-in; put back at the end.</summary>
+    public class SqlJobsFixture : IDisposable
+    {
+        public readonly string I10 = SqlSrv.Switch();
+        public SqlJobsFixture() { SqlSrv.Install(SqlSrv.NewDb("J"), "1", "0"); }
+        public void Dispose() { SqlSrv.Restore(I10); }
+    }
+
+    // SQL Server jobs of the admin console (A2 test, A14, A15, the switch to SQL Server), the site on Access meanwhile.
+    public class SqlServerJobTests : IClassFixture<SqlJobsFixture>
+    {
+        const string Admin = SqlSrv.Admin;
+
+        [Fact]
+        public void A2_ConnectionTestReportsBothDatabasesAndAnUnreachableServer()
+        {
+            var s = new Site();
+            string ok = s.Post(Admin, Admins.With(SqlSrv.Core(SqlSrv.NewDb("T"), "1", "0"), "A", "D1_5"));
+            Assert.Contains("Access数据库连接成功", ok);
+            Assert.Contains("MSSQL数据库连接成功", ok);
+            var down = SqlSrv.Core("AspxOS", "1", "0");
+            down[1] = "127.0.0.1,1";
+            string bad = s.Post(Admin, Admins.With(down, "A", "D1_5"));
+            Assert.Contains("MSSQL数据库连接出错", bad);
+            Assert.DoesNotContain("MSSQL数据库连接成功", bad);
+        }
+
+        [Fact]
+        public void A14_CreateAll32TablesThenAgainEachFails()
+        {
+            string db = SqlSrv.NewDb("C");
+            SqlSrv.Install(db, "1", "0");
+            var s = new Site();
+            Assert.Contains("操作：创建SQL数据库表", s.Get(Admin + "?A=D2_2_3"));
+            string first = SqlSrv.CreateTables(s);
+            Assert.Contains("连接成功", first);
+            Assert.Equal(32, Regex.Matches(first, "创建成功！").Count);
+            Assert.Contains("表<font color=red>P_QZ_U1_1</font>创建成功！", first);
+            Assert.Equal("32", SqlSrv.Query(db, "select count(*) from sqlite_master where type='table' and name like 'P\\_QZ\\_%' escape '\\'"));
+            string again = SqlSrv.CreateTables(s);
+            Assert.DoesNotContain("创建成功！", again);
+            Assert.Equal(32, Regex.Matches(again, "创建失败！原因：可能数据表已存在。").Count);
+        }
+
+        // the 16 groups of D2_2_1, the tables each copies and their ID columns
+        static readonly string[][] Groups =
+        {
+            new[] { "S1" }, new[] { "U1" }, new[] { "U3" }, new[] { "MB" }, new[] { "U4" }, new[] { "U5" }, new[] { "U6" }, new[] { "U7" },
+            new[] { "B1", "BT1" }, new[] { "B9" }, new[] { "B10" }, new[] { "B4" }, new[] { "B11" }, new[] { "B6" }, new[] { "B5" }, new[] { "W1" },
+        };
+
+        [Fact]
+        public void A15_CopyEachGroupToSqlServerWithItsIdsAndBack()
+        {
+            // an Access file of its own with rows (IDs from 7001) in every group, 230 notebook rows = 3 batches
+            File.Copy(Path.Combine(Site.Root, "Data", "#AspxOS.MDB"), Path.Combine(Site.Root, "Data", "#A15.MDB"), true);
+            const string d = "2026-11-02 08:30:00";
+            var sql = new StringBuilder();
+            sql.Append("insert into P_QZ_U1(U1_ID,U1_1,U1_3,U1_4,U1_6,U1_14,U1_15,U1_16,U1_17,U1_18,U1_19,U1_24,U1_25,U1_26,U1_27,U1_28,U1_29,U1_30,U1_31) " +
+                "values(7001,'a15m','x','" + d + "','" + d + "',3,0,50,0,0,100,0,'" + d + "',0,0,0,0,0,0);");
+            sql.Append("insert into P_QZ_U3(U3_ID,U1_1,U3_1,U3_2) values(7001,'a15m','A3','2');");
+            sql.Append("insert into P_QZ_U4(U4_ID,SubID,U1_1,U4_1,U4_2) values(7001,'0','a15m','http://a15.example/','甲十五');");
+            sql.Append("insert into P_QZ_U5(U5_ID,U1_1,U5_1,U5_2,U5_3) values(7001,'a15m','王五','13500000000','广州');");
+            for (int i = 0; i < 230; i++)
+                sql.Append("insert into P_QZ_U6(U6_ID,U1_1,U6_1,U6_2,U6_3) values(" + (7001 + i) + ",'a15m','记" + i + "','文" + i + "','" + d + "');");
+            sql.Append("insert into P_QZ_U7(U7_ID,U1_1,U7_1,U7_2,U7_3,U7_4,U7_5,U7_6,U1_1_2) values(7001,'a15m','函','文','N','1','" + d + "','N','a15m');");
+            sql.Append("insert into P_QZ_B1(B1_ID,SubID,B1_1,B1_2,B1_3,B1_4,B1_5) values(7001,0,'十五区',9,'Y','Y','B');");
+            sql.Append("insert into P_QZ_BT1(BT1_ID,B1_ID,BT1_1,BT1_2,BT1_3) values(7001,7001,'B_12','a15m','');");
+            sql.Append("insert into P_QZ_B9(B9_ID,U1_1,B9_1,B9_2,B9_3,B9_4,B9_5) values(7001,'a15m','bbs/upload/a15.gif','3','gif','" + d + "','Y');");
+            sql.Append("insert into P_QZ_B10(B10_ID,B10_1,B10_2,B10_3,B10_4,B10_5,B10_6) values(7001,15,'8','8',2026,11,2);");
+            sql.Append("insert into P_QZ_B4(B4_ID,B1_ID,U1_1) values(7001,'7001','a15m');");
+            sql.Append("insert into P_QZ_B11(B11_ID,B1_ID,B11_1,B11_2,B11_3,U1_1) values(7001,7001,'十五报','文','" + d + "','a15m');");
+            sql.Append("insert into P_QZ_B6(B6_ID,SubID,B1_ID,U1_1,U1_1_2,B6_1,B6_2,B6_3,B6_3_2,B6_4,B6_5,B6_7,B6_8,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_20,B6_21) " +
+                "values(7001,0,7001,'a15m','a15m','" + d + "','" + d + "',0,0,'N','1','0','" + d + "','N','N','N',0,'1','十五题','文','127.0.0.1',3,'Y','N');");
+            sql.Append("insert into P_QZ_B5(B5_ID,B6_ID,B5_1) values(7001,7001,'长文');");
+            string page = SqlSrv.NewDb("p");
+            sql.Append("insert into P_QZ_W1(W1_ID,W1_1,W1_2,W1_3,W1_4) values(7001,'十五页','" + page + "','Y','<i>access</i>');");
+            SqlSrv.Mdb("#A15.MDB", sql.ToString());
+
+            string db = SqlSrv.NewDb("M");
+            SqlSrv.Install(db, "1", "0", "Data/#A15.MDB");
+            var s = new Site();
+            Assert.Contains("MSSQL数据库 ==> Access数据库", s.Get(Admin + "?A=D2_2"));
+            SqlSrv.CreateTables(s);
+            for (int g = 1; g <= 16; g++)
+            {
+                var pages = new List<string>();
+                string last = SqlSrv.Copy(s, "MDB", g, pages);
+                Assert.Contains("所有数据转换完成！", last);
+                Assert.True(last.Contains("有：<b>0</b>条记录没有转成功"), g + ": " + last);
+                if (g == 7) Assert.Equal(3, pages.Count);
+                foreach (string t in Groups[g - 1])
+                {
+                    string id = t == "MB" ? "MB_ID" : t + "_ID";
+                    Assert.Equal(SqlSrv.Mdb("#A15.MDB", "select count(*)||','||ifnull(sum(" + id + "),0) from P_QZ_" + t),
+                        SqlSrv.Query(db, "select count(*),isnull(sum(" + id + "),0) from P_QZ_" + t).Replace("|", ","));
+                }
+            }
+            Assert.Equal("7001|十五区", SqlSrv.Query(db, "select B1_ID,B1_1 from P_QZ_B1 where B1_ID=7001"));
+            Assert.Equal("7001|a15m", SqlSrv.Query(db, "select BT1_ID,BT1_2 from P_QZ_BT1 where B1_ID=7001"));
+
+            // back: what SQL Server holds replaces the Access rows
+            SqlSrv.Query(db, "update P_QZ_W1 set W1_4='<i>from sql</i>' where W1_ID=7001");
+            SqlSrv.Query(db, "delete from P_QZ_U6 where U6_ID>7099");
+            Assert.Contains("所有数据转换完成！", SqlSrv.Copy(s, "SQL", 16));
+            Assert.Contains("所有数据转换完成！", SqlSrv.Copy(s, "SQL", 7));
+            Assert.Contains("所有数据转换完成！", SqlSrv.Copy(s, "SQL", 9));
+            Assert.Contains("<i>from sql</i>", new Site().Get("AspxOS_Home.aspx?A=" + page));
+            Assert.Equal("99", SqlSrv.Mdb("#A15.MDB", "select count(*) from P_QZ_U6 where U6_ID>=7001"));
+            Assert.Equal("7001|7001|a15m", SqlSrv.Mdb("#A15.MDB", "select BT1_ID,B1_ID,BT1_2 from P_QZ_BT1 where BT1_ID=7001"));
+        }
+
+        [Fact]
+        public void SwitchToSqlServerOnlyWhenItHoldsTheSettings()
+        {
+            var s = new Site();
+            string name = Site.NewName("sw");
+            // an empty database: the site stays on Access
+            string empty = SqlSrv.NewDb("E");
+            SqlSrv.Install(empty, "1", "0");
+            string r = s.Post(Admin, Admins.With(SqlSrv.Core(empty, "0", "0"), "A", "D1_4"));
+            Assert.Contains("系统接管了你的设置操作", r);
+            Assert.Contains("name=I9 value='1'  checked", s.Get(Admin + "?A=D1_3"));
+
+            // tables made and the settings (with 9_25) copied: the switch is taken, the site then runs on SQL Server
+            string db = SqlSrv.NewDb("W");
+            SqlSrv.Install(db, "1", "0");
+            SqlSrv.CreateTables(s);
+            Assert.Contains("所有数据转换完成！", SqlSrv.Copy(s, "MDB", 1));
+            Assert.Contains("所有数据转换完成！", SqlSrv.Copy(s, "MDB", 4));
+            try
+            {
+                r = s.Post(Admin, Admins.With(SqlSrv.Core(db, "0", "0"), "A", "D1_4"));
+                Assert.Contains("参数存档成功", r);
+                Assert.DoesNotContain("系统接管", r);
+                Assert.Contains("name=I9 value='0' checked", new Site().Get("AspxOS.aspx"));
+                Admins.Register(name);
+                Assert.Equal(name, SqlSrv.Query(db, "select U1_1 from P_QZ_U1 where U1_1='" + name + "'"));
+            }
+            finally { SqlSrv.Install(SqlSrv.NewDb("J"), "1", "0"); }
+            Assert.Equal("", SqlSrv.Mdb("#AspxOS.MDB", "select U1_1 from P_QZ_U1 where U1_1='" + name + "'"));
+        }
+    }
+}
