@@ -102,7 +102,7 @@ namespace AspxOS_EvviTor
             String U1_1 = belrinia.cf("U1_1");
             String Sel = belrinia.cf("Sel");
             int U1_3 = 0, U1_13 = 0, U1_21 = 0, U1_5 = 0;
-            belrinia.MyU(LoginName, ref U1_3, ref U1_13, ref U1_21, ref U1_5);
+            belrinia.MyU(LoginName, ref U1_13, ref U1_3, ref U1_21, ref U1_5);
             belrinia.User_Power(LoginName, "A4", "5");
             int Power_Admin; string HYAdmin_TreeID;
             belrinia.NB_Admin(LoginName, M1_1, TreeID, out HYAdmin_TreeID, out Power_Admin);
