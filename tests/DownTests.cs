@@ -55,39 +55,23 @@ namespace AspxOS.Tests
             string[] id = Categories(root, sub);
             var boss = Admins.Boss();
             var m = Admins.Register(Site.NewName("dm"));
-            var guest = new Site();
-            string db = Site.NewName("down");
+            string i10 = SqlSrv.Switch(), db = SqlSrv.NewDb("D");
             try
             {
-                // the switch to SQL Server: its address (I1, I4), tables made (A14), data copied from Access (A15), then I9=0
-                Assert.Contains("参数存档成功", guest.Post("AspxOS.aspx", SqlServer(db, "1")));
-                string tables = "1";
-                for (int i = 2; i <= 32; i++) tables += "," + i;
-                Assert.Contains("表<font color=red>P_QZ_SJ</font>创建成功", boss.Post(Admins.Admin, "A", "D2_2_4", "Sel", tables));
-                foreach (string n in new[] { "1", "2", "3", "4", "9" })
-                    Assert.Contains("所有数据转换完成", boss.Post(Admins.Admin, "A", "D2_2_1", "S1", "MDB", "Sel", n));
-                Assert.Contains("参数存档成功", guest.Post("AspxOS.aspx", SqlServer(db, "0")));
+                // the switch to SQL Server: tables made (A14), settings, members, rights, templates and boards copied (A15)
+                SqlSrv.Install(db, "1", i10);
+                Assert.Contains("P_QZ_SJ</font>创建成功", SqlSrv.CreateTables(boss));
+                foreach (int n in new[] { 1, 2, 3, 4, 9 }) Assert.Contains("所有数据转换完成", SqlSrv.Copy(boss, "MDB", n));
+                SqlSrv.Install(db, "0", i10);
 
                 Submit(m, id[1], name);
+                Assert.Equal(id[1], SqlSrv.Query(db, "select B1_ID from P_QZ_D1 where D1_1='" + name + "'"));
                 string list = m.Get(Down + "?A=D1_3&TD=" + id[0]);
                 Assert.Contains("<td>" + name + "</td><td>简介" + name + "</td>", list);
                 Assert.Contains(">" + sub + "</a>", list);                              // 子类名称
                 Assert.Contains("共1条 每页12条", list);                                 // pager D/6
             }
-            finally
-            {
-                guest.Post("AspxOS.aspx", Admins.With(Admins.Core("1"), "A", "D1_4"));
-            }
-        }
-
-        // the install page's fields with the SQL Server stand-in (start.sh: web port + 3000) as database I4
-        static string[] SqlServer(string db, string i9)
-        {
-            string[] f = Admins.With(Admins.Core("1"), "A", "D1_4");
-            f[Array.IndexOf(f, "I1") + 1] = "127.0.0.1," + (new Uri(Site.Url).Port + 3000);
-            f[Array.IndexOf(f, "I4") + 1] = db;
-            f[Array.IndexOf(f, "I9") + 1] = i9;
-            return f;
+            finally { SqlSrv.Restore(i10); }
         }
 
         [Fact]

@@ -147,7 +147,8 @@ namespace AspxOS.Tests
             Assert.Contains("连接成功", first);
             Assert.Equal(32, Regex.Matches(first, "创建成功！").Count);
             Assert.Contains("表<font color=red>P_QZ_U1_1</font>创建成功！", first);
-            Assert.Equal("32", SqlSrv.Query(db, "select count(*) from sqlite_master where type='table' and name like 'P\\_QZ\\_%' escape '\\'"));
+            // the 32 of A14 (P_QZ_D1 comes with each new database: start.sh gives the stand-in Data/SqlServer/P_QZ_D1.sql)
+            Assert.Equal("32", SqlSrv.Query(db, "select count(*) from sqlite_master where type='table' and name like 'P\\_QZ\\_%' escape '\\' and name<>'P_QZ_D1'"));
             string again = SqlSrv.CreateTables(s);
             Assert.DoesNotContain("创建成功！", again);
             Assert.Equal(32, Regex.Matches(again, "创建失败！原因：可能数据表已存在。").Count);
