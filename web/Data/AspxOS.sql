@@ -421,4 +421,7 @@ return true;}</script>'),
  ('D', '6', '翻页模版', 'Y', '<table width="100%" cellspacing=0 cellpadding=4><form method=get action="<!--翻页页面-->"><tr><td align=right>共<!--记录总数-->条 每页<!--每页数量-->条 第<!--当前页数-->/<!--总页数-->页
 <a href="<!--首页地址-->">首页</a> <a href="<!--上页地址-->">上一页</a> <a href="<!--下页地址-->">下一页</a> <a href="<!--尾页地址-->">尾页</a>
 <!--翻页参数-->转到<input name=NextPage8 size=3>页 <input type=submit value=GO></td></tr></form></table>');
+-- 一个下载分类（B1_5='D'，其余的在后台 AspxOS_Admin.aspx?A=D3_1&B1_5=D 建立）：分类页、列表和发布表单逐项读取分类缓存，没有任何分类时它们出错
+INSERT INTO P_QZ_B1 (SubID, B1_1, B1_2, B1_3, B1_4, B1_5) VALUES (0, '软件下载', 1, 'Y', 'Y', 'D');
+INSERT INTO P_QZ_B1 (SubID, B1_1, B1_2, B1_3, B1_4, B1_5) SELECT B1_ID, '常用工具', 1, 'Y', 'Y', 'D' FROM P_QZ_B1 WHERE B1_5 = 'D' AND B1_1 = '软件下载';
 
