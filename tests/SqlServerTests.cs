@@ -252,4 +252,148 @@ namespace AspxOS.Tests
             Assert.Equal("", SqlSrv.Mdb("#AspxOS.MDB", "select U1_1 from P_QZ_U1 where U1_1='" + name + "'"));
         }
     }
+
+    /// <summary>The site on SQL Server: tables created in a new database, the 16 groups copied from Access, the
+    /// switch taken through A2 (D1_4), an owner with every administrator group. Back on Access at the end.</summary>
+    public class SqlSiteFixture : IDisposable
+    {
+        public readonly string I10 = SqlSrv.Switch();
+        public readonly string Db = SqlSrv.NewDb("S");
+        public readonly string OwnerName = Site.NewName("sqo");
+        public readonly Site Owner;
+
+        public SqlSiteFixture()
+        {
+            SqlSrv.Install(Db, "1", "0");
+            var s = new Site();
+            SqlSrv.CreateTables(s);
+            for (int g = 1; g <= 16; g++) Assert.Contains("所有数据转换完成！", SqlSrv.Copy(s, "MDB", g));
+            Assert.DoesNotContain("系统接管", s.Post(SqlSrv.Admin, Admins.With(SqlSrv.Core(Db, "0", "0"), "A", "D1_4")));
+            s.Post(SqlSrv.Admin, "A", "D1_2_2", "OK", "Y");
+            Owner = SqlSrv.Owner(OwnerName);
+            Assert.Equal(OwnerName, SqlSrv.Query(Db, "select U1_1 from P_QZ_U1 where U1_1='" + OwnerName + "'"));
+        }
+
+        public void Dispose() { SqlSrv.Restore(I10); }
+    }
+
+    // With the site on SQL Server: A17, and each distinct _SQL branch a member, forum or admin list takes.
+    public class SqlServerSiteTests : IClassFixture<SqlSiteFixture>
+    {
+        const string U = "AspxOS_User.aspx";
+        const string Admin = SqlSrv.Admin;
+        readonly SqlSiteFixture f;
+        public SqlServerSiteTests(SqlSiteFixture f) { this.f = f; }
+
+        [Fact]
+        public void A17_RebuildLiveForumTablesFromTheArchiveAndRecount()
+        {
+            string board = SqlSrv.Query(f.Db, "select top 1 B1_ID from P_QZ_B1 where B1_5='B' and SubID<>0 order by B1_ID");
+            const string c = "B6_ID,SubID,B1_ID,U1_1,U1_1_2,B6_1,B6_2,B6_3,B6_3_2,B6_4,B6_5,B6_6,B6_7,B6_8,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_18,B6_19,B6_20,B6_21";
+            string v = ",'" + f.OwnerName + "','" + f.OwnerName + "','2026-10-05 07:00:00','2026-10-05 07:20:00',4,1,'N','1','','0','2026-10-05 07:20:00','N','N','N',0,'3',";
+            SqlSrv.Query(f.Db, "insert into P_QZ_B3(" + c + ") values(9101,0," + board + v + "'存档主题','存档正文','127.0.0.1',12,'','','Y','N')");
+            SqlSrv.Query(f.Db, "insert into P_QZ_B3(" + c + ") values(9102,9101," + board + v + "'存档回复','回复正文','127.0.0.1',12,'','','Y','N')");
+            var s = f.Owner;
+            Assert.Contains("1.整理论坛贴子", s.Get(Admin + "?A=D2_2_5"));
+            string page = s.Post(Admin, "A", "D2_2_6", "Sel", "1");
+            for (int n = 0; n < 30; n++)
+            {
+                Match m = Regex.Match(page, "url=(AspxOS_Admin\\.aspx\\?A=D2_2_6[^']*)'");
+                if (!m.Success) break;
+                page = s.Get(m.Groups[1].Value);
+            }
+            Assert.Contains("所有数据整理完！", page);
+            Assert.Equal("9101|0|存档主题\n9102|9101|存档回复", SqlSrv.Query(f.Db, "select B6_ID,SubID,B6_14 from P_QZ_B6 where B6_ID>9100 order by B6_ID"));
+            Assert.Equal("9101|存档主题", SqlSrv.Query(f.Db, "select B6_ID,B6_14 from P_QZ_B2 where B6_ID=9101"));
+            Assert.Contains("数据已统计完！", s.Post(Admin, "A", "D2_2_6", "Sel", "2"));
+            Assert.Equal("9101|存档主题", SqlSrv.Query(f.Db, "select B6_ID,B12_1 from P_QZ_B12 where B1_ID=" + board));
+            Assert.Equal(SqlSrv.Query(f.Db, "select count(*) from P_QZ_B3 where B1_ID=" + board),
+                SqlSrv.Query(f.Db, "select B13_3 from P_QZ_B13 where B13_1='" + board + "' and B13_2='2'"));
+        }
+
+        [Fact]
+        public void Sql_Mailbox()
+        {
+            string a = Site.NewName("sma"), b = Site.NewName("smb");
+            var sa = Admins.Register(a); var sb = Admins.Register(b);
+            sa.Post(U, "A", "D1_4_1", "U1_1_2", b, "U7_1", "库信" + a, "U7_2", "[u]在SQL里[/u]", "U1_1", a);
+            Assert.Contains("库信" + a, sb.Get(U + "?A=D1_4"));
+            Assert.Contains("库信" + a, sa.Get(U + "?A=D1_4_8"));
+            Assert.NotEqual("0", SqlSrv.Query(f.Db, "select count(*) from P_QZ_U7 where U7_1='库信" + a + "'"));
+        }
+
+        [Fact]
+        public void Sql_Favourites()
+        {
+            string n = Site.NewName("sfv");
+            var s = Admins.Register(n);
+            s.Post(U, "A", "D1_5_2", "U4_1N", "库类" + n.Substring(3), "U1_1", n);
+            string id = Regex.Match(s.Get(U + "?A=D1_5"), "<option value='(\\d+)'>库类" + n.Substring(3) + "</option>").Groups[1].Value;
+            Assert.NotEqual("", id);
+            s.Post(U, "A", "D1_5_1", "U4_1", "http://sql.example/", "U4_2", "库站", "U4_1_2", id, "U1_1", n);
+            Assert.Contains("库站", s.Get(U + "?A=D1_5"));
+            Assert.Contains("http://sql.example/", s.Get(U + "?A=D1_5&U4_1_2=" + id));
+        }
+
+        [Fact]
+        public void Sql_AddressBook()
+        {
+            string n = Site.NewName("sab");
+            var s = Admins.Register(n);
+            s.Post(U + "?A=D1_6_1", "U5_1", "钱七", "U5_2", "13611112222", "U5_3", "杭州", "U1_1", n);
+            string list = s.Get(U + "?A=D1_6");
+            Assert.Contains("钱七", list);
+            Assert.Contains("13611112222", list);
+        }
+
+        [Fact]
+        public void Sql_Notebook()
+        {
+            string n = Site.NewName("snb");
+            var s = Admins.Register(n);
+            s.Post(U + "?A=D1_7_1", "U6_1", "库中笔记", "U6_2", "[i]三点开会[/i]", "U1_1", n);
+            string list = s.Get(U + "?A=D1_7");
+            Assert.Contains("库中笔记", list);
+            string id = Regex.Match(list, "ID=(\\d+)").Groups[1].Value;
+            Assert.Contains("<i>三点开会</i>", s.Get(U + "?A=D1_7_2&ID=" + id));
+        }
+
+        [Fact]
+        public void Sql_Ranking()
+        {
+            string n = Site.NewName("srk");
+            Admins.Register(n);
+            string js = new Site().Get(U + "?A=D2_1&TopNum=97&TopType=1&dy_bt=" + Uri.EscapeDataString("积分榜") + "&URL=AspxOS_User.aspx");
+            Assert.StartsWith("document.write(\"<table class=DY_TOP_TB", js.Trim());
+            Assert.Contains("积分榜", js);
+            Assert.Contains("LookUser=" + n, js);
+        }
+
+        [Fact]
+        public void Sql_AdminLists()
+        {
+            var s = f.Owner;
+            Assert.Contains(f.OwnerName, s.Get(Admin + "?A=D1_3_1"));                       // D1_3_3_SQL
+            Assert.Contains(f.OwnerName, s.Get(Admin + "?A=D1_6"));                         // D1_6_1_SQL
+            Assert.Contains(f.OwnerName, s.Post(Admin, "A", "D1_7_1", "S1_1", "A3", "MSG", "3", "MSG2", "A1"));   // D1_7_1_SQL
+            Assert.Contains(f.OwnerName, s.Get(Admin + "?A=D1_6_3"));                       // D1_6_3_SQL
+            string ip = "10.9.8." + (DateTime.Now.Ticks % 200 + 1);
+            s.Post(Admin, "A", "D1_6_8", "U8_1", "H5", "U8_2", "3", "IP", ip);
+            Assert.Contains(ip, s.Get(Admin + "?A=D1_6_IP"));                               // D1_6_IP_SQL
+            Assert.Contains("模 板 列 表", s.Post(Admin, "A", "D2_1_4", "S1_1", "U", "MSG", "3"));   // D2_1_5_SQL
+            string code = SqlSrv.NewDb("w").Substring(0, 8);
+            s.Post(Admin, "A", "D4_1_2", "W1_1", "库页", "W1_2", code, "W1_4", "<u>sql</u>");
+            Assert.Contains(code, s.Get(Admin + "?A=D4_1"));                                // D4_1_SQL
+            s.Post(Admin, "A", "D2_4_1", "W2_1", "库链", "W2_2", "<a href=http://sql.example>库链</a>", "W2_3", "0", "W2_5", "3", "W2_4", "1");
+            Assert.Contains("库链", s.Get(Admin + "?A=D2_4&W2_4=1"));                        // D2_4_SQL
+            string name = "库区" + code.Substring(5);
+            s.Post(Admin, "A", "D3_1_1", "B1_1", name, "B1_2", "7", "B1_3", "Y", "B1_4", "Y", "B1_5", "B");
+            Assert.Contains(name, s.Get(Admin + "?A=D3_1&B1_5=B"));                         // D3_1_SQL
+            string child = SqlSrv.Query(f.Db, "select top 1 B1_1 from P_QZ_B1 where B1_5='B' and SubID<>0 order by B1_ID");
+            Assert.Contains(">" + child + "<", s.Get(Admin + "?A=D3_1&B1_5=B"));           // D3_1_Sub_SQL
+            string id = SqlSrv.Query(f.Db, "select B1_ID from P_QZ_B1 where B1_1='" + name + "'");
+            SqlSrv.Query(f.Db, "insert into P_QZ_BT1(B1_ID,BT1_1,BT1_2,BT1_3) values(" + id + ",'B_12','" + f.OwnerName + "','')");
+            Assert.Contains(f.OwnerName, s.Get(Admin + "?A=D3_1_2_L&B1_ID=" + id + "&B1_5=B"));   // D3_1_Tools_SQL
+        }
+    }
 }
