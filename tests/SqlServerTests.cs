@@ -395,5 +395,85 @@ namespace AspxOS.Tests
             SqlSrv.Query(f.Db, "insert into P_QZ_BT1(B1_ID,BT1_1,BT1_2,BT1_3) values(" + id + ",'B_12','" + f.OwnerName + "','')");
             Assert.Contains(f.OwnerName, s.Get(Admin + "?A=D3_1_2_L&B1_ID=" + id + "&B1_5=B"));   // D3_1_Tools_SQL
         }
+    
+        const string B = "AspxOS_BBS.aspx";
+
+        // the n-th board of the forum (a child board of the seed)
+        string Board(int n)
+        {
+            return SqlSrv.Query(f.Db, "select B1_ID from P_QZ_B1 where B1_5='B' and SubID<>0 order by B1_ID").Split('\n')[n];
+        }
+
+        // the owner posts a new topic; its B6_ID on SQL Server
+        string Topic(string board, string title, string body)
+        {
+            f.Owner.Post(B, "A", "D1_3_1", "T", board, "SelCZ", "SendNew", "SelCZ_T", "", "SelCZ_T2", "", "B1", title, "story", body,
+                "Code", "", "B3", "0", "B4", "", "B8", "", "btC", "", "BQ", "1", "TypeTP", "", "TP_TXT", "");
+            string id = SqlSrv.Query(f.Db, "select B6_ID from P_QZ_B6 where B6_14='" + title + "'");
+            Assert.NotEqual("", id);
+            return id;
+        }
+
+        [Fact]
+        public void Sql_TopicList()
+        {
+            string t = "库表题" + Site.NewName("").Substring(6);
+            Topic(Board(0), t, "列表正文");
+            Assert.Contains(t, new Site().Get(B + "?A=D1_2&T=" + Board(0)));
+        }
+
+        [Fact]
+        public void Sql_ReadTopic()
+        {
+            string t = "库读题" + Site.NewName("").Substring(6);
+            string id = Topic(Board(0), t, "[b]读到库中正文[/b]");
+            string p = new Site().Get(B + "?A=D1_4&T=" + Board(0) + "&TD=" + id);
+            Assert.Contains(t, p);
+            Assert.Contains("<b>读到库中正文</b>", p);
+        }
+
+        [Fact]
+        public void Sql_Preview()
+        {
+            string id = Topic(Board(0), "库览题" + Site.NewName("").Substring(6), "预览库中正文");
+            string p = new Site().Post(B, "A", "D1_7_1", "TD", id, "T", Board(0));
+            Assert.Contains("parent.BT_" + id + ".innerHTML=", p);
+            Assert.Contains("预览库中正文", p);
+        }
+
+        [Fact]
+        public void Sql_SmallNotices()
+        {
+            string t = "库报" + Site.NewName("").Substring(8);
+            f.Owner.Post(B, "A", "D1_5_1", "T", Board(0), "B1", t, "story", "小字报库中正文");
+            Assert.Equal(t, SqlSrv.Query(f.Db, "select B11_1 from P_QZ_B11 where B11_1='" + t + "'"));
+            Assert.Contains(t, new Site().Get(B + "?A=D1_2&T=" + Board(0)));
+        }
+
+        [Fact]
+        public void Sql_FilePicker()
+        {
+            string n = Site.NewName("sfp");
+            var s = Admins.Register(n);
+            string form = s.Get("AspxOS_UpLoad.aspx?A=BBS");
+            Func<string, string> field = k => Regex.Match(form, "name=\"" + k + "\" id=\"" + k + "\" value=\"([^\"]*)\"").Groups[1].Value;
+            var gif = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAIBRAA7");
+            s.PostFile("AspxOS_UpLoad.aspx?A=BBS", "UpFileName", "ku.gif", gif,
+                "__VIEWSTATE", field("__VIEWSTATE"), "__EVENTVALIDATION", field("__EVENTVALIDATION"), "Up", "上 传");
+            string path = SqlSrv.Query(f.Db, "select B9_1 from P_QZ_B9 where U1_1='" + n + "'");
+            Assert.NotEqual("", path);
+            Assert.Contains(path, s.Get(B + "?A=D1_9&Sel=1"));
+        }
+
+        [Fact]
+        public void Sql_ReviewQueue()
+        {
+            string t = "库审题" + Site.NewName("").Substring(6);
+            string id = Topic(Board(1), t, "待审库中正文");
+            SqlSrv.Query(f.Db, "update P_QZ_B6 set B6_7='5' where B6_ID=" + id);     // held for review, as review mode 9_32=0 leaves it
+            Assert.Contains(t, f.Owner.Get(B + "?A=D2_5&T=" + Board(1)));
+            f.Owner.Post(B, "A", "D2_5_1", "Sel", "Pass", "B6_ID", id);
+            Assert.Equal("1", SqlSrv.Query(f.Db, "select B6_7 from P_QZ_B6 where B6_ID=" + id));
+        }
     }
 }
