@@ -300,7 +300,7 @@ using AspxOS_Tools;
             StringBuilder out1 = new StringBuilder();
             StringBuilder out2 = new StringBuilder();
             int iClassNo = 0;
-            String PageNameNB = "D1_3";
+            String PageNameNB = "D1_3&TD=" + pNX.ckw2("TD");
 
             String D1_2, D1_1, D1_3, D1_5, D1_14, D1_13, D1_15;
 

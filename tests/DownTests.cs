@@ -64,12 +64,15 @@ namespace AspxOS.Tests
                 foreach (int n in new[] { 1, 2, 3, 4, 9 }) Assert.Contains("所有数据转换完成", SqlSrv.Copy(boss, "MDB", n));
                 SqlSrv.Install(db, "0", i10);
 
-                Submit(m, id[1], name);
-                Assert.Equal(id[1], SqlSrv.Query(db, "select B1_ID from P_QZ_D1 where D1_1='" + name + "'"));
-                string list = m.Get(Down + "?A=D1_3&TD=" + id[0]);
-                Assert.Contains("<td>" + name + "</td><td>简介" + name + "</td>", list);
+                for (int i = 1; i <= 13; i++) Submit(m, id[1], name + "_" + i);
+                Assert.Equal(id[1], SqlSrv.Query(db, "select B1_ID from P_QZ_D1 where D1_1='" + name + "_1'"));
+                string list = m.Get(Down + "?A=D1_3&TD=" + id[0]);               // the category and its sub-categories
+                Assert.Contains("<td>" + name + "_13</td><td>简介" + name + "_13</td>", list);
+                Assert.DoesNotContain(name + "_1<", list);
                 Assert.Contains(">" + sub + "</a>", list);                              // 子类名称
-                Assert.Contains("共1条 每页12条", list);                                 // pager D/6
+                Assert.Contains("共13条 每页12条 第1/2页", list);                         // pager D/6
+                string next = Id(list, "href=\"(AspxOS_Down\\.aspx\\?A=D1_3&TD=" + id[0] + "&NextPage=1)\"");
+                Assert.Contains("<td>" + name + "_1</td>", m.Get(next));
             }
             finally { SqlSrv.Restore(i10); }
         }
