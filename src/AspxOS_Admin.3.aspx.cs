@@ -97,15 +97,16 @@ namespace AspxOS_EvviTor
                         B6_14 = pnx.strLen(B6_14, 50);
                         B6_16 = "";
 
-                        Str = "insert into P_QZ_B3(B6_1,B6_2,B6_3,B6_4,B6_5,B6_6,B6_7,B6_8,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_18,B6_19,B6_20,B6_21,B6_3_2,SubID,B1_ID,U1_1,U1_1_2) values('" + B6_1 + "','" + B6_2 + "'," + B6_3 + ",'" + B6_4 + "','" + B6_5 +
+                        String B6_ID = (Convert.ToDecimal("0" + pnx.GetDB("select top 1 B6_ID from P_QZ_B3 order by B6_ID DESC", "B6_ID")) + 1).ToString("0");
+                        Str = "insert into P_QZ_B3(B6_1,B6_2,B6_3,B6_4,B6_5,B6_6,B6_7,B6_8,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_18,B6_19,B6_20,B6_21,B6_3_2,SubID,B1_ID,U1_1,U1_1_2,B6_ID) values('" + B6_1 + "','" + B6_2 + "'," + B6_3 + ",'" + B6_4 + "','" + B6_5 +
                             "','" + B6_6 + "','" + B6_7 + "','" + B6_8 + "','" + B6_9 + "','" + B6_10 + "','" + B6_11 + "'," + B6_12 +
                             ",'" + B6_13 + "','" + B6_14 + "','" + pnx.strLen(Word, 250) + "','" + B6_16 + "'," + B6_17 +
-                            ",'" + B6_18 + "','" + B6_19 + "','" + B6_20 + "','" + B6_21 + "'," + B6_3_2 + "," + SubID + "," + B1_ID + ",'" + U1_1 + "','" + U1_1_2 + "')";
+                            ",'" + B6_18 + "','" + B6_19 + "','" + B6_20 + "','" + B6_21 + "'," + B6_3_2 + "," + SubID + "," + B1_ID + ",'" + U1_1 + "','" + U1_1_2 + "'," + B6_ID + ")";
                         pnx.WriteDB(Str);
 
                         if (Convert.ToInt32(B6_17) > 250)
                         {
-                            Str = "select top 1 B6_ID from P_QZ_B6 order by B6_ID DESC";
+                            Str = "select top 1 B6_ID from P_QZ_B3 order by B6_ID DESC";
                             String Doc = pnx.GetDB(Str, "B6_ID");
                             Str = "insert into P_QZ_B5(B6_ID,B5_1) values(" + Doc + ",'" + Word + "')";
                             pnx.WriteDB(Str);
@@ -113,7 +114,7 @@ namespace AspxOS_EvviTor
 
                         Max = Max + 1;
 
-                        Str = "select top 1 B6_ID from P_QZ_B6 order By B6_ID DESC";
+                        Str = "select top 1 B6_ID from P_QZ_B3 order By B6_ID DESC";
                         SubID = pnx.GetDB(Str, "B6_ID");
                         B6_3 = "0";
                         Str = "select * from bbs_data,bbs_forum where bbs_forum.forum_id=bbs_data.forum_id and topic='' and reply_id=" + ReplyID + "  order by id DESC";
@@ -145,9 +146,10 @@ namespace AspxOS_EvviTor
                                 B6_21 = "";
                                 B6_16 = "";
                                 B6_14 = pnx.strLen(B6_14, 50);
-                                Str = "insert into P_QZ_B3(B6_1,B6_2,B6_3,B6_4,B6_5,B6_6,B6_7,B6_8,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_18,B6_19,B6_20,B6_21,B6_3_2,SubID,B1_ID,U1_1,U1_1_2) values('" + B6_1 + "','" + B6_2 + "'," + B6_3 + ",'" + B6_4 +
+                                B6_ID = (Convert.ToDecimal("0" + pnx.GetDB("select top 1 B6_ID from P_QZ_B3 order by B6_ID DESC", "B6_ID")) + 1).ToString("0");
+                                Str = "insert into P_QZ_B3(B6_1,B6_2,B6_3,B6_4,B6_5,B6_6,B6_7,B6_8,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_18,B6_19,B6_20,B6_21,B6_3_2,SubID,B1_ID,U1_1,U1_1_2,B6_ID) values('" + B6_1 + "','" + B6_2 + "'," + B6_3 + ",'" + B6_4 +
                                     "','" + B6_5 + "','" + B6_6 + "','" + B6_7 + "','" + B6_8 + "','" + B6_9 + "','" + B6_10 + "','" + B6_11 + "'," + B6_12 + ",'" + B6_13 + "','" + B6_14 + "','" + pnx.strLen(Word, 250) +
-                                    "','" + B6_16 + "'," + B6_17 + ",'" + B6_18 + "','" + B6_19 + "','" + B6_20 + "','" + B6_21 + "'," + B6_3_2 + ",'" + SubID + "'," + B1_ID + ",'" + U1_1 + "','" + U1_1_2 + "')";
+                                    "','" + B6_16 + "'," + B6_17 + ",'" + B6_18 + "','" + B6_19 + "','" + B6_20 + "','" + B6_21 + "'," + B6_3_2 + ",'" + SubID + "'," + B1_ID + ",'" + U1_1 + "','" + U1_1_2 + "'," + B6_ID + ")";
                                 pnx.WriteDB(Str);
                                 if (Convert.ToInt32(B6_17) > 250)
                                 {
@@ -485,9 +487,10 @@ namespace AspxOS_EvviTor
                         B6_21 = "";
                         B6_16 = "";
                         B6_14 = pnx.strLen(B6_14, 50);
-                        Str = "insert into P_QZ_B3(B6_1,B6_2,B6_3,B6_4,B6_5,B6_6,B6_7,B6_8,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_18,B6_19,B6_20,B6_21,B6_3_2,SubID,B1_ID,U1_1,U1_1_2) values('" + B6_1 + "','" + B6_2 + "'," + B6_3 + ",'" + B6_4 +
+                        String B6_ID = (Convert.ToDecimal("0" + pnx.GetDB("select top 1 B6_ID from P_QZ_B3 order by B6_ID DESC", "B6_ID")) + 1).ToString("0");
+                        Str = "insert into P_QZ_B3(B6_1,B6_2,B6_3,B6_4,B6_5,B6_6,B6_7,B6_8,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_18,B6_19,B6_20,B6_21,B6_3_2,SubID,B1_ID,U1_1,U1_1_2,B6_ID) values('" + B6_1 + "','" + B6_2 + "'," + B6_3 + ",'" + B6_4 +
                             "','" + B6_5 + "','" + B6_6 + "','" + B6_7 + "','" + B6_8 + "','" + B6_9 + "','" + B6_10 + "','" + B6_11 + "'," + B6_12 + ",'" + B6_13 + "','" + B6_14 + "','" + pnx.strLen(B6_15, 250) +
-                            "','" + B6_16 + "'," + B6_17 + ",'" + B6_18 + "','" + B6_19 + "','" + B6_20 + "','" + B6_21 + "'," + B6_3_2 + "," + SubID + "," + B1_ID + ",'" + U1_1 + "','" + U1_1_2 + "')";
+                            "','" + B6_16 + "'," + B6_17 + ",'" + B6_18 + "','" + B6_19 + "','" + B6_20 + "','" + B6_21 + "'," + B6_3_2 + "," + SubID + "," + B1_ID + ",'" + U1_1 + "','" + U1_1_2 + "'," + B6_ID + ")";
                         pnx.WriteDB(Str);
                         Max = Max + 1;
                         Str = "select top 1 B6_ID from P_QZ_B3 where SubID=0 order by B6_ID DESC";
@@ -524,9 +527,10 @@ namespace AspxOS_EvviTor
                                 B6_20 = "";
                                 B6_21 = "";
                                 B6_16 = "";
-                                Str = "insert into P_QZ_B3(B6_1,B6_2,B6_3,B6_4,B6_5,B6_6,B6_7,B6_8,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_18,B6_19,B6_20,B6_21,B6_3_2,SubID,B1_ID,U1_1,U1_1_2) values('" + B6_1 + "','" + B6_2 + "'," + B6_3 + ",'" + B6_4 +
+                                B6_ID = (Convert.ToDecimal("0" + pnx.GetDB("select top 1 B6_ID from P_QZ_B3 order by B6_ID DESC", "B6_ID")) + 1).ToString("0");
+                                Str = "insert into P_QZ_B3(B6_1,B6_2,B6_3,B6_4,B6_5,B6_6,B6_7,B6_8,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_18,B6_19,B6_20,B6_21,B6_3_2,SubID,B1_ID,U1_1,U1_1_2,B6_ID) values('" + B6_1 + "','" + B6_2 + "'," + B6_3 + ",'" + B6_4 +
                                     "','" + B6_5 + "','" + B6_6 + "','" + B6_7 + "','" + B6_8 + "','" + B6_9 + "','" + B6_10 + "','" + B6_11 + "'," + B6_12 + ",'" + B6_13 + "','" + B6_14 + "','" + pnx.strLen(B6_15, 250) +
-                                    "','" + B6_16 + "'," + B6_17 + ",'" + B6_18 + "','" + B6_19 + "','" + B6_20 + "','" + B6_21 + "'," + B6_3_2 + "," + SubID + "," + B1_ID + ",'" + U1_1 + "','" + U1_1_2 + "')";
+                                    "','" + B6_16 + "'," + B6_17 + ",'" + B6_18 + "','" + B6_19 + "','" + B6_20 + "','" + B6_21 + "'," + B6_3_2 + "," + SubID + "," + B1_ID + ",'" + U1_1 + "','" + U1_1_2 + "'," + B6_ID + ")";
                                 pnx.WriteDB(Str);
                                 if (Convert.ToInt32(B6_17) > 250)
                                 {

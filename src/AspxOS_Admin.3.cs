@@ -75,7 +75,7 @@ namespace AspxOS_EvviTor
 			
 			//-------------
 			SB.Append("<style>body{font-size:12px}</style><body oncontextmenu='return false'>");
-			TestSQL(ref DB,ref EM);
+			if(pnx.SelSQL()=="0")TestSQL(ref DB,ref EM);
 			SB.Append(EM);
 			if(DB=="N")
 			{
@@ -371,7 +371,7 @@ namespace AspxOS_EvviTor
 				Response.End();
 			}
 
-			SQL="select count(*) as c from P_QZ_B6 where B1_ID="+Where;
+			SQL="select count(*) as c from P_QZ_B3 where SubID=0 and B1_ID="+Where;
 			AllDB=Convert.ToInt32(pnx.GetMdbMax(SQL));
 			if(Begin>=AllDB)
 			{
@@ -379,7 +379,7 @@ namespace AspxOS_EvviTor
 				AllDB=0;
 				return;
 			}		
-			SQL= "select * from P_QZ_B6 where B1_ID="+Where+" order by B6_ID DESC";
+			SQL= "select * from P_QZ_B3 where SubID=0 and B1_ID="+Where+" order by B6_ID DESC";
 			MyConnection.Open();
 			OleDbCommand MyCommand = new OleDbCommand(SQL, MyConnection);
 			MyReader = MyCommand.ExecuteReader();
@@ -425,7 +425,7 @@ namespace AspxOS_EvviTor
 						pnx.WriteMdb(SQL);
 
 						SQL= "insert into P_QZ_B2(B6_ID,U1_1,B6_1,B6_14,B6_15) values("+B6_ID+",'"+SqlStr(U1_1)+"','"+SqlStr(B6_1)+"','"+SqlStr(B6_14)+"','"+SqlStr(B6_15)+"')";
-						pnx.WriteSql(SQL);
+						pnx.WriteMdb(SQL);
 						SQL= "select * from P_QZ_B3 where SubID="+B6_ID;
 						MyConnection2.Open();
 						MyCommand2 = new OleDbCommand(SQL, MyConnection2);
@@ -460,9 +460,9 @@ namespace AspxOS_EvviTor
 							U1_1=MyReader2["U1_1"].ToString();
 							U1_1_2=MyReader2["U1_1_2"].ToString();
 							SQL= "insert into P_QZ_B6(B6_1,B6_2,B6_3,B6_4,B6_5,B6_6,B6_7,B6_8,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_18,B6_19,B6_20,B6_21,B6_3_2,SubID,B1_ID,U1_1,U1_1_2,B6_ID) values('"+SqlStr(B6_1)+"','"+SqlStr(B6_2)+"',"+B6_3+",'"+SqlStr(B6_4)+"','"+SqlStr(B6_5)+"','"+SqlStr(B6_6)+"','"+SqlStr(B6_7)+"','"+SqlStr(B6_8)+"','"+SqlStr(B6_9)+"','"+SqlStr(B6_10)+"','"+SqlStr(B6_11)+"',"+B6_12+",'"+SqlStr(B6_13)+"','"+SqlStr(B6_14)+"','"+SqlStr(B6_15)+"','"+SqlStr(B6_16)+"',"+B6_17+",'"+SqlStr(B6_18)+"','"+SqlStr(B6_19)+"','"+SqlStr(B6_20)+"','"+SqlStr(B6_21)+"',"+B6_3_2+","+SubID+","+B1_ID+",'"+SqlStr(U1_1)+"','"+SqlStr(U1_1_2)+"',"+B6_ID+")";
-							pnx.WriteSql(SQL);
+							pnx.WriteMdb(SQL);
 							SQL= "insert into P_QZ_B2(B6_ID,U1_1,B6_1,B6_14,B6_15) values("+B6_ID+",'"+SqlStr(U1_1)+"','"+SqlStr(B6_1)+"','"+SqlStr(B6_14)+"','"+SqlStr(B6_15)+"')";
-							pnx.WriteSql(SQL);
+							pnx.WriteMdb(SQL);
 						}
 						MyConnection2.Close();
 						Max+=1;
