@@ -23,13 +23,17 @@ namespace AspxOS.Tests
         /// <summary>A foreign forum: its kind (Sel), the tables and columns its importer reads, and what must arrive.</summary>
         class Source
         {
-            public string Sel, Sql, Root, Child, Topic, Reply;
+            public string Sel, Sql, Root, Child, Topic;
+            public string[] Texts; // shown when the topic is read
             public string[] Users;
         }
 
+        // a body over 250 bytes goes to P_QZ_B5 under the post's ID
+        static readonly string Long = string.Join("", System.Linq.Enumerable.Repeat("长文", 100)) + "完";
+
         static readonly Source DV = new Source
         {
-            Sel = "1", Users = new[] { "dvuser1", "dvuser2" }, Root = "动网根版", Child = "动网子版", Topic = "动网主题", Reply = "动网回复内容",
+            Sel = "1", Users = new[] { "dvuser1", "dvuser2" }, Root = "动网根版", Child = "动网子版", Topic = "动网主题", Texts = new[] { "动网回复内容" },
             Sql = "create table Dv_User(UserID integer primary key, UserName text, UserPassword text, UserEmail text, lastlogin datetime, UserLastIP text, UserSex int);" +
                 "insert into Dv_User(UserName,UserPassword,UserEmail,lastlogin,UserLastIP,UserSex) values('dvuser1','0123456789abcdef','d1@example.com','2005-03-04 10:11:12','10.0.0.1',1),('dvuser2','fedcba9876543210','d2@example.com','2005-03-05 10:11:12','10.0.0.2',0);" +
                 "create table Dv_Board(boardid integer primary key, BoardType text, orders int, ParentID int);" +
@@ -40,7 +44,7 @@ namespace AspxOS.Tests
 
         static readonly Source Lead = new Source
         {
-            Sel = "2", Users = new[] { "leaduser1", "leaduser2" }, Root = "Lead根版", Child = "Lead子版", Topic = "Lead主题", Reply = "Lead回复内容",
+            Sel = "2", Users = new[] { "leaduser1", "leaduser2" }, Root = "Lead根版", Child = "Lead子版", Topic = "Lead主题", Texts = new[] { "Lead回复内容" },
             Sql = "create table LeadBBS_User(ID integer primary key, UserName text, Pass text, Mail text, IP text, Sex text);" +
                 "insert into LeadBBS_User(UserName,Pass,Mail,IP,Sex) values('leaduser1','p1','l1@example.com','10.0.0.1','男'),('leaduser2','p2','l2@example.com','10.0.0.2','女');" +
                 "create table LeadBBS_Boards(BoardID integer primary key, BoardName text, OrderID int, ParentBoard int);" +
@@ -51,7 +55,7 @@ namespace AspxOS.Tests
 
         static readonly Source XP = new Source
         {
-            Sel = "3", Users = new[] { "xpuser1", "xpuser2" }, Root = "XP根版", Child = "XP子版", Topic = "XP主题", Reply = "XP回复内容",
+            Sel = "3", Users = new[] { "xpuser1", "xpuser2" }, Root = "XP根版", Child = "XP子版", Topic = "XP主题", Texts = new[] { "XP回复内容" },
             Sql = "create table [user](ID integer primary key, UserName text, userpass text, regtime datetime, usermail text, sign text, userqq text, posttopic int, goodtopic int, Sex text);" +
                 "insert into [user](UserName,userpass,regtime,usermail,sign,userqq,posttopic,goodtopic,Sex) values('xpuser1','p1','2005-03-04 10:11:12','x1@example.com','签名','10001',1,0,'male'),('xpuser2','p2','2005-03-05 10:11:12','x2@example.com','','10002',0,0,'female');" +
                 "create table bbsconfig(ID integer primary key, bbsname text, SortNum int, followid int, hide int);" +
@@ -64,7 +68,7 @@ namespace AspxOS.Tests
 
         static readonly Source JK = new Source
         {
-            Sel = "4", Users = new[] { "jkuser1", "jkuser2" }, Root = "JK根版", Child = "JK子版", Topic = "JK主题", Reply = "JK回复内容",
+            Sel = "4", Users = new[] { "jkuser1", "jkuser2" }, Root = "JK根版", Child = "JK子版", Topic = "JK主题", Texts = new[] { "JK主题内容" + Long, "JK回复内容" + Long },
             Sql = "create table user_data(id integer primary key, UserName text, password text, tim datetime, email text, last_tim datetime, qq text, Sex text);" +
                 "insert into user_data(UserName,password,tim,email,last_tim,qq,Sex) values('jkuser1','p1','2005-03-04 10:11:12','j1@example.com','2005-03-06 10:11:12','10001','true'),('jkuser2','p2','2005-03-05 10:11:12','j2@example.com','2005-03-06 10:11:12','10002','false');" +
                 "create table bbs_class(class_id integer primary key, class_name text, class_order int);" +
@@ -72,7 +76,7 @@ namespace AspxOS.Tests
                 "create table bbs_forum(forum_id integer primary key, class_id int, forum_name text, forum_order int);" +
                 "insert into bbs_forum values(1,1,'JK子版',1);" +
                 "create table bbs_data(id integer primary key, forum_id int, reply_id int, UserName text, topic text, word text, tim datetime);" +
-                "insert into bbs_data values(1,1,1,'jkuser1','JK主题','JK主题内容','2005-03-04 10:11:12'),(2,1,1,'jkuser2','','JK回复内容','2005-03-04 11:11:12');"
+                "insert into bbs_data values(1,1,1,'jkuser1','JK主题','JK主题内容" + Long + "','2005-03-04 10:11:12'),(2,1,1,'jkuser2','','JK回复内容" + Long + "','2005-03-04 11:11:12');"
         };
 
         /// <summary>Posts a batch job and follows its refreshes; returns the last page.</summary>
@@ -138,7 +142,7 @@ namespace AspxOS.Tests
             Match topic = Regex.Match(board, "href=\"(AspxOS_BBS\\.aspx\\?A=D1_4&T=" + child + "&TD=\\d+[^\"]*)\">" + src.Topic);
             Assert.True(topic.Success, board);
             string read = new Site().Get(topic.Groups[1].Value);
-            Assert.Contains(src.Reply, read);
+            foreach (string t in src.Texts) Assert.Contains(t, read);
             Assert.Contains(src.Users[1], read);
         }
 
