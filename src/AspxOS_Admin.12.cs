@@ -330,6 +330,7 @@ namespace AspxOS_EvviTor
                     default:R.Append("<br>请选择被转换的数据库");Response.Write(R);REF("B");Response.End();break;
                 }
         }
+        REF("B");
         Look_MSG(ck_Sel,ck_MDB,ck_B1,R.ToString(),Max,TotalNum,ERR,Begin,G);
         }
         private string Temp_GL(string str)

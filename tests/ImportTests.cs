@@ -116,6 +116,7 @@ namespace AspxOS.Tests
             string file = SqlSrv.NewDb("src") + ".mdb";
             SqlSrv.Mdb(file, src.Sql);
             var s = new Site();
+            Assert.DoesNotContain(src.Root, s.Get("AspxOS_BBS.aspx?A=D1_1_tree"));
             Assert.Contains("name=Sel value='" + src.Sel + "'", s.Get(Admin + "?A=D2_3"));
             foreach (string what in new[] { "1", "2", "3" })
             {
@@ -124,26 +125,30 @@ namespace AspxOS.Tests
                 Assert.Contains("所有数据转换完成！", done);
                 Assert.True(done.Contains("有：<b>0</b>条记录没有转成功"), what + ": " + done);
             }
-            // an administrator of the imported site
+            string forumTree = s.Get("AspxOS_BBS.aspx?A=D1_1_tree");
+            Assert.Contains(src.Root, forumTree);
+            Assert.Contains(src.Child, forumTree);
+
+            // the posts wait in the archive table P_QZ_B3 (the forum reads it too); A17 copies them to the live P_QZ_B6
+            string child = query("select B1_ID from P_QZ_B1 where B1_1='" + src.Child + "'");
+            string live = "select count(*) from P_QZ_B6 where B1_ID=" + child;
+            Assert.Equal("0", query(live));
+            Assert.Contains("所有数据整理完！", Run(s, "D2_2_6", "Sel", "1"));
+            Assert.Equal("2", query(live));
+            string board = s.Get("AspxOS_BBS.aspx?A=D1_2&T=" + child);
+            Match topic = Regex.Match(board, "href=\"(AspxOS_BBS\\.aspx\\?A=D1_4&T=" + child + "&TD=\\d+[^\"]*)\">" + src.Topic);
+            Assert.True(topic.Success, board);
+            string read = s.Get(topic.Groups[1].Value);
+            foreach (string t in src.Texts) Assert.Contains(t, read);
+            Assert.Contains(src.Users[1], read);
+
+            // an administrator of the imported site finds the members and the boards in the console
             var owner = SqlSrv.Owner(Site.NewName("imp"));
             string members = owner.Post(Admin, "A", "D1_6_3");
             foreach (string u in src.Users) Assert.Contains(">" + u + "</a>", members);
             string tree = owner.Get(Admin + "?A=D3_1&B1_5=B");
-            Assert.Contains(src.Root, tree);
-            string child = Regex.Match(tree, "A=D3_1_2_L&B1_ID=(\\d+)&B1_5=B>" + src.Child + "</a>").Groups[1].Value;
-            Assert.NotEqual("", child);
-
-            // the posts wait in the archive table P_QZ_B3 (the forum reads it too); A17 copies them to the live P_QZ_B6
-            string live = "select count(*) from P_QZ_B6 where B1_ID=" + child;
-            Assert.Equal("0", query(live));
-            Assert.Contains("所有数据整理完！", Run(owner, "D2_2_6", "Sel", "1"));
-            Assert.Equal("2", query(live));
-            string board = new Site().Get("AspxOS_BBS.aspx?A=D1_2&T=" + child);
-            Match topic = Regex.Match(board, "href=\"(AspxOS_BBS\\.aspx\\?A=D1_4&T=" + child + "&TD=\\d+[^\"]*)\">" + src.Topic);
-            Assert.True(topic.Success, board);
-            string read = new Site().Get(topic.Groups[1].Value);
-            foreach (string t in src.Texts) Assert.Contains(t, read);
-            Assert.Contains(src.Users[1], read);
+            Assert.Contains(">" + src.Root + "</a>", tree);
+            Assert.Contains("B1_ID=" + child + "&B1_5=B>" + src.Child + "</a>", tree);
         }
 
         [Fact] public void A16_Dvbbs() { Import(DV, false); Import(DV, true); }
