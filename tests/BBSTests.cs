@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -10,7 +9,7 @@ using Xunit;
 namespace AspxOS.Tests
 {
     // Forum jobs B1-B16 over HTTP (seed boards: 1 社区广场 (root), 2 灌水乐园, 3 站务公告 (B_2 closed), 4 游客天地 (B_6 guests)).
-    // The administrator is the one the first-run steps make (AdminTests.Boss, 系统主管: every right);
+    // The administrator is the one the first-run steps make (Admins.Boss, 系统主管: every right);
     // a moderator is made through the admin console (board tool B_12).
     public class BBSTests
     {
@@ -25,10 +24,7 @@ namespace AspxOS.Tests
             return s;
         }
 
-        static Site Boss()
-        {
-            return (Site)typeof(AdminTests).GetMethod("Boss", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-        }
+        static Site Boss() { return Admins.Boss(); }
 
         static string Db(string sql)
         {
