@@ -174,8 +174,9 @@ namespace AspxOS.Tests
             Sel(a, "2", id, "19");
             Assert.NotEqual("2000-01-01 00:00:00", Db("select B6_2 from P_QZ_B6 where B6_ID=" + id));
             Assert.Contains("置顶了本贴", a.Get(F + "?A=D1_4&T=2&TD=" + id));
-            var m = Register(name + "f");
-            Assert.Contains("location.href", Sel(m, "2", id, "1"));
+            Assert.Contains("积分不够", Sel(Register(name + "f"), "2", id, "1"));
+            Sel(a, "2", id, "1");
+            Assert.Equal("1", Db("select count(*) from P_QZ_U6 where U1_1='" + Admins.BossName + "' and U6_2 like '%TD=" + id + "%'"));
         }
 
         [Fact]
