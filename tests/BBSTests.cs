@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -10,7 +9,7 @@ using Xunit;
 namespace AspxOS.Tests
 {
     // Forum jobs B1-B16 over HTTP (seed boards: 1 社区广场 (root), 2 灌水乐园, 3 站务公告 (B_2 closed), 4 游客天地 (B_6 guests)).
-    // The administrator is the one the first-run steps make (AdminTests.Boss, 系统主管: every right);
+    // The administrator is the one the first-run steps make (Admins.Boss, 系统主管: every right);
     // a moderator is made through the admin console (board tool B_12).
     public class BBSTests
     {
@@ -25,10 +24,7 @@ namespace AspxOS.Tests
             return s;
         }
 
-        static Site Boss()
-        {
-            return (Site)typeof(AdminTests).GetMethod("Boss", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-        }
+        static Site Boss() { return Admins.Boss(); }
 
         static string Db(string sql)
         {
@@ -178,8 +174,9 @@ namespace AspxOS.Tests
             Sel(a, "2", id, "19");
             Assert.NotEqual("2000-01-01 00:00:00", Db("select B6_2 from P_QZ_B6 where B6_ID=" + id));
             Assert.Contains("置顶了本贴", a.Get(F + "?A=D1_4&T=2&TD=" + id));
-            var m = Register(name + "f");
-            Assert.Contains("location.href", Sel(m, "2", id, "1"));
+            Assert.Contains("积分不够", Sel(Register(name + "f"), "2", id, "1"));
+            Sel(a, "2", id, "1");
+            Assert.Equal("1", Db("select count(*) from P_QZ_U6 where U1_1='" + Admins.BossName + "' and U6_2 like '%TD=" + id + "%'"));
         }
 
         [Fact]
