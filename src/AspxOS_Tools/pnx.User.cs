@@ -479,7 +479,8 @@ namespace AspxOS_Tools
             s = Regex.Replace(s, "\\[email\\](.*?)\\[/email\\]", m => "<a href='mailto:" + Ubb_Url(m.Groups[1].Value) + "'>" + m.Groups[1].Value + "</a>", O);
             s = Regex.Replace(s, "\\[flash\\](.*?)\\[/flash\\]", m => "<embed src='" + Ubb_Url(m.Groups[1].Value) + "' width=500 height=300 type='application/x-shockwave-flash'></embed>", O);
             s = Regex.Replace(s, "\\[rm=(\\d{1,4}),(\\d{1,4})\\](.*?)\\[/rm\\]", m => "<embed src='" + Ubb_Url(m.Groups[3].Value) + "' width=" + m.Groups[1].Value + " height=" + m.Groups[2].Value + " autostart=false></embed>", O);
-            return s.Replace("\r\n", "<br>").Replace("\n", "<br>");
+            //换行保留在<br>之后：投票贴按换行分开各个项目
+            return Regex.Replace(s, "\r?\n", "<br>\n");
         }
         #endregion
 
