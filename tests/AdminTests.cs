@@ -20,11 +20,7 @@ namespace AspxOS.Tests
         /// <summary>Registers a member; registration logs it in.</summary>
         public static Site Register(string name)
         {
-            var s = new Site();
-            string r = s.Post("AspxOS_User.aspx?A=D1_1_2", "LoginName", name, "LoginPwd", Pwd,
-                "EMail", name + "@example.com", "CName", "139" + DateTime.Now.Ticks.ToString().Substring(10));
-            Assert.Contains("注册成功", r);
-            return s;
+            return Site.Register(name, Pwd);
         }
 
         /// <summary>The core settings (D1_4 / install page fields) as the first-run steps leave them.</summary>

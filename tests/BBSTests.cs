@@ -16,24 +16,8 @@ namespace AspxOS.Tests
         const string F = "AspxOS_BBS.aspx";
         const string Admin = "AspxOS_Admin.aspx";
 
-        static Site Register(string name)
-        {
-            var s = new Site();
-            Assert.Contains("注册成功", s.Post("AspxOS_User.aspx?A=D1_1_2", "LoginName", name, "LoginPwd", "pass1234",
-                "EMail", name + "@example.com", "CName", "138" + DateTime.Now.Ticks.ToString().Substring(10)));
-            return s;
-        }
-
         static Site Boss() { return Admins.Boss(); }
 
-        static string Db(string sql)
-        {
-            var p = Process.Start(new ProcessStartInfo("sqlite3", "\"" + Path.Combine(Site.Root, "Data", "#AspxOS.MDB") + "\" \"" + sql + "\"")
-            { RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 });
-            string o = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return o.Trim();
-        }
 
         // writes a new topic (or a reply when topic is given) and returns its id; the anti-flood interval is 3 s
         static string Send(Site s, string T, string title, string story, string topic = "", params string[] more)
@@ -43,14 +27,14 @@ namespace AspxOS.Tests
             f.AddRange(more);
             Assert.Contains("发贴成功", s.Post(F, f.ToArray()));
             Thread.Sleep(3200);
-            return Db("select max(B6_ID) from P_QZ_B6");
+            return Site.Db("select max(B6_ID) from P_QZ_B6");
         }
 
         static string Topic(Site s, out string name, string T = "2", params string[] more)
         {
             name = Site.NewName("bm");
             string title = Site.NewName("主题");
-            return Send(Register(name), T, title, "内容" + title, "", more);
+            return Send(Site.Register(name), T, title, "内容" + title, "", more);
         }
 
         static string Sel(Site s, string T, string id, string sel)
@@ -76,7 +60,7 @@ namespace AspxOS.Tests
         {
             string name;
             string id = Topic(null, out name);
-            string title = Db("select B6_14 from P_QZ_B6 where B6_ID=" + id);
+            string title = Site.Db("select B6_14 from P_QZ_B6 where B6_ID=" + id);
             var s = new Site();
             string tiled = s.Get(F + "?A=index");
             Assert.Contains("社区广场", tiled);
@@ -90,7 +74,7 @@ namespace AspxOS.Tests
         {
             string name;
             string id = Topic(null, out name);
-            string title = Db("select B6_14 from P_QZ_B6 where B6_ID=" + id);
+            string title = Site.Db("select B6_14 from P_QZ_B6 where B6_ID=" + id);
             var s = new Site();
             Assert.Contains(title, s.Get(F + "?A=D1_2&T=2"));
             Assert.Contains(title, s.Post(F + "?ST=1", "A", "D1_2", "T", "2", "Search", title, "TT", "30"));
@@ -113,10 +97,10 @@ namespace AspxOS.Tests
         public void B5_ReadTopicWithRepliesAndShieldedText()
         {
             string name = Site.NewName("bm");
-            var s = Register(name);
+            var s = Site.Register(name);
             string id = Send(s, "2", Site.NewName("盾"), "受保护的正文", "", "B8", "Y");
             Send(s, "2", "", "第一条回复", id);
-            var v = Register(Site.NewName("bv"));
+            var v = Site.Register(Site.NewName("bv"));
             string page = v.Get(F + "?A=D1_4&T=2&TD=" + id);
             Assert.Contains("第一条回复", page);
             Assert.Contains("<b>" + name + "</b>", page);
@@ -127,18 +111,18 @@ namespace AspxOS.Tests
         public void B6_WriteReplyQuoteEditAndPoll()
         {
             string name = Site.NewName("bm");
-            var s = Register(name);
+            var s = Site.Register(name);
             Assert.Contains("value='D1_3_1'", s.Post(F, "A", "D1_3", "T", "2", "SelCZ", "SendNew"));
             string id = Send(s, "2", Site.NewName("票"), "请投票", "", "TypeTP", "0", "TP_TXT", "甲\r\n乙");
-            Assert.Equal("1", Db("select count(*) from P_QZ_B7 where ID=" + id));
+            Assert.Equal("1", Site.Db("select count(*) from P_QZ_B7 where ID=" + id));
             Assert.Contains("A=D1_3_4", s.Get(F + "?A=D1_4&T=2&TD=" + id));
             Assert.Contains("[quote]请投票[/quote]", s.Post(F, "A", "D1_3", "T", "2", "SelCZ", "YinYong", "SelCZ_T", id, "SelCZ_T2", id));
             Assert.Contains("LgS.B1.value='回复：标题'", s.Post(F, "A", "D1_3", "T", "2", "SelCZ", "HuiFu", "SelCZ_T", "回复：标题", "SelCZ_T2", id));
             string reply = Send(s, "2", "", "引用后的回复", id);
-            Assert.Equal(id + "|1", Db("select SubID||'|'||(select B6_3_2 from P_QZ_B6 where B6_ID=" + id + ") from P_QZ_B6 where B6_ID=" + reply));
+            Assert.Equal(id + "|1", Site.Db("select SubID||'|'||(select B6_3_2 from P_QZ_B6 where B6_ID=" + id + ") from P_QZ_B6 where B6_ID=" + reply));
             Assert.Contains("name=story", s.Post(F, "A", "D1_3", "T", "2", "SelCZ", "Edit", "SelCZ_T", reply, "SelCZ_T2", id));
             Assert.Contains("发贴成功", s.Post(F, "A", "D1_3_1", "T", "2", "SelCZ", "Edit", "SelCZ_T", reply, "SelCZ_T2", id, "B1", "", "story", "改过的回复"));
-            Assert.Equal("改过的回复", Db("select B6_15 from P_QZ_B6 where B6_ID=" + reply));
+            Assert.Equal("改过的回复", Site.Db("select B6_15 from P_QZ_B6 where B6_ID=" + reply));
         }
 
         [Fact]
@@ -146,11 +130,11 @@ namespace AspxOS.Tests
         {
             string name;
             string id = Topic(null, out name, "2", "TypeTP", "0", "TP_TXT", "甲\r\n乙");
-            string b7 = Db("select B7_ID from P_QZ_B7 where ID=" + id);
-            var v = Register(Site.NewName("bv"));
+            string b7 = Site.Db("select B7_ID from P_QZ_B7 where ID=" + id);
+            var v = Site.Register(Site.NewName("bv"));
             string[] vote = { "T", "2", "TD", id, "B7_ID", b7, "B7_2", "0", "B8_1", "1" };
             Assert.Contains("location.href='AspxOS_BBS.aspx?A=D1_4&T=2&TD=" + id + "'", v.Post(F + "?A=D1_3_4&T=2", vote));
-            Assert.Equal("1", Db("select count(*) from P_QZ_B8 where ID=" + b7 + " and B8_1=1"));
+            Assert.Equal("1", Site.Db("select count(*) from P_QZ_B8 where ID=" + b7 + " and B8_1=1"));
             Assert.Contains("你已经投过票了", v.Post(F + "?A=D1_3_4&T=2", vote));
         }
 
@@ -159,9 +143,9 @@ namespace AspxOS.Tests
         {
             string name;
             string id = Topic(null, out name);
-            Assert.Contains("权限不够", Sel(Register(Site.NewName("bv")), "2", id, "6"));
+            Assert.Contains("权限不够", Sel(Site.Register(Site.NewName("bv")), "2", id, "6"));
             var a = Boss();
-            Func<string> row = () => Db("select B6_7||'|'||ifnull(B6_9,'')||'|'||ifnull(B6_10,'') from P_QZ_B6 where B6_ID=" + id);
+            Func<string> row = () => Site.Db("select B6_7||'|'||ifnull(B6_9,'')||'|'||ifnull(B6_10,'') from P_QZ_B6 where B6_ID=" + id);
             Sel(a, "2", id, "4"); Assert.Equal("2||", row());
             Sel(a, "2", id, "9"); Assert.Equal("4||", row());
             Sel(a, "2", id, "10"); Assert.Equal("1||", row());
@@ -170,13 +154,13 @@ namespace AspxOS.Tests
             Sel(a, "2", id, "2"); Assert.Equal("1|1|2", row());
             Sel(a, "2", id, "3"); Sel(a, "2", id, "13"); Assert.Equal("1|2|2", row());
             Sel(a, "2", id, "14"); Assert.Equal("1||2", row());
-            Db("update P_QZ_B6 set B6_2='2000-01-01 00:00:00' where B6_ID=" + id);
+            Site.Db("update P_QZ_B6 set B6_2='2000-01-01 00:00:00' where B6_ID=" + id);
             Sel(a, "2", id, "19");
-            Assert.NotEqual("2000-01-01 00:00:00", Db("select B6_2 from P_QZ_B6 where B6_ID=" + id));
+            Assert.NotEqual("2000-01-01 00:00:00", Site.Db("select B6_2 from P_QZ_B6 where B6_ID=" + id));
             Assert.Contains("置顶了本贴", a.Get(F + "?A=D1_4&T=2&TD=" + id));
-            Assert.Contains("积分不够", Sel(Register(name + "f"), "2", id, "1"));
+            Assert.Contains("积分不够", Sel(Site.Register(name + "f"), "2", id, "1"));
             Sel(a, "2", id, "1");
-            Assert.Equal("1", Db("select count(*) from P_QZ_U6 where U1_1='" + Admins.BossName + "' and U6_2 like '%TD=" + id + "%'"));
+            Assert.Equal("1", Site.Db("select count(*) from P_QZ_U6 where U1_1='" + Admins.BossName + "' and U6_2 like '%TD=" + id + "%'"));
         }
 
         [Fact]
@@ -189,9 +173,9 @@ namespace AspxOS.Tests
             Assert.Contains("value='D1_3_3_3'".Replace("'", "\""), form);
             Assert.Contains("type=radio name=ID value='4'", form);
             Assert.Contains("A=D1_2&T=4", a.Post(F, "A", "D1_3_3_3", "T", "2", "B6_ID", id, "ID", "4"));
-            Assert.Equal("4", Db("select B1_ID from P_QZ_B6 where B6_ID=" + id));
+            Assert.Equal("4", Site.Db("select B1_ID from P_QZ_B6 where B6_ID=" + id));
             Sel(a, "4", id, "21");
-            Assert.Equal("1", Db("select B1_ID from P_QZ_B6 where B6_ID=" + id));
+            Assert.Equal("1", Site.Db("select B1_ID from P_QZ_B6 where B6_ID=" + id));
         }
 
         [Fact]
@@ -199,19 +183,19 @@ namespace AspxOS.Tests
         {
             string name;
             string id = Topic(null, out name);
-            string title = Db("select B6_14 from P_QZ_B6 where B6_ID=" + id);
+            string title = Site.Db("select B6_14 from P_QZ_B6 where B6_ID=" + id);
             var a = Boss();
             Sel(a, "2", id, "8");
-            Assert.Equal("0", Db("select B6_7 from P_QZ_B6 where B6_ID=" + id));
+            Assert.Equal("0", Site.Db("select B6_7 from P_QZ_B6 where B6_ID=" + id));
             Assert.Contains(title, a.Post(F + "?ST=9", "A", "D1_2", "T", "2", "Search", "", "TT", "30"));
             Sel(a, "2", id, "20");
-            Assert.Equal("1", Db("select B6_7 from P_QZ_B6 where B6_ID=" + id));
+            Assert.Equal("1", Site.Db("select B6_7 from P_QZ_B6 where B6_ID=" + id));
             string poll = Topic(null, out name, "2", "TypeTP", "0", "TP_TXT", "甲\r\n乙");
             Sel(a, "2", poll, "16");
-            Assert.Equal("0|0", Db("select (select count(*) from P_QZ_B6 where B6_ID=" + poll + ")||'|'||(select count(*) from P_QZ_B7 where ID=" + poll + ")"));
+            Assert.Equal("0|0", Site.Db("select (select count(*) from P_QZ_B6 where B6_ID=" + poll + ")||'|'||(select count(*) from P_QZ_B7 where ID=" + poll + ")"));
             Sel(a, "2", id, "8");
             Sel(a, "2", id, "17");
-            Assert.Equal("0", Db("select count(*) from P_QZ_B6 where B6_7='0'"));
+            Assert.Equal("0", Site.Db("select count(*) from P_QZ_B6 where B6_7='0'"));
         }
 
         [Fact]
@@ -219,33 +203,33 @@ namespace AspxOS.Tests
         {
             var a = Boss();
             string mod = Site.NewName("bz");
-            var m = Register(mod);
+            var m = Site.Register(mod);
             a.Post(Admin, "A", "D3_1_2_2", "B1_ID", "4", "B1_5", "B", "BT1_1", "B_12", "BT1_2", "", "BT1_3", mod);
             a.Post(Admin, "A", "D2_1_1", "S1_1", "9_32", "S1_2", "0");
             string id, name;
             try { id = Topic(null, out name, "4"); }
             finally { a.Post(Admin, "A", "D2_1_1", "S1_1", "9_32", "S1_2", "1"); }
-            Assert.Equal("5", Db("select B6_7 from P_QZ_B6 where B6_ID=" + id));
+            Assert.Equal("5", Site.Db("select B6_7 from P_QZ_B6 where B6_ID=" + id));
             Assert.Contains("D2_5_2&B6_ID=" + id, m.Get(F + "?A=D2_5&T=4"));
             Assert.Contains("内容主题", m.Get(F + "?A=D2_5_2&B6_ID=" + id));
             Assert.Contains("A=D2_5", m.Post(F, "A", "D2_5_1", "Sel", "Pass", "B6_ID", id, "T", "4"));
-            Assert.Equal("1", Db("select B6_7 from P_QZ_B6 where B6_ID=" + id));
-            Assert.Contains("权限不够", Register(Site.NewName("bv")).Get(F + "?A=D2_5&T=4"));
+            Assert.Equal("1", Site.Db("select B6_7 from P_QZ_B6 where B6_ID=" + id));
+            Assert.Contains("权限不够", Site.Register(Site.NewName("bv")).Get(F + "?A=D2_5&T=4"));
         }
 
         [Fact]
         public void B12_SmallNotices()
         {
-            var s = Register(Site.NewName("bm"));
+            var s = Site.Register(Site.NewName("bm"));
             Assert.Contains("name=A value=\"D1_5_1\"", s.Post(F, "A", "D1_5", "T", "2"));
             string title = Site.NewName("报");
             s.Post(F, "A", "D1_5_1", "T", "2", "B1", title, "story", "小字报内容");
-            string id = Db("select B11_ID from P_QZ_B11 where B11_1='" + title + "'");
+            string id = Site.Db("select B11_ID from P_QZ_B11 where B11_1='" + title + "'");
             Assert.NotEqual("", id);
             Assert.Contains("小字报内容", new Site().Get(F + "?A=D1_5_2&T=2&ID=" + id));
             Assert.Contains("权限不够", s.Get(F + "?A=D1_5_3&T=2&ID=" + id));
             Assert.Contains("window.close()", Boss().Get(F + "?A=D1_5_3&T=2&ID=" + id));
-            Assert.Equal("0", Db("select count(*) from P_QZ_B11 where B11_ID=" + id));
+            Assert.Equal("0", Site.Db("select count(*) from P_QZ_B11 where B11_ID=" + id));
         }
 
         [Fact]
@@ -253,18 +237,18 @@ namespace AspxOS.Tests
         {
             string name;
             string id = Topic(null, out name, "2", "B3", "1", "B4", "5");
-            var v = Register(Site.NewName("bv"));
+            var v = Site.Register(Site.NewName("bv"));
             Assert.Contains("你要购买吗", v.Get(F + "?A=D1_4&T=2&TD=" + id));
-            string before = Db("select U1_16 from P_QZ_U1 where U1_1='" + name + "'");
+            string before = Site.Db("select U1_16 from P_QZ_U1 where U1_1='" + name + "'");
             Assert.Contains("A=D1_4&T=2&TD=" + id, v.Post(F, "A", "D1_6", "Sel", "1", "TD", id, "T", "2", "B6_ID", id, "B6_5", "1", "B6_6", "5", "U1_1", name));
-            Assert.Equal((int.Parse(before) + 5).ToString(), Db("select U1_16 from P_QZ_U1 where U1_1='" + name + "'"));
+            Assert.Equal((int.Parse(before) + 5).ToString(), Site.Db("select U1_16 from P_QZ_U1 where U1_1='" + name + "'"));
             Assert.Contains("内容主题", v.Get(F + "?A=D1_4&T=2&TD=" + id));
         }
 
         [Fact]
         public void B14_InterestBoards()
         {
-            var s = Register(Site.NewName("bm"));
+            var s = Site.Register(Site.NewName("bm"));
             Assert.Contains("A=D1_1_5", s.Post(F, "A", "D1_1_5_3", "ID", "2,4"));
             string p = s.Get(F + "?A=D1_1_5");
             Assert.Contains("value=\"4\"  checked", p);
@@ -276,16 +260,16 @@ namespace AspxOS.Tests
         public void B15_AttachmentsUploadPickDelete()
         {
             string name = Site.NewName("bm");
-            var s = Register(name);
+            var s = Site.Register(name);
             string form = s.Get("AspxOS_UpLoad.aspx?A=BBS");
             Func<string, string> field = n => Regex.Match(form, "name=\"" + n + "\"[^>]*value=\"([^\"]*)\"").Groups[1].Value;
             s.PostFile("AspxOS_UpLoad.aspx?A=BBS", "UpFileName", "note.txt", Encoding.UTF8.GetBytes("hello"),
                 "__VIEWSTATE", field("__VIEWSTATE"), "__EVENTVALIDATION", field("__EVENTVALIDATION"), "Up", "上 传");
-            string id = Db("select B9_ID from P_QZ_B9 where U1_1='" + name + "'");
+            string id = Site.Db("select B9_ID from P_QZ_B9 where U1_1='" + name + "'");
             Assert.NotEqual("", id);
-            Assert.Contains(Db("select B9_1 from P_QZ_B9 where B9_ID=" + id), s.Get(F + "?A=D1_9&Sel=1"));
+            Assert.Contains(Site.Db("select B9_1 from P_QZ_B9 where B9_ID=" + id), s.Get(F + "?A=D1_9&Sel=1"));
             Boss().Get(F + "?A=D1_9_1&B9_ID=" + id);
-            Assert.Equal("0", Db("select count(*) from P_QZ_B9 where B9_ID=" + id));
+            Assert.Equal("0", Site.Db("select count(*) from P_QZ_B9 where B9_ID=" + id));
         }
 
         [Fact]
@@ -302,13 +286,13 @@ namespace AspxOS.Tests
             string title = Site.NewName("游");
             string r = new Site().Post(F, "A", "D1_3_1", "T", "2", "SelCZ", "SendNew", "B1", title, "story", "游客的内容");
             Assert.Contains("请登陆后再发贴", r);
-            Assert.Equal("0", Db("select count(*) from P_QZ_B6 where B6_14='" + title + "'"));
+            Assert.Equal("0", Site.Db("select count(*) from P_QZ_B6 where B6_14='" + title + "'"));
         }
 
         [Fact]
         public void ClosedBoardRefusesANewTopic()
         {
-            Assert.Contains("本版已关闭发贴功能", Register(Site.NewName("bm")).Post(F, "A", "D1_3", "T", "3", "SelCZ", "SendNew"));
+            Assert.Contains("本版已关闭发贴功能", Site.Register(Site.NewName("bm")).Post(F, "A", "D1_3", "T", "3", "SelCZ", "SendNew"));
         }
     }
 }

@@ -98,7 +98,7 @@ namespace AspxOS.Tests
         {
             string mdb = "#" + SqlSrv.NewDb("I") + ".MDB";
             File.Copy(Path.Combine(Site.Root, "Data", "#AspxOS.MDB"), Path.Combine(Site.Root, "Data", mdb));
-            if (!sqlServer) { SqlSrv.Install("", "1", "0", "Data/" + mdb); return q => SqlSrv.Mdb(mdb, q + ";"); }
+            if (!sqlServer) { SqlSrv.Install("", "1", "0", "Data/" + mdb); return q => Site.Db(q + ";", mdb); }
             string db = SqlSrv.NewDb("I");
             SqlSrv.Install(db, "1", "0", "Data/" + mdb);
             var s = new Site();
@@ -114,7 +114,7 @@ namespace AspxOS.Tests
         {
             var query = NewSite(sqlServer);
             string file = SqlSrv.NewDb("src") + ".mdb";
-            SqlSrv.Mdb(file, src.Sql);
+            Site.Db(src.Sql, file);
             var s = new Site();
             Assert.DoesNotContain(src.Root, s.Get("AspxOS_BBS.aspx?A=D1_1_tree"));
             Assert.Contains("name=Sel value='" + src.Sel + "'", s.Get(Admin + "?A=D2_3"));
@@ -162,7 +162,7 @@ namespace AspxOS.Tests
             NewSite(false);
             string name = Site.NewName("imp");
             var owner = SqlSrv.Owner(name);
-            SqlSrv.Mdb("../out.mdb", DV.Sql);
+            Site.Db(DV.Sql, "../out.mdb");
             string outside = owner.Post(Admin, "A", "D2_3_1", "S1", "../out.mdb", "S2", "1", "Sel", "1");
             Assert.Contains("由于数据库连接失败！资料转换操作被终止！", outside);
             string missing = owner.Post(Admin, "A", "D2_3_1", "S1", "nosuch.mdb", "S2", "1", "Sel", "1");

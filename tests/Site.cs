@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -43,6 +44,27 @@ namespace AspxOS.Tests
             string body = Encoding.UTF8.GetString(r.Content.ReadAsByteArrayAsync().Result);
             if ((int)r.StatusCode >= 500) throw new Exception("HTTP " + (int)r.StatusCode + "\n" + body);
             return body;
+        }
+
+        /// <summary>Runs SQL with sqlite3 on an Access file (the Jet stand-in's format) in the started site's Data/.</summary>
+        public static string Db(string sql, string file = "#AspxOS.MDB")
+        {
+            var p = Process.Start(new ProcessStartInfo("sqlite3", "\"" + Path.Combine(Root, "Data", file) + "\"")
+            { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 });
+            var w = new StreamWriter(p.StandardInput.BaseStream, new UTF8Encoding(false));
+            w.Write(sql); w.Close();
+            string o = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return o.Trim();
+        }
+
+        /// <summary>A new visitor registers a member (U2, into the hidden frame); registration logs it in.</summary>
+        public static Site Register(string name, string pwd = "pass1234", string email = null)
+        {
+            var s = new Site();
+            Xunit.Assert.Contains("恭喜你！注册成功！", s.Post("AspxOS_User.aspx?A=D1_1_2", "LoginName", name, "LoginPwd", pwd, "LoginPwd2", pwd,
+                "EMail", email ?? name + "@example.com", "CName", "", "Sex", "1"));
+            return s;
         }
 
         /// <summary>A name no other test uses (member names are at most 20 characters).</summary>

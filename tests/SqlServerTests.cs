@@ -87,18 +87,6 @@ namespace AspxOS.Tests
             return sb.ToString().Trim();
         }
 
-        /// <summary>Runs SQL on an Access file of the started site (sqlite3, the stand-in's file format).</summary>
-        public static string Mdb(string file, string sql)
-        {
-            var p = Process.Start(new ProcessStartInfo("sqlite3", "\"" + Path.Combine(Site.Root, "Data", file) + "\"")
-            { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 });
-            var w = new StreamWriter(p.StandardInput.BaseStream, new UTF8Encoding(false));
-            w.Write(sql); w.Close();
-            string o = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return o.Trim();
-        }
-
         /// <summary>Registers a member (it is logged in) and, while the switch is open, gives it the listed groups.</summary>
         public static Site Owner(string name)
         {
@@ -187,7 +175,7 @@ namespace AspxOS.Tests
             sql.Append("insert into P_QZ_B5(B5_ID,B6_ID,B5_1) values(7001,7001,'长文');");
             string page = SqlSrv.NewDb("p");
             sql.Append("insert into P_QZ_W1(W1_ID,W1_1,W1_2,W1_3,W1_4) values(7001,'十五页','" + page + "','Y','<i>access</i>');");
-            SqlSrv.Mdb("#A15.MDB", sql.ToString());
+            Site.Db(sql.ToString(), "#A15.MDB");
 
             string db = SqlSrv.NewDb("M");
             SqlSrv.Install(db, "1", "0", "Data/#A15.MDB");
@@ -204,7 +192,7 @@ namespace AspxOS.Tests
                 foreach (string t in Groups[g - 1])
                 {
                     string id = t == "MB" ? "MB_ID" : t + "_ID";
-                    Assert.Equal(SqlSrv.Mdb("#A15.MDB", "select count(*)||','||ifnull(sum(" + id + "),0) from P_QZ_" + t),
+                    Assert.Equal(Site.Db("select count(*)||','||ifnull(sum(" + id + "),0) from P_QZ_" + t, "#A15.MDB"),
                         SqlSrv.Query(db, "select count(*),isnull(sum(" + id + "),0) from P_QZ_" + t).Replace("|", ","));
                 }
             }
@@ -218,8 +206,8 @@ namespace AspxOS.Tests
             Assert.Contains("所有数据转换完成！", SqlSrv.Copy(s, "SQL", 7));
             Assert.Contains("所有数据转换完成！", SqlSrv.Copy(s, "SQL", 9));
             Assert.Contains("<i>from sql</i>", new Site().Get("AspxOS_Home.aspx?A=" + page));
-            Assert.Equal("99", SqlSrv.Mdb("#A15.MDB", "select count(*) from P_QZ_U6 where U6_ID>=7001"));
-            Assert.Equal("7001|7001|a15m", SqlSrv.Mdb("#A15.MDB", "select BT1_ID,B1_ID,BT1_2 from P_QZ_BT1 where BT1_ID=7001"));
+            Assert.Equal("99", Site.Db("select count(*) from P_QZ_U6 where U6_ID>=7001", "#A15.MDB"));
+            Assert.Equal("7001|7001|a15m", Site.Db("select BT1_ID,B1_ID,BT1_2 from P_QZ_BT1 where BT1_ID=7001", "#A15.MDB"));
         }
 
         [Fact]
@@ -250,7 +238,7 @@ namespace AspxOS.Tests
                 Assert.Equal(name, SqlSrv.Query(db, "select U1_1 from P_QZ_U1 where U1_1='" + name + "'"));
             }
             finally { SqlSrv.Install(SqlSrv.NewDb("J"), "1", "0"); }
-            Assert.Equal("", SqlSrv.Mdb("#AspxOS.MDB", "select U1_1 from P_QZ_U1 where U1_1='" + name + "'"));
+            Assert.Equal("", Site.Db("select U1_1 from P_QZ_U1 where U1_1='" + name + "'", "#AspxOS.MDB"));
         }
     }
 

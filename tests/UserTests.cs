@@ -14,30 +14,13 @@ namespace AspxOS.Tests
         const string U = "AspxOS_User.aspx";
         const string Pwd = "pw1234";
 
-        // A new visitor registers (form D1_1_1, then D1_1_2 into the hidden frame) and is logged in by it.
-        static Site Register(string name, string email = null)
-        {
-            var s = new Site();
-            Assert.Contains("name=LoginPwd2", s.Get(U + "?A=D1_1_1"));
-            string r = s.Post(U + "?A=D1_1_2", "LoginName", name, "LoginPwd", Pwd, "LoginPwd2", Pwd,
-                "EMail", email ?? name + "@example.com", "CName", "", "Sex", "1");
-            Assert.Contains("恭喜你！注册成功！", r);
-            return s;
-        }
+        static Site Register(string name, string email = null) { return Site.Register(name, Pwd, email); }
 
         static string Login(Site s, string name, string pwd = Pwd)
         {
             return s.Post(U + "?A=D1_1_5", "LoginName", name, "LoginPwd", pwd, "Cook", "0", "Hidden", "", "GoToBack", "");
         }
 
-        static string Db(string sql)
-        {
-            var p = Process.Start(new ProcessStartInfo("sqlite3", "\"" + Path.Combine(Site.Root, "Data", "#AspxOS.MDB") + "\" \"" + sql + "\"")
-            { RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 });
-            string o = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return o.Trim();
-        }
 
         [Fact]
         public void U1_StartPage()
@@ -52,6 +35,7 @@ namespace AspxOS.Tests
         public void U2_RegisterAndTakenNameIsRefused()
         {
             string name = Site.NewName("reg");
+            Assert.Contains("name=LoginPwd2", new Site().Get(U + "?A=D1_1_1"));
             Site s = Register(name);
             Assert.Contains(name, s.Get(U + "?A=D1_1_3"));
             string again = new Site().Post(U + "?A=D1_1_2", "LoginName", name, "LoginPwd", Pwd, "LoginPwd2", Pwd, "EMail", "other" + name + "@example.com", "CName", "");
@@ -69,11 +53,11 @@ namespace AspxOS.Tests
             Assert.Contains("name=Cook", s.Get(U + "?A=D1_1_4"));
             string bad = Login(s, name, "wrong");
             Assert.Contains("登陆失败！", bad);
-            Assert.Equal("1", Db("select U1_4 from P_QZ_U1_1 where U1_1='" + name + "'"));
+            Assert.Equal("1", Site.Db("select U1_4 from P_QZ_U1_1 where U1_1='" + name + "'"));
             Assert.Contains("很抱歉！您还没有登陆。", s.Get(U + "?A=D1_1_3"));
             Assert.Contains("A=D1_1_3", Login(s, name));
             Assert.Contains(name, s.Get(U + "?A=D1_1_3"));
-            Assert.Equal("", Db("select U1_4 from P_QZ_U1_1 where U1_1='" + name + "'"));
+            Assert.Equal("", Site.Db("select U1_4 from P_QZ_U1_1 where U1_1='" + name + "'"));
         }
 
         [Fact]
@@ -142,10 +126,10 @@ namespace AspxOS.Tests
             string r = s.PostFile("AspxOS_UpLoad.aspx?A=User", "UpFileName", "me.png", png,
                 "__VIEWSTATE", Field(form, "__VIEWSTATE"), "__EVENTVALIDATION", Field(form, "__EVENTVALIDATION"), "Up", "上 传");
             Assert.Contains("待批", r);
-            string id = Db("select U1_ID from P_QZ_U1 where U1_1='" + name + "'");
+            string id = Site.Db("select U1_ID from P_QZ_U1 where U1_1='" + name + "'");
             Assert.Contains("FaceUp/" + id + "S.png", r);
             Assert.True(File.Exists(Path.Combine(Site.Root, "FaceUp", id + "S.png")));
-            Assert.Equal("FaceUp/" + id + "S.png|N", Db("select U1_20||'|'||U1_21 from P_QZ_U1 where U1_1='" + name + "'"));
+            Assert.Equal("FaceUp/" + id + "S.png|N", Site.Db("select U1_20||'|'||U1_21 from P_QZ_U1 where U1_1='" + name + "'"));
         }
 
         static string Field(string page, string name)
