@@ -11,7 +11,7 @@ dotnet build tests/AspxOS.Tests.csproj -nologo -v q
 dotnet build stubs/SqlServer/SqlServer.csproj -nologo -v q
 ./stop.sh
 rm -rf .run/test && mkdir -p .run/test
-cp -r web .run/test/web && rm -f .run/test/web/Data/*.MDB .run/test/web/MySet.aspx
+cp -r web .run/test/web && rm -f .run/test/web/Data/*.MDB* .run/test/web/MySet.aspx
 ./start.sh
 trap ./stop.sh EXIT
 set +e
