@@ -237,34 +237,24 @@ namespace AspxOS_Tools
         #endregion
 
         #region 在线统计
-        //在线名单：最近20分钟内有活动的会员与游客（由 User_WZ 记下的位置）
+        //在线名单（会员 OL_User，游客 OL_Guest）中此模块、此版块的人数；各人的位置由 User_WZ 记下
         private void OL_Count(string M1_1, string B1_ID, ref int Web, ref int Mod, ref int HY, ref int YK, ref string Names)
         {
-            Web = 0; Mod = 0; HY = 0; YK = 0;
+            int Reg = 0, Guest = 0;
+            Web_WZ(ref Web, ref Reg, ref Guest, ref Names);
+            Mod = 0; HY = 0; YK = 0;
             StringBuilder S = new StringBuilder();
-            DateTime Min = DateTime.Now.AddMinutes(-20);
-            foreach (string K in App.AllKeys)
-            {
-                if (K == null || !K.EndsWith("_U1_6")) continue;
-                bool User = K.StartsWith("OL_User_");
-                if (!User && !K.StartsWith("OL_Guest_")) continue;
-                object t = App[K];
-                DateTime d;
-                if (t is DateTime) d = (DateTime)t; else if (!DateTime.TryParse(Str(t), out d)) continue;
-                if (d < Min) continue;
-                string W = K.Substring(0, K.Length - 5);
-                Web++;
-                if (Str(App[W + "_M1_1"]) != M1_1) continue;
-                Mod++;
-                if (B1_ID != null && Str(App[W + "_M1_2"]) != B1_ID) continue;
-                if (User)
+            foreach (string L in new string[] { "OL_User", "OL_Guest" })
+                foreach (string u in Str(App[L]).Split(','))
                 {
+                    string W = L + "_" + u;
+                    if (u == "" || Str(App[W + "_M1_1"]) != M1_1) continue;
+                    Mod++;
+                    if (B1_ID != null && Str(App[W + "_M1_2"]) != B1_ID) continue;
+                    if (L == "OL_Guest") { YK++; continue; }
                     HY++;
-                    string u = W.Substring(8);
                     S.Append("<a href=\"AspxOS_User.aspx?A=LookUser&LookUser=" + HttpUtility.UrlEncode(u) + "\" target=_blank>" + HttpUtility.HtmlEncode(u) + "</a> ");
                 }
-                else YK++;
-            }
             Names = S.ToString();
         }
         //模块在线：网站在线、本模块在线、本模块在线会员、在线游客、会员名单
@@ -337,7 +327,7 @@ namespace AspxOS_Tools
         //贴子预览（单引号Javascript字符串中的HTML）：UBB转换后去掉换行与反斜杠
         public string ubb3(string s)
         {
-            return ubb(s ?? "").Replace("\\", "&#92;").Replace("\r\n", "<br>").Replace("\n", "<br>").Replace("\r", "").Replace("</script", "&lt;/script");
+            return ubb(s ?? "").Replace("\\", "&#92;").Replace("\r", "").Replace("\n", "").Replace("</script", "&lt;/script");
         }
         //限制贴子中图片的宽度
         public void JsSetPicW(string W)

@@ -293,8 +293,8 @@ namespace AspxOS_Tools
                 string IP = User_IP();
                 foreach (Hashtable R in Rows(Db, "select U1_1,U8_2 from P_QZ_U8 where U8_1='H5'"))
                 {
-                    string L = Str(R["U1_1"]).Trim().TrimEnd('*');
-                    if (L != "" && IP.StartsWith(L) && Not_Over(Str(R["U8_2"])))
+                    string L = Str(R["U1_1"]).Trim();
+                    if ((L == IP || L.EndsWith("*") && IP.StartsWith(L.TrimEnd('*'))) && Not_Over(Str(R["U8_2"])))
                         return "你的IP已被锁定，解锁时间：" + Str(R["U8_2"]);
                 }
                 return "";
@@ -381,7 +381,7 @@ namespace AspxOS_Tools
             {"B","22","小字报发贴页"},{"B","26","投票栏模板"},{"B","28","小字报阅读页"},{"B","32","平铺式首页"},{"B","36","总览式首页"},
             {"D","02","导航模版"},{"D","2","下载分类"},{"D","3","下载列表"},{"D","4","发布软件"},{"D","5","发布结果"},{"D","6","翻页模版"},
             {"I","02","导航链接"},{"I","1","首页管理"},
-            {"F","02","导航模版"},{"F","1","ServU首页"},{"F","2","ServU授权"},{"F","3","ServU目录树"},{"F","4","新建帐号"},{"F","5","帐号列表"},{"F","6","修改帐号"},{"F","7","帐号资料"}
+            {"F","02","导航模版"},{"F","1","左面目录树"},{"F","2","ServU首页"},{"F","3","创建新帐号"},{"F","4","杳看许可页"},{"F","5","帐户列表页"},{"F","6","帐户修改页"},{"F","7","帐号修改页"}
         };
         //模版的名称
         public string GetMB(string M1_1, string M1_2)
@@ -468,17 +468,17 @@ namespace AspxOS_Tools
             s = ubb2(s);
             RegexOptions O = RegexOptions.IgnoreCase | RegexOptions.Singleline;
             s = Regex.Replace(s, "\\[size=([1-7])\\](.*?)\\[/size\\]", "<font size=$1>$2</font>", O);
-            s = Regex.Replace(s, "\\[face=([^\\]<>\"']{1,30})\\](.*?)\\[/face\\]", "<font face='$1'>$2</font>", O);
+            s = Regex.Replace(s, "\\[face=([^\\]<>\"']{1,30})\\](.*?)\\[/face\\]", "<font face=\"$1\">$2</font>", O);
             s = Regex.Replace(s, "\\[align=(left|center|right)\\](.*?)\\[/align\\]", "<div align=$1>$2</div>", O);
             s = Regex.Replace(s, "\\[center\\](.*?)\\[/center\\]", "<center>$1</center>", O);
-            s = Regex.Replace(s, "\\[quote\\](.*?)\\[/quote\\]", "<blockquote style='border:1px solid #ccc;padding:6px;background:#f8f8f8'>$1</blockquote>", O);
-            s = Regex.Replace(s, "\\[code\\](.*?)\\[/code\\]", "<pre style='border:1px solid #ccc;padding:6px;background:#f8f8f8'>$1</pre>", O);
-            s = Regex.Replace(s, "\\[img\\](.*?)\\[/img\\]", m => "<img src='" + Ubb_Url(m.Groups[1].Value) + "' border=0 onload='if(this.width>570)this.width=570'>", O);
-            s = Regex.Replace(s, "\\[url=([^\\]]*)\\](.*?)\\[/url\\]", m => "<a href='" + Ubb_Url(m.Groups[1].Value) + "' target=_blank>" + m.Groups[2].Value + "</a>", O);
-            s = Regex.Replace(s, "\\[url\\](.*?)\\[/url\\]", m => "<a href='" + Ubb_Url(m.Groups[1].Value) + "' target=_blank>" + m.Groups[1].Value + "</a>", O);
-            s = Regex.Replace(s, "\\[email\\](.*?)\\[/email\\]", m => "<a href='mailto:" + Ubb_Url(m.Groups[1].Value) + "'>" + m.Groups[1].Value + "</a>", O);
-            s = Regex.Replace(s, "\\[flash\\](.*?)\\[/flash\\]", m => "<embed src='" + Ubb_Url(m.Groups[1].Value) + "' width=500 height=300 type='application/x-shockwave-flash'></embed>", O);
-            s = Regex.Replace(s, "\\[rm=(\\d{1,4}),(\\d{1,4})\\](.*?)\\[/rm\\]", m => "<embed src='" + Ubb_Url(m.Groups[3].Value) + "' width=" + m.Groups[1].Value + " height=" + m.Groups[2].Value + " autostart=false></embed>", O);
+            s = Regex.Replace(s, "\\[quote\\](.*?)\\[/quote\\]", "<blockquote style=\"border:1px solid #ccc;padding:6px;background:#f8f8f8\">$1</blockquote>", O);
+            s = Regex.Replace(s, "\\[code\\](.*?)\\[/code\\]", "<pre style=\"border:1px solid #ccc;padding:6px;background:#f8f8f8\">$1</pre>", O);
+            s = Regex.Replace(s, "\\[img\\](.*?)\\[/img\\]", m => "<img src=\"" + Ubb_Url(m.Groups[1].Value) + "\" border=0 onload=\"if(this.width>570)this.width=570\">", O);
+            s = Regex.Replace(s, "\\[url=([^\\]]*)\\](.*?)\\[/url\\]", m => "<a href=\"" + Ubb_Url(m.Groups[1].Value) + "\" target=_blank>" + m.Groups[2].Value + "</a>", O);
+            s = Regex.Replace(s, "\\[url\\](.*?)\\[/url\\]", m => "<a href=\"" + Ubb_Url(m.Groups[1].Value) + "\" target=_blank>" + m.Groups[1].Value + "</a>", O);
+            s = Regex.Replace(s, "\\[email\\](.*?)\\[/email\\]", m => "<a href=\"mailto:" + Ubb_Url(m.Groups[1].Value) + "\">" + m.Groups[1].Value + "</a>", O);
+            s = Regex.Replace(s, "\\[flash\\](.*?)\\[/flash\\]", m => "<embed src=\"" + Ubb_Url(m.Groups[1].Value) + "\" width=500 height=300 type=\"application/x-shockwave-flash\"></embed>", O);
+            s = Regex.Replace(s, "\\[rm=(\\d{1,4}),(\\d{1,4})\\](.*?)\\[/rm\\]", m => "<embed src=\"" + Ubb_Url(m.Groups[3].Value) + "\" width=" + m.Groups[1].Value + " height=" + m.Groups[2].Value + " autostart=false></embed>", O);
             //换行保留在<br>之后：投票贴按换行分开各个项目
             return Regex.Replace(s, "\r?\n", "<br>\n");
         }

@@ -39,7 +39,7 @@ namespace AspxOS_Tools
         public void WCK(string Name, string Value, double Days)
         {
             HttpCookie c = new HttpCookie(Name, HttpUtility.UrlEncode(Value ?? ""));
-            if (Days > 0) c.Expires = DateTime.Now.AddDays(Days);
+            if (Days != 0) c.Expires = DateTime.Now.AddDays(Days);
             Ctx.Response.Cookies.Set(c);
         }
         public void WCKM(string Name, string Value, double Days) { WCK(Name, Value, Days); }
@@ -321,7 +321,8 @@ namespace AspxOS_Tools
         public string JieMi(string T, string Text, string Key)
         {
             int K;
-            if (string.IsNullOrEmpty(Text) || Text.Length % 2 != 0 || !int.TryParse(Key, out K)) return "";
+            if (string.IsNullOrEmpty(Text) || Text.Length % 2 != 0) return "";
+            if (!int.TryParse(Key, out K)) K = 0;
             byte[] b = new byte[Text.Length / 2];
             for (int i = 0; i < b.Length; i++)
                 if (!byte.TryParse(Text.Substring(i * 2, 2), System.Globalization.NumberStyles.HexNumber, null, out b[i])) return "";
@@ -340,7 +341,22 @@ namespace AspxOS_Tools
         //免费版的最大值（用户数、发贴量）
         private const int FreeMax = 5000;
         public int SoftNum() { return SoftName.Length - 1; }
-        public void IsReg(string T) { }
+        //调用者的时间标记（页面的 evvitor()，每分钟变化）：当前或上一分钟的才放行
+        public void IsReg(string T)
+        {
+            if (T != Token(DateTime.Now) && T != Token(DateTime.Now.AddMinutes(-1))) Ctx.Response.End();
+        }
+        private static string Token(DateTime D)
+        {
+            string s = D.Year.ToString() + D.Month + D.Day + D.Hour + D.Minute;
+            for (int k = 3, n = 0; n < 2; n++, k = 30)
+            {
+                StringBuilder b = new StringBuilder();
+                for (int i = 0; i < s.Length; i++) b.Append(s[i] + k + i).Append('-');
+                s = b.ToString().TrimEnd('-');
+            }
+            return s;
+        }
         //本系统不接受任何注册码：所有模块均为未注册的免费版
         public void IsReg(string T, string No, ref string Name, ref string Ver, ref int Max, ref string Reg, ref string X1, ref string X2, ref string X3)
         {
