@@ -179,10 +179,8 @@ namespace AspxOS_Tools
         //刷新版块工具的缓存（后台修改版块工具后调用）
         public void Ref_NBT(string B1_ID)
         {
-            App.Lock();
-            for (int i = 1; i <= 12; i++) App.Remove("NBT_Read_" + B1_ID + "_B_" + i);
-            App.Remove("NB_Tree_B");
-            App.UnLock();
+            ClearApp("NBT_Read_" + B1_ID + "_");
+            App.Lock(); App.Remove("NB_Tree_B"); App.UnLock();
         }
         //工具选项的名称与说明
         private static readonly string[,] Tools_Name = {

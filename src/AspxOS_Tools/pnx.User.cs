@@ -335,14 +335,13 @@ namespace AspxOS_Tools
             object Ref = C.Session["User_Email_Ref"];
             if (C.Session["User_Email_MaxEmail"] == null || !(Ref is DateTime) || (DateTime.Now - (DateTime)Ref).TotalMinutes >= 1)
             {
-                C.Session["User_Email_MaxEmail"] = Max_Str(Rows(SelSQL(), "select count(*) as c from P_QZ_U7 where U7_4='N' and U1_1_2=@p0", LoginName));
-                C.Session["User_Email_MaxNewEmail"] = Max_Str(Rows(SelSQL(), "select count(*) as c from P_QZ_U7 where U7_4='N' and U7_6='Y' and U1_1_2=@p0", LoginName));
+                C.Session["User_Email_MaxEmail"] = Max(SelSQL(), "select count(*) as c from P_QZ_U7 where U7_4='N' and U1_1_2=@p0", LoginName);
+                C.Session["User_Email_MaxNewEmail"] = Max(SelSQL(), "select count(*) as c from P_QZ_U7 where U7_4='N' and U7_6='Y' and U1_1_2=@p0", LoginName);
                 C.Session["User_Email_Ref"] = DateTime.Now;
             }
             Max = Str(C.Session["User_Email_MaxEmail"]);
             NewMax = Str(C.Session["User_Email_MaxNewEmail"]);
         }
-        private static string Max_Str(List<Hashtable> L) { return L.Count == 0 ? "0" : Int(L[0]["c"]).ToString(); }
 
         //等级：等级分 = 发贴数 + 精华×10 + 专家分 + 在线积分 - 被删贴×5；第n级需要 20×n×n 分
         public int User_Lev(string U1_14, string U1_15, string U1_17, string U1_18, string U1_19, string U1_24, ref int Score, ref int Next)

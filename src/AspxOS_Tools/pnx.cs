@@ -171,9 +171,9 @@ namespace AspxOS_Tools
         public void WriteSql(string Sql, ref string NewID) { NewID = Exec("0", Sql, true); }
         public void WriteMdb(string Sql) { Exec("1", Sql, false); }
 
-        private string Get(string Db, string Sql, string Field)
+        private string Get(string Db, string Sql, string Field, params object[] Args)
         {
-            List<Hashtable> L = Rows(Db, Sql);
+            List<Hashtable> L = Rows(Db, Sql, Args);
             return L.Count == 0 ? "" : Str(L[0][Field]);
         }
         public string GetDB(string Sql, string Field) { return Get(SelSQL(), Sql, Field); }
@@ -193,9 +193,9 @@ namespace AspxOS_Tools
         }
 
         //select count(...) as c 的结果
-        private string Max(string Db, string Sql)
+        private string Max(string Db, string Sql, params object[] Args)
         {
-            string c = Get(Db, Sql, "c");
+            string c = Get(Db, Sql, "c", Args);
             return c == "" ? "0" : c;
         }
         public string GetMaxDB(string Sql) { return Max(SelSQL(), Sql); }
