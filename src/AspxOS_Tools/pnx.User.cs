@@ -335,8 +335,8 @@ namespace AspxOS_Tools
             object Ref = C.Session["User_Email_Ref"];
             if (C.Session["User_Email_MaxEmail"] == null || !(Ref is DateTime) || (DateTime.Now - (DateTime)Ref).TotalMinutes >= 1)
             {
-                C.Session["User_Email_MaxEmail"] = Max(SelSQL(), "select count(*) as c from P_QZ_U7 where U7_4='N' and U1_1_2=@p0", LoginName);
-                C.Session["User_Email_MaxNewEmail"] = Max(SelSQL(), "select count(*) as c from P_QZ_U7 where U7_4='N' and U7_6='Y' and U1_1_2=@p0", LoginName);
+                C.Session["User_Email_MaxEmail"] = this.Max(SelSQL(), "select count(*) as c from P_QZ_U7 where U7_4='N' and U1_1_2=@p0", LoginName);
+                C.Session["User_Email_MaxNewEmail"] = this.Max(SelSQL(), "select count(*) as c from P_QZ_U7 where U7_4='N' and U7_6='Y' and U1_1_2=@p0", LoginName);
                 C.Session["User_Email_Ref"] = DateTime.Now;
             }
             Max = Str(C.Session["User_Email_MaxEmail"]);
