@@ -202,14 +202,14 @@ namespace AspxOS_EvviTor
                             this.D3_1_ToolsNB(strW, strW2);
                             this.Response.End();
                         }
-                        if (strW5 == "")
+                        if (strW4 == "")
                         {
                             this.D3_1_ToolsNB(strW, strW2);
                             this.Response.End();
                         }
                         try
                         {
-                            num2 = Convert.ToInt32(strW5);
+                            num2 = Convert.ToInt32(strW4);
                             if (num2 < 1)
                             {
                                 this.D3_1_ToolsNB(strW, strW2);

@@ -197,7 +197,7 @@ namespace AspxOS_EvviTor
         void D1_7_1_SQL(string U3_1, string U3_2, string Power)
         {
             string U3_ID, U1_1;
-            string GoToBack = "D1_6";
+            string GoToBack = "D1_7_1";
             string LastLine = "";
             string A1, A2;
             string CkValue = U3_2;
@@ -300,7 +300,7 @@ namespace AspxOS_EvviTor
         void D1_7_1_MDB(string U3_1, string U3_2, string Power)
         {
             string U3_ID, U1_1;
-            string GoToBack = "D1_6";
+            string GoToBack = "D1_7_1";
             string LastLine = "";
             string A1, A2;
             string CkValue = U3_2;

@@ -768,7 +768,7 @@ namespace AspxOS_EvviTor
                 Response.Write(String.Concat(A));
             }
             Response.Write("<form name=L method=post action='AspxOS_Admin.aspx'>");
-            Response.Write("<tr><td><table width=100% ID=Set_1 ");
+            Response.Write("<tr><td><table width=100% ID=Set_1 >");
             {
                 string[] A = { "<tr><td align=right width=100>简要说明：</td>", "<td><input type=hidden name=M1_1 value='", Get_Text1, "'><input type=hidden name=M1_2 value='", Get_Text2, "'><input type=hidden name=M1_4 value='N'><input type=text name=M1_3 value='", Get_Text3, "' maxlength=20 size=50> ( ", Get_Text6, " )</td></tr>" };
                 Response.Write(String.Concat(A));

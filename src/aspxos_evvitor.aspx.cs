@@ -23,6 +23,7 @@ namespace AspxOS_EvviTor
 			{
 				case "D1_3":	D1_3();break; //用来设置数据库参数
 				case "D1_4":	D1_4();break; //用来设置数据库参数
+				case "D1_5":	Server.Transfer("AspxOS_Admin.aspx");break; //测试数据库：交给后台的 D1_5
 				default :		D1_3();break;
 			}
 		}

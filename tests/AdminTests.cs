@@ -93,6 +93,7 @@ namespace AspxOS.Tests
             Assert.Contains("name=I5 value='Data/#AspxOS.MDB'", p);
             Assert.Contains("name=I6 size=80 value='" + Site.Url.TrimEnd('/') + "'", p);
             Assert.Contains("name=I10 value='1'  checked", p);
+            Assert.Contains("Access数据库连接成功", new Site().Post("AspxOS.aspx", With(Core("1"), "A", "D1_5")));
         }
 
         [Fact]
@@ -214,7 +215,9 @@ namespace AspxOS.Tests
             Grant(Admins.BossName, "A1", "1,2,3,4");
             string name = Site.NewName("sect");
             Register(name);
-            Assert.Contains("普 通 管 理 员 列 表", s.Post(Admin, "A", "D1_7_1", "S1_1", "A3", "MSG", "3", "MSG2", "A1"));
+            string list = s.Post(Admin, "A", "D1_7_1", "S1_1", "A3", "MSG", "3", "MSG2", "A1");
+            Assert.Contains("普 通 管 理 员 列 表", list);
+            Assert.Contains("?A=D1_7_1&NextPage=", list);
             s.Post(Admin, "A", "D1_3_2", "U1_1", name, "U3_1", "A3", "U3_2", "1,2", "GoToBack", "D1_7_1");
             string row = Row(s.Get(Admin + "?A=D1_7_1"), name);
             Assert.Contains("模板管理 网页管理", row);
@@ -254,6 +257,9 @@ namespace AspxOS.Tests
             Assert.Contains("锁死IP", row);
             s.Post(Admin, "A", "D1_6_9", "SelID", Id(row, @"name=SelID value='(\d+)'"));
             Assert.DoesNotContain(ip, s.Get(Admin + "?A=D1_6_IP"));
+            s.Post(Admin, "A", "D1_6_8", "U8_1", "H6", "U8_2", "1", "IP", "127.0.0.0,127.0.0.9");
+            try { Assert.Contains("你的IP已被锁定", new Site().Post("AspxOS_User.aspx?A=D1_3_1", "LoginName", Admins.BossName, "LoginPwd", "x", "NewLoginPwd", "x", "GoToBack", "")); }
+            finally { s.Post(Admin, "A", "D1_6_9", "SelID", Id(Row(s.Get(Admin + "?A=D1_6_IP"), "127.0.0.0,127.0.0.9"), @"name=SelID value='(\d+)'")); }
         }
 
         [Fact]
@@ -271,7 +277,9 @@ namespace AspxOS.Tests
             {
                 s.Post(Admin, "A", "D2_1_9", "ID", id, "M1_1", "I", "M1_2", "02");
                 Assert.Contains("<b>" + mark + "</b>", new Site().Get("AspxOS_Home.aspx?A=index"));
-                Assert.Contains(mark, s.Post(Admin, "A", "D2_1_8", "ID", id));
+                string form = s.Post(Admin, "A", "D2_1_8", "ID", id);
+                Assert.Contains(mark, form);
+                Assert.Contains("ID=Set_1 ><tr>", form);
             }
             finally { s.Post(Admin, "A", "D2_1_9", "ID", old, "M1_1", "I", "M1_2", "02"); }
             Assert.DoesNotContain(mark, new Site().Get("AspxOS_Home.aspx?A=index"));
@@ -331,6 +339,8 @@ namespace AspxOS.Tests
             Assert.Contains("高级功能", s.Get(Admin + "?A=D3_1_2_L&B1_ID=" + id + "&B1_5=B"));
             s.Post(Admin, "A", "D3_1_2_2", "B1_ID", id, "B1_5", "B", "BT1_1", "B_4", "BT1_2", "", "BT1_3", "说明" + name);
             Assert.Contains("说明" + name, s.Get(Admin + "?A=D3_1_2_L&B1_ID=" + id + "&B1_5=B"));
+            s.Post(Admin, "A", "D3_1_2_2", "B1_ID", id, "B1_5", "B", "BT1_1", "B_10", "BT1_2", "24", "BT1_3", Admins.BossName);
+            Assert.Contains("自动过时</b>==><b>24==>", s.Get(Admin + "?A=D3_1_2_L&B1_ID=" + id + "&B1_5=B"));
         }
 
         [Fact]

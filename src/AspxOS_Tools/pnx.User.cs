@@ -284,17 +284,19 @@ namespace AspxOS_Tools
             }
             return "N";
         }
-        //帐号限制 P_QZ_U8：H1 屏蔽发言 H2 禁止发言 H3 禁止登陆（U8_2 到期时间）；H4 死机（U8_2 次数）；H5 锁死IP（U1_1 为IP）
+        //帐号限制 P_QZ_U8：H1 屏蔽发言 H2 禁止发言 H3 禁止登陆（U8_2 到期时间）；H4 死机（U8_2 次数）；H5 锁死IP（U1_1 为IP）；H6 封闭IP段（U1_1 为 起,止），H5 时一并检查
         public string User_U8_CK(string LoginName, string U8_1)
         {
             string Db = SelSQL();
             if (U8_1 == "H5")
             {
                 string IP = User_IP();
-                foreach (Hashtable R in Rows(Db, "select U1_1,U8_2 from P_QZ_U8 where U8_1='H5'"))
+                foreach (Hashtable R in Rows(Db, "select U1_1,U8_2 from P_QZ_U8 where U8_1 in ('H5','H6')"))
                 {
                     string L = Str(R["U1_1"]).Trim();
-                    if ((L == IP || L.EndsWith("*") && IP.StartsWith(L.TrimEnd('*'))) && Not_Over(Str(R["U8_2"])))
+                    string[] D = L.Split(',');
+                    if ((L == IP || L.EndsWith("*") && IP.StartsWith(L.TrimEnd('*'))
+                        || D.Length == 2 && string.CompareOrdinal(IP_Key(D[0]), IP_Key(IP)) <= 0 && string.CompareOrdinal(IP_Key(IP), IP_Key(D[1])) <= 0) && Not_Over(Str(R["U8_2"])))
                         return "你的IP已被锁定，解锁时间：" + Str(R["U8_2"]);
                 }
                 return "";
@@ -318,6 +320,8 @@ namespace AspxOS_Tools
             }
             return "";
         }
+        //IP 各段补足三位，便于按字符比较先后
+        private static string IP_Key(string IP) { return string.Join(".", Array.ConvertAll(IP.Trim().Split('.'), x => x.Trim().PadLeft(3, '0'))); }
         //到期时间还没到
         private static bool Not_Over(string Time)
         {
