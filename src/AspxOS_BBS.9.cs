@@ -478,7 +478,7 @@ namespace AspxOS_EvviTor
         //↓附加资料↓
         private void D1_9()
         {
-            string A = belrinia.cf("Sel");
+            string A = belrinia.ck("Sel");
             if (belrinia.User_HY(LoginName, "") != "Y") belrinia.GoTo("AspxOS_User.aspx?A=D1_1_3", "很抱歉！您还没有登陆。");
             string MyPower = belrinia.User_Power(LoginName, "A4", "5");
             StringBuilder HTM1 = new StringBuilder();

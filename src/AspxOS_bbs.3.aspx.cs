@@ -196,7 +196,6 @@ namespace AspxOS_EvviTor
         if (FullName.StartsWith(BasePath, StringComparison.OrdinalIgnoreCase))
         {
           File.Delete(FullName);
-          pnx.GoTo("AspxOS_BBS.aspx?A=D1_9");
         }
         else
         {
@@ -207,6 +206,7 @@ namespace AspxOS_EvviTor
       {
         pnx.GoTo("AspxOS_BBS.aspx?A=D1_9", "删除失败！");
       }
+      pnx.GoTo("AspxOS_BBS.aspx?A=D1_9");
     }
 
     /// <summary>

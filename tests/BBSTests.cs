@@ -51,7 +51,7 @@ namespace AspxOS.Tests
             Assert.Contains("A=D1_1_2", frames);
             string tree = s.Get("aspxos_bbs.aspx?A=D1_1_tree");
             Assert.Contains("NB_ID_B=new Array(", tree);
-            Assert.Contains("A=D1_2&T=2>灌水乐园", tree);
+            Assert.Contains("A=D1_2&T=2&ST=0>灌水乐园", tree);
             Assert.Contains("ID=OC", s.Get("AspxOS_bbs.aspx?A=D1_1_2"));
         }
 
@@ -64,7 +64,7 @@ namespace AspxOS.Tests
             var s = new Site();
             string tiled = s.Get(F + "?A=index");
             Assert.Contains("社区广场", tiled);
-            Assert.Contains("A=D1_2&T=2\"><b>灌水乐园", tiled);
+            Assert.Contains("A=D1_2&T=2&ST=0\"><b>灌水乐园", tiled);
             Assert.Contains("主题总数", tiled);
             Assert.Contains(title, s.Get(F + "?A=index_2"));
         }
@@ -112,16 +112,22 @@ namespace AspxOS.Tests
         {
             string name = Site.NewName("bm");
             var s = Site.Register(name);
-            Assert.Contains("value='D1_3_1'", s.Post(F, "A", "D1_3", "T", "2", "SelCZ", "SendNew"));
+            string form = s.Post(F, "A", "D1_3", "T", "2", "SelCZ", "SendNew");
+            Assert.Contains("value='D1_3_1'", form);
+            Assert.Contains("name=BQ value=\"1\"><img src=\"bbs/face/face1.gif\">", form);
+            Assert.Contains("<select name=btC>", form);
             string id = Send(s, "2", Site.NewName("票"), "请投票", "", "TypeTP", "0", "TP_TXT", "甲\r\n乙");
             Assert.Equal("1", Site.Db("select count(*) from P_QZ_B7 where ID=" + id));
-            Assert.Contains("A=D1_3_4", s.Get(F + "?A=D1_4&T=2&TD=" + id));
+            string page = s.Get(F + "?A=D1_4&T=2&TD=" + id);
+            Assert.Contains("A=D1_3_4", page);
+            Assert.Contains("javascript:YinYong(" + id + "," + id + ")\">引用</a> <a href=\"javascript:Edit(" + id + ")\">编辑</a>", page);
+            Assert.DoesNotContain("楼楼", page);
             Assert.Contains("[quote]请投票[/quote]", s.Post(F, "A", "D1_3", "T", "2", "SelCZ", "YinYong", "SelCZ_T", id, "SelCZ_T2", id));
             Assert.Contains("LgS.B1.value='回复：标题'", s.Post(F, "A", "D1_3", "T", "2", "SelCZ", "HuiFu", "SelCZ_T", "回复：标题", "SelCZ_T2", id));
             string reply = Send(s, "2", "", "引用后的回复", id);
             Assert.Equal(id + "|1", Site.Db("select SubID||'|'||(select B6_3_2 from P_QZ_B6 where B6_ID=" + id + ") from P_QZ_B6 where B6_ID=" + reply));
             Assert.Contains("name=story", s.Post(F, "A", "D1_3", "T", "2", "SelCZ", "Edit", "SelCZ_T", reply, "SelCZ_T2", id));
-            Assert.Contains("发贴成功", s.Post(F, "A", "D1_3_1", "T", "2", "SelCZ", "Edit", "SelCZ_T", reply, "SelCZ_T2", id, "B1", "", "story", "改过的回复"));
+            Assert.Contains("&ST=0\">返回版块", s.Post(F, "A", "D1_3_1", "T", "2", "SelCZ", "Edit", "SelCZ_T", reply, "SelCZ_T2", id, "B1", "", "story", "改过的回复"));
             Assert.Equal("改过的回复", Site.Db("select B6_15 from P_QZ_B6 where B6_ID=" + reply));
         }
 
@@ -226,7 +232,7 @@ namespace AspxOS.Tests
             s.Post(F, "A", "D1_5_1", "T", "2", "B1", title, "story", "小字报内容");
             string id = Site.Db("select B11_ID from P_QZ_B11 where B11_1='" + title + "'");
             Assert.NotEqual("", id);
-            Assert.Contains("小字报内容", new Site().Get(F + "?A=D1_5_2&T=2&ID=" + id));
+            Assert.Contains("（<a href=AspxOS_BBS.aspx?A=D1_5_3&T=2&ID=" + id + ">删除</a>）<br>小字报内容", new Site().Get(F + "?A=D1_5_2&T=2&ID=" + id));
             Assert.Contains("权限不够", s.Get(F + "?A=D1_5_3&T=2&ID=" + id));
             Assert.Contains("window.close()", Boss().Get(F + "?A=D1_5_3&T=2&ID=" + id));
             Assert.Equal("0", Site.Db("select count(*) from P_QZ_B11 where B11_ID=" + id));
@@ -268,7 +274,8 @@ namespace AspxOS.Tests
             string id = Site.Db("select B9_ID from P_QZ_B9 where U1_1='" + name + "'");
             Assert.NotEqual("", id);
             Assert.Contains(Site.Db("select B9_1 from P_QZ_B9 where B9_ID=" + id), s.Get(F + "?A=D1_9&Sel=1"));
-            Boss().Get(F + "?A=D1_9_1&B9_ID=" + id);
+            Assert.Contains(Site.Db("select B9_1 from P_QZ_B9 where B9_ID=" + id), Boss().Get(F + "?A=D1_9&Sel=2"));
+            Assert.DoesNotContain("删除失败", Boss().Get(F + "?A=D1_9_1&B9_ID=" + id));
             Assert.Equal("0", Site.Db("select count(*) from P_QZ_B9 where B9_ID=" + id));
         }
 

@@ -78,7 +78,7 @@ namespace AspxOS_Tools
         }
         private string NB_Url(string M1_1, string B1_ID)
         {
-            return M1_1 == "D" ? "AspxOS_Down.aspx?A=D1_3&TD=" + B1_ID : "AspxOS_BBS.aspx?A=D1_2&T=" + B1_ID;
+            return M1_1 == "D" ? "AspxOS_Down.aspx?A=D1_3&TD=" + B1_ID : "AspxOS_BBS.aspx?A=D1_2&T=" + B1_ID + "&ST=0";
         }
         #endregion
 
