@@ -304,7 +304,7 @@ namespace AspxOS_EvviTor
 				{
 					TpID=words[i].ToString();
 
-					Str="从"+pnx.NB_Get(M1_1,MyTp,"B1_1")+"版块移入"+pnx.NB_Get(M1_1,TpID,"B1_1")+"版";
+					Str="从"+pnx.NB_Get(M1_1,MyTp,"B1_1")+"版块移入"+pnx.NB_Get(M1_1,ID,"B1_1")+"版";
 					
 					strSQL="insert into P_QZ_SJ(ID,SJ_1,SJ_2,SJ_3,SJ_4,SJ_5) values("+TpID+",'2','13','"+LoginName+"','"+PNX_Now+"','"+Str+"')";
 					pnx.WriteDB(strSQL);              							
@@ -331,7 +331,7 @@ namespace AspxOS_EvviTor
 					{
 						
 
-						Str="从"+pnx.NB_Get(M1_1,MyTp,"B1_1")+"版块移入"+pnx.NB_Get(M1_1,TpID,"B1_1")+"版";
+						Str="从"+pnx.NB_Get(M1_1,MyTp,"B1_1")+"版块移入"+pnx.NB_Get(M1_1,ID,"B1_1")+"版";
 					
 						strSQL="insert into P_QZ_SJ(ID,SJ_1,SJ_2,SJ_3,SJ_4,SJ_5) values("+TpID+",'2','13','"+LoginName+"','"+PNX_Now+"','"+Str+"')";
 						pnx.WriteDB(strSQL);              							

@@ -229,7 +229,7 @@ namespace AspxOS_EvviTor
             }
             NextID = NextID + 1;
             NextRows = PageSize * NextID;
-            if (NextRows > MaxNextID)
+            if (NextRows - PageSize >= MaxNextID)
             {
                 ReVal = "Y";//超界
             }

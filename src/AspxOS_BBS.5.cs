@@ -47,7 +47,7 @@ namespace AspxOS_EvviTor
             string B6_14Temp = "";
 
 
-            MaxNo = Get_MaxZT(TreeID_Sub);
+            MaxNo = Convert.ToInt32(pnx.GetMaxDB(MaxSQL));
 
             string ckpg = pnx.ck("NextPage"); string ckpg2 = pnx.ck("NextPage8");
             if (ckpg != "") { NextPage = Convert.ToInt32(ckpg); } else { NextPage = 0; } if (ckpg2 != "") { NextPage = Convert.ToInt32(ckpg2) - 1; }
@@ -333,7 +333,7 @@ namespace AspxOS_EvviTor
             string SubID;
             string B6_14Temp = "";
 
-            MaxNo = Get_MaxZT(TreeID);
+            MaxNo = Convert.ToInt32(pnx.GetMaxDB(MaxSQL));
 
             string ckpg = pnx.ck("NextPage"); string ckpg2 = pnx.ck("NextPage8");
             if (ckpg != "") { NextPage = Convert.ToInt32(ckpg); } else { NextPage = 0; } if (ckpg2 != "") { NextPage = Convert.ToInt32(ckpg2) - 1; }
@@ -599,7 +599,7 @@ namespace AspxOS_EvviTor
         void Ref_ListBBS(string TreeID)
         {
             Application.Lock();
-            Application["ListBBS_TreeID_" + TreeID] = null;
+            Application["ListBBS_TreeID_" + TreeID + "_NP_0"] = null;
             Application.UnLock();
         }
 

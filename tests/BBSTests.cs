@@ -73,10 +73,16 @@ namespace AspxOS.Tests
         public void B3_BoardListSearchAndFilters()
         {
             string name;
+            new Site().Get(F + "?A=D1_2&T=2&ST=0");
             string id = Topic(null, out name);
             string title = Site.Db("select B6_14 from P_QZ_B6 where B6_ID=" + id);
             var s = new Site();
-            Assert.Contains(title, s.Get(F + "?A=D1_2&T=2"));
+            Assert.Contains(title, s.Get(F + "?A=D1_2&T=2&ST=0"));
+            string r = Site.NewName("bv"), reply = Send(Site.Register(r), "2", "", "回复", id);
+            Assert.Contains(title, s.Post(F + "?ST=6", "A", "D1_2", "T", "2", "Search", "", "TT", "30"));
+            string both = s.Post(F + "?ST=2", "A", "D1_2", "T", "3", "Search", r, "TT", "30");
+            Assert.Contains("value=\"" + id + "\"", both);
+            Assert.Contains("value=\"" + reply + "\"", both);
             Assert.Contains(title, s.Post(F + "?ST=1", "A", "D1_2", "T", "2", "Search", title, "TT", "30"));
             string mine = new Site().Post(F + "?ST=3", "A", "D1_2", "T", "2", "Search", name, "TT", "30");
             Assert.Contains(title, mine);
@@ -174,6 +180,7 @@ namespace AspxOS.Tests
             Assert.Contains("type=radio name=ID value='4'", form);
             Assert.Contains("A=D1_2&T=4", a.Post(F, "A", "D1_3_3_3", "T", "2", "B6_ID", id, "ID", "4"));
             Assert.Equal("4", Site.Db("select B1_ID from P_QZ_B6 where B6_ID=" + id));
+            Assert.Equal("从灌水乐园版块移入游客天地版", Site.Db("select SJ_5 from P_QZ_SJ where SJ_2='13' and ID=" + id));
             Sel(a, "4", id, "21");
             Assert.Equal("1", Site.Db("select B1_ID from P_QZ_B6 where B6_ID=" + id));
         }
