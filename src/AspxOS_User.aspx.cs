@@ -1014,7 +1014,7 @@ namespace AspxOS_EvviTor
             Response.Write(" onclick=document.images.SelPic.src=document.images.LookPic.src;>系统自带    ");
 
             Response.Write("<input type=radio name=U1_22 value=N");
-            if (FirstC[22].ToString() == "2")
+            if (FirstC[22].ToString() == "N")
             {
                 Response.Write(" checked ");
             }

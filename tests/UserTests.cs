@@ -130,6 +130,14 @@ namespace AspxOS.Tests
             Assert.Contains("FaceUp/" + id + "S.png", r);
             Assert.True(File.Exists(Path.Combine(Site.Root, "FaceUp", id + "S.png")));
             Assert.Equal("FaceUp/" + id + "S.png|N", Site.Db("select U1_20||'|'||U1_21 from P_QZ_U1 where U1_1='" + name + "'"));
+            Func<string, string, string> up = (n, b64) => s.PostFile("AspxOS_UpLoad.aspx?A=User", "UpFileName", n, Convert.FromBase64String(b64),
+                "__VIEWSTATE", Field(form, "__VIEWSTATE"), "__EVENTVALIDATION", Field(form, "__EVENTVALIDATION"), "Up", "上 传");
+            up("me.gif", "R0lGODlhAQABAIAAAP///wAAACH5BAEAAAAALAAAAAABAAEAAAICRAEAOw==");
+            Assert.StartsWith("GIF", s.Get("FaceUp/" + id + "S.gif"));
+            Assert.Contains("不是有效的图片", up("bad.png", "YnJva2Vu"));
+            Assert.StartsWith("GIF", s.Get("FaceUp/" + id + "S.gif"));
+            s.Post(U + "?A=D1_2_1", "Face", "face/10005.gif", "U1_11", "", "U1_12", "", "U1_13", "", "U1_22", "N");
+            Assert.Contains("value=N checked", s.Get(U + "?A=D1_2"));
         }
 
         static string Field(string page, string name)
@@ -229,6 +237,7 @@ namespace AspxOS.Tests
             string f = Site.NewName("fr");
             Register(f);
             Site s = Register(Site.NewName("fa"));
+            Assert.Contains("A=D1_8&Friend=" + f + "\"", s.Get(U + "?A=LookUser&LookUser=" + f));
             Assert.Contains("加入好友名单成功！", s.Get(U + "?A=D1_8&Friend=" + f));
             Assert.Contains("已经在好友名单了！", s.Get(U + "?A=D1_8&Friend=" + f));
             Assert.Contains("<option value='" + f + "'>", s.Get(U + "?A=D1_4"));

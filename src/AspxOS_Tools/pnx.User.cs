@@ -360,11 +360,11 @@ namespace AspxOS_Tools
             string[] T = GetSet("9_22").Split(',');
             return Lev >= 0 && Lev < T.Length ? T[Lev] : "";
         }
-        //头像：选了上传的头像（U1_22 为 2 或 N）且已通过（U1_21=Y）时用上传的，否则用系统头像
+        //头像：选了上传的头像（U1_22 为 N）且已通过（U1_21=Y）时用上传的，否则用系统头像
         public string User_Face(string U1_10, string U1_20, string U1_21, string U1_22)
         {
             string F = U1_10 == "" ? "face/10000.gif" : U1_10;
-            if ((U1_22 == "2" || U1_22 == "N") && U1_21 == "Y" && U1_20 != "") F = U1_20;
+            if (U1_22 == "N" && U1_21 == "Y" && U1_20 != "") F = U1_20;
             return "<img src='" + HttpUtility.HtmlAttributeEncode(F) + "' border=0>";
         }
         #endregion
@@ -554,7 +554,7 @@ namespace AspxOS_Tools
 
         #region 上传
         //上传文件：保存为 目录/保存名+扩展名，图片另存缩略图 目录/保存名+S+扩展名（宽不超过 Thumb 像素）
-        //  MaxW/MaxH 图片的最大尺寸，MaxKB 文件的最大KB数，Del=Y 先删掉同名的旧文件
+        //  MaxW/MaxH 图片的最大尺寸，MaxKB 文件的最大KB数，Del=Y 新文件通过检查后删掉同名的旧文件
         //  返回：Ext 扩展名（如 .jpg），Size KB数，Msg 出错信息，OK Y/N，Type 1图片 0其他，Bytes 字节数
         public void UpLoadFile(HttpPostedFile File1, string Types, string SaveName, string Folder, int MaxW, int MaxH, int Thumb, int MaxKB, string Class_ID, string Del,
             ref string Ext, ref double Size, ref string Msg, ref string OK, ref int Type, ref int Bytes)
@@ -572,43 +572,44 @@ namespace AspxOS_Tools
             string FullS = Path.Combine(Dir, SaveName + "S" + Ext);
             if (!Path.GetFullPath(Full).StartsWith(Path.GetFullPath(Dir))) { Msg = "非法操作！"; return; }
             Directory.CreateDirectory(Path.GetDirectoryName(Full));
+            bool Img = IsIN(Ext, ".jpg,.jpeg,.gif,.png,.bmp") == "Y";
+            Type = Img ? 1 : 0;
+            System.Drawing.Bitmap B = null;
+            if (Img)
+            {
+                try
+                {
+                    using (System.Drawing.Image P = System.Drawing.Image.FromStream(File1.InputStream))
+                    {
+                        if ((MaxW > 0 && P.Width > MaxW) || (MaxH > 0 && P.Height > MaxH))
+                        {
+                            Msg = "图片太大了！最大尺寸为" + MaxW + "×" + MaxH + "。";
+                            return;
+                        }
+                        int W = P.Width, H = P.Height;
+                        if (Thumb > 0 && W > Thumb) { H = Math.Max(1, H * Thumb / W); W = Thumb; }
+                        B = new System.Drawing.Bitmap(P, W, H);
+                    }
+                }
+                catch (Exception)
+                {
+                    //不是有效的图片
+                    Msg = "上传的文件不是有效的图片！";
+                    return;
+                }
+            }
             if (Del == "Y")
                 foreach (string f in Directory.GetFiles(Path.GetDirectoryName(Full), Path.GetFileName(SaveName) + "*"))
                 {
                     string n = Path.GetFileNameWithoutExtension(f);
                     if (n == Path.GetFileName(SaveName) || n == Path.GetFileName(SaveName) + "S") System.IO.File.Delete(f);
                 }
-            bool Img = IsIN(Ext, ".jpg,.jpeg,.gif,.png,.bmp") == "Y";
-            Type = Img ? 1 : 0;
             File1.SaveAs(Full);
-            if (Img)
-            {
-                try
-                {
-                    using (System.Drawing.Image P = System.Drawing.Image.FromFile(Full))
-                    {
-                        if ((MaxW > 0 && P.Width > MaxW) || (MaxH > 0 && P.Height > MaxH))
-                        {
-                            P.Dispose();
-                            System.IO.File.Delete(Full);
-                            Msg = "图片太大了！最大尺寸为" + MaxW + "×" + MaxH + "。";
-                            return;
-                        }
-                        int W = P.Width, H = P.Height;
-                        if (Thumb > 0 && W > Thumb) { H = Math.Max(1, H * Thumb / W); W = Thumb; }
-                        using (System.Drawing.Bitmap B = new System.Drawing.Bitmap(P, W, H))
-                            B.Save(FullS, Ext == ".gif" ? System.Drawing.Imaging.ImageFormat.Gif : Ext == ".png" ? System.Drawing.Imaging.ImageFormat.Png : Ext == ".bmp" ? System.Drawing.Imaging.ImageFormat.Bmp : System.Drawing.Imaging.ImageFormat.Jpeg);
-                    }
-                }
-                catch (Exception)
-                {
-                    //不是有效的图片
-                    if (System.IO.File.Exists(Full)) System.IO.File.Delete(Full);
-                    if (System.IO.File.Exists(FullS)) System.IO.File.Delete(FullS);
-                    Msg = "上传的文件不是有效的图片！";
-                    return;
-                }
-            }
+            //缩略图经 FileStream 写出，像 SaveAs 的文件一样可读
+            if (B != null)
+                using (B)
+                using (FileStream F = new FileStream(FullS, FileMode.Create))
+                    B.Save(F, Ext == ".gif" ? System.Drawing.Imaging.ImageFormat.Gif : Ext == ".png" ? System.Drawing.Imaging.ImageFormat.Png : Ext == ".bmp" ? System.Drawing.Imaging.ImageFormat.Bmp : System.Drawing.Imaging.ImageFormat.Jpeg);
             Msg = "上传成功！";
             OK = "Y";
         }

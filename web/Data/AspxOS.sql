@@ -102,7 +102,7 @@ INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5) VALUES
 <tr><td></td><td><input type=submit value=" 登 陆 "> &nbsp; <a href="AspxOS_User.aspx?A=D1_1_1">注册帐号</a> | <a href="AspxOS_User.aspx?A=D1_3_2">忘记密码</a></td></tr></form></table>'),
  ('U', '4', '会员资料', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
 <table width="100%" cellpadding=5><tr><td class=T colspan=3>会员资料</td></tr>
-<tr><td align=right width=120>帐号：</td><td><!--帐号--> &nbsp; 等级：<!--等级--> <!--等级称号--></td><td rowspan=8 align=center><!--头像--></td></tr>
+<tr><td align=right width=120>帐号：</td><td><!--帐号--> &nbsp; 等级：<!--等级--> <!--等级称号--> &nbsp; <a href="AspxOS_User.aspx?A=D1_8&Friend=<!--帐号-->" target=temp>加为好友</a></td><td rowspan=8 align=center><!--头像--></td></tr>
 <tr><td align=right>手机：</td><td><!--手机--></td></tr>
 <tr><td align=right>性别：</td><td><!--性别--></td></tr>
 <tr><td align=right>邮箱：</td><td><!--邮箱--></td></tr>
@@ -115,7 +115,7 @@ INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5) VALUES
 <tr><td align=right>等级分：</td><td colspan=2><!--等级分-->（升级需要 <!--升级级分-->）</td></tr>
 <tr><td align=right>财富：</td><td colspan=2>银砂 <!--银砂-->，金砂 <!--金砂-->，总存款 <!--总存款-->，冻结款 <!--冻结款-->，累计支出 <!--累计支出--></td></tr>
 <tr><td align=right>签名：</td><td colspan=2><!--签名--></td></tr>
-<tr><td align=right>积分池转换：</td><td colspan=2>可转积分 <!--可转积分--> <!--时间距离--></td></tr></table>'),
+<tr><td align=right>积分池转换：</td><td colspan=2>可转积分 <!--可转积分--> <!--时间距离--></td></tr></table><iframe name=temp src=temp.aspx width=0 height=0 frameborder=0></iframe>'),
  ('U', '5', '修改资料', 'Y', '<!--公用代码--><!--总导航条--><!--导航条模板-->
 <table width="100%" cellpadding=5><tr><td class=T colspan=2>修改资料（<!--帐号-->）</td></tr>
 <form name=Reg method=post action="AspxOS_User.aspx?A=D1_2_1">
