@@ -264,22 +264,5 @@ namespace AspxOS_EvviTor
             return string.Join(",", parts);
         }
 
-        /// <summary>
-        /// Adds up the totals from pnx.Get_MaxDB for each board id in the list. For example, "3,5"
-        /// gives Get_MaxDB("3","1") + Get_MaxDB("5","1"). A null list throws, and parts are passed
-        /// through without trimming, unlike ToIdList.
-        /// </summary>
-        int Get_MaxZT(string TreeID_Sub)
-        {
-            int TempNum = 0;
-            string TempString_bak = "";
-            foreach (string TempString in TreeID_Sub.Split(','))
-            {
-                TempString_bak = TempString.ToString();
-                TempNum += Convert.ToInt32(pnx.Get_MaxDB(TempString_bak, "1"));
-            }
-            return TempNum;
-        }
-
     }
 }
