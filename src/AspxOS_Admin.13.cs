@@ -292,6 +292,8 @@ namespace AspxOS_EvviTor
             Banner_Admin();
             string B1_ID2 = B1_ID;
             AdminNB(B1_5);
+            string B1_5Js=B1_5 ?? "";
+            foreach(char c in B1_5Js){if(!char.IsLetterOrDigit(c) && c!='_'){B1_5Js="";break;}}
 
             this.pnx.JsCo();
             this.pnx.JsIs();
@@ -300,10 +302,10 @@ namespace AspxOS_EvviTor
             Response.Write("<script>function X(j){x='if('+j+'.style.display==\"none\"){'+j+'.style.display=\"\";document.images.P'+j+'.src=\"admin/img/line_0.gif\";}else{'+j+'.style.display=\"none\";document.images.P'+j+'.src=\"admin/img/line_2.gif\";}';eval(x);}</script>");
             Response.Write("<script>function NBC(ID2)");
             Response.Write("{");
-            Response.Write("NB_ID_" + B1_5 + "=new Array(" + pnx.NB_All_ID(B1_5).ToString().TrimEnd(',') + ");");
-            Response.Write("for(i=0;i<NB_ID_" + B1_5 + ".length;i++)");
+            Response.Write("NB_ID_" + B1_5Js + "=new Array(" + pnx.NB_All_ID(B1_5).ToString().TrimEnd(',') + ");");
+            Response.Write("for(i=0;i<NB_ID_" + B1_5Js + ".length;i++)");
             Response.Write("{");
-            Response.Write("ID=NB_ID_" + B1_5 + "[i];");
+            Response.Write("ID=NB_ID_" + B1_5Js + "[i];");
             Response.Write("try{if(ID!=ID2){T='T'+ID+'.style.display=\"none\";document.images.PT'+ID+'.src=\"bbs/img/line_2.gif\"';eval(T);}}catch(e){}");
             Response.Write("}");
             Response.Write("}");
@@ -364,7 +366,7 @@ namespace AspxOS_EvviTor
                     D3_1_MDB(strSQL, LookSub, B1_5);
                     break;
             }
-            Response.Write("<div><hr><input type=hidden name=B1_5 value='" + B1_5 + "'><input type=hidden name=ToB1_ID value='" + B1_ID2 + "'><input type=submit value=' 移 动 '></div>");
+            Response.Write("<div><hr><input type=hidden name=B1_5 value=\"" + HttpUtility.HtmlEncode(B1_5) + "\"><input type=hidden name=ToB1_ID value=\"" + HttpUtility.HtmlEncode(B1_ID2) + "\"><input type=submit value=' 移 动 '></div>");
 
             Response.Write("</form>");
             Response.Write("<script>");
