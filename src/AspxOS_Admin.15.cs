@@ -29,6 +29,7 @@ namespace AspxOS_EvviTor
                 {
                     this.pnx.GoTo("AspxOS_Admin.aspx?A=D3_1&B1_5=" + strW2, "操作已超时！");
                 }
+                strW = Convert.ToInt64(strW).ToString();
                 string str3 = strW4.Replace(" ", "").Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                 if (str3 == "")
                 {
@@ -256,7 +257,7 @@ namespace AspxOS_EvviTor
                         }
                         break;
                 }
-                str = "insert into P_QZ_BT1(B1_ID,BT1_1,BT1_2,BT1_3) values(" + strW + ",'" + strW3 + "','" + strW4 + "','" + strW5 + "')";
+                str = "insert into P_QZ_BT1(B1_ID,BT1_1,BT1_2,BT1_3) values(" + strW + ",'" + strW3.Replace("'", "''") + "','" + strW4 + "','" + strW5 + "')";
                 this.pnx.WriteDB(str);
                 this.pnx.Ref_NB(strW2);
                 this.pnx.Ref_NBT(strW);
@@ -315,6 +316,7 @@ namespace AspxOS_EvviTor
                 {
                     this.pnx.GoTo("AspxOS_Admin.aspx?A=D3_1&B1_5=" + B1_5, "操作已超时！");
                 }
+                BT1_ID = Convert.ToInt64(BT1_ID).ToString();
                 strW = BT1_2.Replace(" ", "").Replace("\r\n", "").Replace("\r", "").Replace("\n", "");
                 if (strW == "")
                 {
@@ -582,7 +584,7 @@ namespace AspxOS_EvviTor
                 string B1_4 = this.pnx.cf("B1_4");
                 string B1_5 = this.pnx.cf("B1_5");
                 this.AdminNB(B1_5);
-                str = "update P_QZ_B1 set B1_1='" + B1_1 + "',B1_2=" + B1_2 + ",B1_3='" + B1_3 + "',B1_4='" + B1_4 + "',B1_5='" + B1_5 + "'  where B1_ID=" + B1_ID;
+                str = "update P_QZ_B1 set B1_1='" + B1_1 + "',B1_2=" + Convert.ToInt64(B1_2) + ",B1_3='" + B1_3 + "',B1_4='" + B1_4 + "',B1_5='" + B1_5 + "'  where B1_ID=" + Convert.ToInt64(B1_ID);
                 this.pnx.WriteDB(str);
                 this.pnx.Ref_NB(B1_5);
                 this.pnx.Ref_NBT(B1_ID);
@@ -596,7 +598,7 @@ namespace AspxOS_EvviTor
                 string B1_ID = this.pnx.cf("B1_ID");
                 string B1_5 = this.pnx.cf("B1_5");
                 this.AdminNB(B1_5);
-                str = "update P_QZ_B1 set B1_2=B1_2-1 where B1_ID=" + B1_ID;
+                str = "update P_QZ_B1 set B1_2=B1_2-1 where B1_ID=" + Convert.ToInt64(B1_ID);
                 this.pnx.WriteDB(str);
                 this.pnx.Ref_NB(B1_5);
                 this.pnx.Ref_NBT(B1_ID);
@@ -610,7 +612,7 @@ namespace AspxOS_EvviTor
                 string B1_ID = this.pnx.cf("B1_ID");
                 string B1_5 = this.pnx.cf("B1_5");
                 this.AdminNB(B1_5);
-                str = "update P_QZ_B1 set B1_2=B1_2+1 where B1_ID=" + B1_ID;
+                str = "update P_QZ_B1 set B1_2=B1_2+1 where B1_ID=" + Convert.ToInt64(B1_ID);
                 this.pnx.WriteDB(str);
                 this.pnx.Ref_NB(B1_5);
                 this.pnx.Ref_NBT(B1_ID);
@@ -630,7 +632,7 @@ namespace AspxOS_EvviTor
                 this.AdminNB(B1_5);
                 if (B1_5 != "")
                 {
-                    str = "insert into P_QZ_B1(SubID,B1_1,B1_2,B1_3,B1_4,B1_5) values(" + B1_ID + ",'" + B1_1 + "'," + B1_2 + ",'" + B1_3 + "','" + B1_4 + "','" + B1_5 + "')";
+                    str = "insert into P_QZ_B1(SubID,B1_1,B1_2,B1_3,B1_4,B1_5) values(" + Convert.ToInt64(B1_ID) + ",'" + B1_1 + "'," + Convert.ToInt64(B1_2) + ",'" + B1_3 + "','" + B1_4 + "','" + B1_5 + "')";
                     this.pnx.WriteDB(str);
                     this.pnx.Ref_NB(B1_5);
                     this.pnx.Ref_NBT(B1_ID);
@@ -654,6 +656,8 @@ namespace AspxOS_EvviTor
                 this.AdminNB(B1_5);
                 if (strW != str2)
                 {
+                    strW = Convert.ToInt64(strW).ToString();
+                    str2 = Convert.ToInt64(str2).ToString();
                     str4 = this.GetSubID(str2, strW);
                     if (str4 == "Y")
                     {
