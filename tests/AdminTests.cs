@@ -297,6 +297,9 @@ namespace AspxOS.Tests
             string id = Id(Row(s.Get(Admin + "?A=D4_1"), "页" + code), @"ChgU\('(\d+)'\)");
             s.Post(Admin, "A", "D4_1_5", "ID", id, "T", "Y");
             Assert.Contains("<p>内容" + code + "</p>", new Site().Get("AspxOS_Home.aspx?A=" + code));
+            // the edit form keeps an entity of the code as it is
+            Site.Db("update P_QZ_W1 set W1_4='a &lt; b' where W1_ID=" + id);
+            Assert.Contains(">a &#38;lt; b</textarea>", s.Post(Admin, "A", "D4_1_3", "ID", id));
             s.Post(Admin, "A", "D4_1_6", "ID", id);
             Assert.DoesNotContain("内容" + code, new Site().Get("AspxOS_Home.aspx?A=" + code));
         }
