@@ -144,6 +144,7 @@ Test_SQL(ref TEST_IF,ref TEST_RESULT);
 MSG.Append(TEST_RESULT);
 if(TEST_IF=="N"){
 MSG.Append("<br>由于数据库连接失败！资料转换操作被终止！<br>");
+Response.Write(MSG);
 return;
 }
 
