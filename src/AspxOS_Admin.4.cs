@@ -61,18 +61,18 @@ namespace AspxOS_EvviTor {
 
           Response.Write("<table width=100% bgcolor=#ffffff style='border:1 solid #abc'><tr height=50 bgcolor=#f0f0f0><td align=center colspan=8 class=F3>&nbsp;欢迎使用AspxOS.Com系统</td></tr>");
           Response.Write("<form name=L method=post action='AspxOS_Admin.aspx'>");
-          Response.Write("<tr><td align=right width=300>SQL数据库服务器：</td><td><input type=text name=I1 value='" + I1 + "'> ( MSSQL数据库服务器的IP,一般都填：127.0.0.1 )</td></tr>");
-          Response.Write("<tr><td align=right>SQL数据库登陆帐号：</td><td><input type=text name=I2 value='" + I2 + "'> ( MSSQL数据库用户登陆名称 )</td></tr>");
-          Response.Write("<tr><td align=right>SQL数据库登陆密码：</td><td><input type=text name=I3 value='" + I3 + "'> ( MSSQL数据库用户登陆密码 )</td></tr>");
-          Response.Write("<tr><td align=right>SQL数据库名称：</td><td><input type=text name=I4 value='" + I4 + "'> ( MSSQL数据库名称 )</td></tr>");
-          Response.Write("<tr><td align=right>MDB数据库路径：</td><td><input type=text name=I5 value='" + I5 + "'> ( Access数据库文件所在目录+文件名，使用默认的名字一般别人都下载不了的 )</td></tr>");
+          Response.Write("<tr><td align=right width=300>SQL数据库服务器：</td><td><input type=text name=I1 value='" + AttrEncode(I1) + "'> ( MSSQL数据库服务器的IP,一般都填：127.0.0.1 )</td></tr>");
+          Response.Write("<tr><td align=right>SQL数据库登陆帐号：</td><td><input type=text name=I2 value='" + AttrEncode(I2) + "'> ( MSSQL数据库用户登陆名称 )</td></tr>");
+          Response.Write("<tr><td align=right>SQL数据库登陆密码：</td><td><input type=text name=I3 value='" + AttrEncode(I3) + "'> ( MSSQL数据库用户登陆密码 )</td></tr>");
+          Response.Write("<tr><td align=right>SQL数据库名称：</td><td><input type=text name=I4 value='" + AttrEncode(I4) + "'> ( MSSQL数据库名称 )</td></tr>");
+          Response.Write("<tr><td align=right>MDB数据库路径：</td><td><input type=text name=I5 value='" + AttrEncode(I5) + "'> ( Access数据库文件所在目录+文件名，使用默认的名字一般别人都下载不了的 )</td></tr>");
           Response.Write("<tr>");
           Response.Write("<td align=right valign=top>网址( 授权信息 )：</td>");
-          Response.Write("<td><input maxlength=80 type=text name=I6 size=60 value='" + I6 + "'><font color=red>*</font> ");
-          Response.Write("<br>( 格式为：“" + TmpHttp + "”多个网址之间用英文逗号\",\"隔开 )</td></tr>");
+          Response.Write("<td><input maxlength=80 type=text name=I6 size=60 value='" + AttrEncode(I6) + "'><font color=red>*</font> ");
+          Response.Write("<br>( 格式为：“" + AttrEncode(TmpHttp) + "”多个网址之间用英文逗号\",\"隔开 )</td></tr>");
           Response.Write("<tr><td align=right><font color=red>安全等级：</font></td><td><input type=radio name=I9_25 value='1' checked>低&nbsp;&nbsp;&nbsp;&nbsp;<input type=radio name=I9_25 value='2' " + (I9_25 == "2" ? " checked" : "") + ">中</td></tr>");
-          Response.Write("<tr><td align=right>站长信箱：</td><td><input type=text name=I7 value='" + I7 + "'> </td></tr>");
-          Response.Write("<tr><td align=right>登陆帐号：</td><td><input type=text name=I8 value='" + I8 + "'> ( 站长在官方网站http://vendor-portal.example的登陆帐号 )</td></tr>");
+          Response.Write("<tr><td align=right>站长信箱：</td><td><input type=text name=I7 value='" + AttrEncode(I7) + "'> </td></tr>");
+          Response.Write("<tr><td align=right>登陆帐号：</td><td><input type=text name=I8 value='" + AttrEncode(I8) + "'> ( 站长在官方网站http://vendor-portal.example的登陆帐号 )</td></tr>");
           Response.Write("<tr><td align=right>使用数据库类型：</td><td><input type=radio name=I9 value='0'" + (I9 == "0" ? " checked " : "") + ">使用MSSQL数据库 &nbsp;&nbsp;&nbsp;&nbsp;<input type=radio name=I9 value='1' " + (I9 == "1" || I9 == "" ? " checked " : "") + ">使用Access数据库 </td></tr>");
           Response.Write("<tr><td align=right><font color=red><b>安全检查开关：</b></font></td><td><input type=radio name=I10 value='0'" + (I10 == "0" || I10 == "" ? " checked " : "") + "><font color=red>放行</font> &nbsp;&nbsp;&nbsp;&nbsp;<input type=radio name=I10 value='1' " + (I10 == "1" ? " checked " : "") + ">检查 </td></tr>");
           Response.Write("<tr><td height=4 colspan=8></td></tr>");
