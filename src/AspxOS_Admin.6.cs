@@ -277,7 +277,7 @@ namespace AspxOS_EvviTor
 
                     Response.Write("<tr bgcolor=#f0f0f0 align=center>");
                     Response.Write("<td>" + A1 + "</td>");
-                    Response.Write("<td>" + U1_1 + "</td>");
+                    Response.Write("<td>" + HttpUtility.HtmlEncode(U1_1) + "</td>");
                     Response.Write("<td>" + LastLine + "</td>");
                     Response.Write("<td align=left>" + A2 + "</td>");
                     if (Power == "N")
@@ -287,7 +287,7 @@ namespace AspxOS_EvviTor
                     }
                     else
                     {
-                        Response.Write("<td><a href=javascript:ChgU('" + U3_ID + "','" + CkValue + "') >修改</a></td>");
+                        Response.Write("<td><a href=javascript:ChgU('" + U3_ID + "','" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(CkValue)) + "') >修改</a></td>");
                         Response.Write("<td><a href=javascript:IS('DelU(\"" + U3_ID + "\")','真的要删除吗？') >删除</a></td>");
                     }
                     Response.Write("</tr>");
@@ -380,7 +380,7 @@ namespace AspxOS_EvviTor
 
                     Response.Write("<tr bgcolor=#f0f0f0 align=center>");
                     Response.Write("<td>" + A1 + "</td>");
-                    Response.Write("<td>" + U1_1 + "</td>");
+                    Response.Write("<td>" + HttpUtility.HtmlEncode(U1_1) + "</td>");
                     Response.Write("<td>" + LastLine + "</td>");
                     Response.Write("<td align=left>" + A2 + "</td>");
                     if (Power == "N")
@@ -390,7 +390,7 @@ namespace AspxOS_EvviTor
                     }
                     else
                     {
-                        Response.Write("<td><a href=javascript:ChgU('" + U3_ID + "','" + CkValue + "') >修改</a></td>");
+                        Response.Write("<td><a href=javascript:ChgU('" + U3_ID + "','" + Uri.EscapeDataString(HttpUtility.JavaScriptStringEncode(CkValue)) + "') >修改</a></td>");
                         Response.Write("<td><a href=javascript:IS('DelU(\"" + U3_ID + "\")','真的要删除吗？') >删除</a></td>");
                     }
                     Response.Write("</tr>");
