@@ -90,7 +90,7 @@ namespace AspxOS_EvviTor{
 			// well. Otherwise the browser would show it as a space, and the next save would store
 			// a space in place of the literal "&nbsp;". For example, "a&nbsp;b" comes back in the
 			// box as "a&nbsp;b".
-			info=pnx.GetDB(sql,"S1_2").Replace("<","&#60;").Replace(">","&#62;").Replace("&nbsp;","&#38;nbsp;");  //取出基本参数
+			info=pnx.GetDB(sql,"S1_2").Replace("&","&#38;").Replace("<","&#60;").Replace(">","&#62;").Replace("'","&#39;").Replace("&nbsp;","&#38;nbsp;");  //取出基本参数
 			// A null or unmapped key skips the switch. n2 and str then stay empty, and the page
 			// still writes a form with only the submit button.
 			if(n2_serial!=null && a.f[n2_serial]!=null)

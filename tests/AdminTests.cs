@@ -171,6 +171,8 @@ namespace AspxOS.Tests
             {
                 s.Post(Admin, "A", "D2_1_1", "S1_1", "0", "S1_2", title);
                 Assert.Contains("<title>" + title + "</title>", new Site().Get("AspxOS_Home.aspx?A=index"));
+                s.Post(Admin, "A", "D2_1_1", "S1_1", "0", "S1_2", title + "&lt;");
+                Assert.Contains(">" + title + "&#38;lt;</textarea>", s.Post(Admin, "A", "D2_1", "S1_1", "0"));
             }
             finally { s.Post(Admin, "A", "D2_1_1", "S1_1", "0", "S1_2", "网站门户"); }
             Assert.Contains("头像", s.Post(Admin, "A", "D2_1_3", "S1_1", "10_8"));
