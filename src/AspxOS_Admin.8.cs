@@ -24,14 +24,22 @@ namespace AspxOS_EvviTor
 
             string IN_String;
 
-            IN_String = "10_1,10_2,10_3,10_4,10_5,10_6,10_7,11_1,11_2,11_2,11_4,11_5,11_6,11_7,12_1,12_2,12_3,12_4,12_5,12_6,12_7";
+            IN_String = "10_1,10_2,10_3,10_4,10_5,10_6,10_7,10_8,11_1,11_2,11_3,11_4,11_5,11_6,11_7,12_1,12_2,12_3,12_4,12_5,12_6,12_7";
+            if ((pnx.IsIN(S1_1, IN_String) != "Y"))
+            { pnx.GoTo("AspxOS_Admin.aspx?A=D1_2", "权限不够！"); }
+
+            IN_String = "10_8";
+            if ((pnx.IsIN(S1_1, IN_String) == "Y"))
+            { if ((pnx.User_Power(LoginName, "A1", "2") == "N") && (pnx.User_Power(LoginName, "A2", "8") == "N")) { pnx.GoTo("AspxOS_Admin.aspx?A=D1_2", "权限不够！"); } }
+
+            IN_String = "10_1,10_2,10_3,10_4,10_5,10_6,10_7,11_1,11_2,11_3,11_4,11_5,11_6,11_7,12_1,12_2,12_3,12_4,12_5,12_6,12_7";
             if ((pnx.IsIN(S1_1, IN_String) == "Y"))
             {
                 if ((pnx.User_Power(LoginName, "A1", "2") == "N") && (pnx.User_Power(LoginName, "A2", "1") == "N"))
                 { pnx.GoTo("AspxOS_Admin.aspx?A=D1_2", "权限不够！"); }
             }
 
-            IN_String = "11_1,11_2,11_2,11_4,11_5,11_6,11_7";
+            IN_String = "11_1,11_2,11_3,11_4,11_5,11_6,11_7";
             if ((pnx.IsIN(S1_1, IN_String) == "Y"))
             { if ((pnx.User_Power(LoginName, "A1", "3") == "N") && (pnx.User_Power(LoginName, "A3", "1") == "N")) { pnx.GoTo("AspxOS_Admin.aspx?A=D1_2", "权限不够！"); } }
 
@@ -132,6 +140,7 @@ namespace AspxOS_EvviTor
             if (S1_1 == "") { pnx.GoTo("AspxOS_Admin.aspx?A=D1_2", "设置失败！"); return; }
 
             Get_D2_1_0_Power(S1_1); 
+            if (PlayCode != S1_1 + "_1") { pnx.GoTo("AspxOS_Admin.aspx?A=D1_2", "权限不够！"); }
 
             SQLString = "select S1_ID from P_QZ_S1 where S1_1='" + S1_1 + "'";
             string[] A;
@@ -636,6 +645,8 @@ namespace AspxOS_EvviTor
             int MB_No;
             if (!int.TryParse(MB_ID, out MB_No)) { pnx.GoTo("AspxOS_Admin.aspx?A=D1_2", "操作失败！"); return; }
 
+            Get_D2_1_4_Power(pnx.GetDB("select M1_1 from P_QZ_MB where MB_ID=" + MB_No.ToString(), "M1_1"));
+
             { String[] A = { "update P_QZ_MB set M1_3='", M1_3, "',M1_5='", M1_5, "' where MB_ID=", MB_No.ToString() }; SQL = String.Concat(A); pnx.WriteDB(SQL); }
 
             Application.Lock();
@@ -698,6 +709,8 @@ namespace AspxOS_EvviTor
             int MB_No;
             if (!int.TryParse(ID, out MB_No)) { pnx.GoTo("AspxOS_Admin.aspx?A=D1_2", "操作失败！"); return; }
 
+            Get_D2_1_4_Power(pnx.GetDB("select M1_1 from P_QZ_MB where MB_ID=" + MB_No.ToString(), "M1_1"));
+
             SQL = " delete from P_QZ_MB where MB_ID=" + MB_No.ToString();
             pnx.WriteDB(SQL);
 
@@ -743,7 +756,7 @@ namespace AspxOS_EvviTor
             Get_Text2 = Get_Text[1];
             Get_Text3 = Get_Text[2];
             Get_Text4 = Get_Text[3];
-            Get_Text5 = Get_Text[4].ToString().Replace("<", "&#60;").Replace(">", "&#62;").Replace("&nbsp;", "&#38;nbsp;");
+            Get_Text5 = Get_Text[4].ToString().Replace("&", "&#38;").Replace("<", "&#60;").Replace(">", "&#62;").Replace("&nbsp;", "&#38;nbsp;");
             Get_Text6 = pnx.GetMB(Get_Text1, Get_Text2);
 
             Get_D2_1_4_Power(Get_Text1);
