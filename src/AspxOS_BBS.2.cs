@@ -578,6 +578,7 @@ public partial class AspxOS_BBS:Page {
 		strSQL="select top "+Top_Count+" B6_1,B6_2,B6_3,B6_3_2,B6_4,B6_5,B6_6,B6_7,B6_8,B6_9,B6_10,B6_13,B6_14,B6_17,B6_18,U1_1,U1_1_2,B6_ID,B1_ID from P_QZ_B6 where SubID=0 and B6_7<>'0' and B6_7<>'5' order by B6_7 DESC,B6_2 DESC";
 		SqlConnection cn=new SqlConnection(pnx.MySQL());
 		cn.Open();
+		try {
 		SqlCommand cm=new SqlCommand(strSQL,cn);
 		SqlDataReader sd=cm.ExecuteReader();
 		while  (sd.Read()) {
@@ -605,7 +606,10 @@ public partial class AspxOS_BBS:Page {
 			U1_1_2=sd["U1_1_2"].ToString();
 			t.Append(ListBBS_I2(HTM1,B1_ID,U1_1,U1_1_2,B6_ID,B6_1,B6_2,B6_3,B6_3_2,B6_4,B6_5,B6_6,B6_7,B6_8,B6_9,B6_10,B6_13,B6_14,B6_17,B6_18,CG));
 		}
+		sd.Close();
+		} finally {
 		cn.Close();
+		}
 		return t;
 	}
 	/// <summary>
@@ -622,6 +626,7 @@ public partial class AspxOS_BBS:Page {
 		strSQL="select top "+Top_Count+" B6_1,B6_2,B6_3,B6_3_2,B6_4,B6_5,B6_6,B6_7,B6_8,B6_9,B6_10,B6_13,B6_14,B6_17,B6_18,U1_1,U1_1_2,B6_ID,B1_ID from P_QZ_B6 where SubID=0 and B6_7<>'0' and B6_7<>'5' order by B6_7 DESC,B6_2 DESC";
 		OleDbConnection cn=new OleDbConnection(pnx.MyMDB());
 		cn.Open();
+		try {
 		OleDbCommand cm=new OleDbCommand(strSQL,cn);
 		OleDbDataReader sd=cm.ExecuteReader();
 		while  (sd.Read()) {
@@ -648,7 +653,10 @@ public partial class AspxOS_BBS:Page {
 			U1_1_2=sd["U1_1_2"].ToString();
 			t.Append(ListBBS_I2(HTM1,B1_ID,U1_1,U1_1_2,B6_ID,B6_1,B6_2,B6_3,B6_3_2,B6_4,B6_5,B6_6,B6_7,B6_8,B6_9,B6_10,B6_13,B6_14,B6_17,B6_18,CG));
 		}
+		sd.Close();
+		} finally {
 		cn.Close();
+		}
 		return t;
 	}
 
