@@ -183,7 +183,7 @@ namespace AspxOS_EvviTor
                         belrinia.WriteDB(SQL);
                         belrinia.User_Cache(LoginName);//更新缓存
                         belrinia.User_Cache(U1_1);//更新缓存
-                        Response.Write("<script>alert('成功送出" + B6_6 + "分给" + U1_1 + "！')</script>");
+                        Response.Write("<script>alert('成功送出" + B6_6 + "分给" + HttpUtility.JavaScriptStringEncode(U1_1) + "！')</script>");
                         Response.End();
                         return;
                     }
@@ -209,7 +209,7 @@ namespace AspxOS_EvviTor
                         string B6_4 = belrinia.GetDB(SQL, "B6_4");
                         if (B6_4 == "2") B6_4 = "3"; else B6_4 = "1";
                         //加送分值，记录是否是加分贴
-                        SQL = "update P_QZ_B6 set B6_12=" + B6_6 + ",B6_4='" + B6_4 + "' where B6_ID=" + SqlNum(B6_ID);
+                        SQL = "update P_QZ_B6 set B6_12=B6_12+" + B6_6 + ",B6_4='" + B6_4 + "' where B6_ID=" + SqlNum(B6_ID);
                         belrinia.WriteDB(SQL);
                         SQL = "insert into P_QZ_SJ(ID,SJ_1,SJ_2,SJ_3,SJ_4) values(" + SqlNum(B6_ID) + ",'2','12','" + LoginName + "','" + DateTime.Now + "')";
                         belrinia.WriteDB(SQL);
@@ -225,7 +225,7 @@ namespace AspxOS_EvviTor
                         belrinia.WriteDB(SQL);
                         belrinia.User_Cache(LoginName);//更新缓存
                         belrinia.User_Cache(U1_1);//更新缓存
-                        Response.Write("<script>alert('扣除20%的个人所得税后，成功转出" + B6_6_3 + "分给" + U1_1 + "！')</script>");
+                        Response.Write("<script>alert('扣除20%的个人所得税后，成功转出" + B6_6_3 + "分给" + HttpUtility.JavaScriptStringEncode(U1_1) + "！')</script>");
                         Response.End();
                         return;
                     }

@@ -256,6 +256,9 @@ namespace AspxOS.Tests
             Assert.Contains("A=D1_4&T=2&TD=" + id, v.Post(F, "A", "D1_6", "Sel", "1", "TD", id, "T", "2", "B6_ID", id, "B6_5", "1", "B6_6", "5", "U1_1", name));
             Assert.Equal((int.Parse(before) + 5).ToString(), Site.Db("select U1_16 from P_QZ_U1 where U1_1='" + name + "'"));
             Assert.Contains("内容主题", v.Get(F + "?A=D1_4&T=2&TD=" + id));
+            // each transfer adds to the topic's income (收入累计)
+            for (int i = 0; i < 2; i++) v.Post(F, "A", "D1_6", "Sel", "7", "TD", id, "T", "2", "B6_ID", id, "B6_6", "2", "U1_1", name);
+            Assert.Equal("9", Site.Db("select B6_12 from P_QZ_B6 where B6_ID=" + id));
         }
 
         [Fact]
