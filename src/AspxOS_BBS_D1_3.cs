@@ -873,7 +873,7 @@ namespace AspxOS_EvviTor
                     break;
                 case "19"://批量顶贴
 
-                    Y = Convert.ToInt64((int)(TopEnd / 2 + 0.5) * ln);
+                    Y = Convert.ToInt64((int)(TopEnd / 2.0 + 0.5) * ln);
                     if (Y > U_Credits)
                     {
                         pnx.GoTo("AspxOS_bbs.aspx?A=D1_2&T=" + T, "顶贴需要积分：" + Y + "，你的积分不够！");
