@@ -175,7 +175,7 @@ namespace AspxOS_EvviTor
 
 					//取文件保存名，并加上时间防止重名
 					SQLMe="select U1_ID from P_QZ_U1 where U1_1='"+SqlText(LoginName)+"'";
-					USaveName=pnx.GetDB(SQLMe,"U1_ID")+DateTime.Now.ToString().Replace(":","").Replace("-","").Replace(" ","");
+					USaveName=pnx.GetDB(SQLMe,"U1_ID")+DateTime.Now.ToString().Replace(":","").Replace("-","").Replace(" ","").Replace("/","");
 
 					//计算文件大小
 					FileSize=File.ContentLength/1024+1;

@@ -283,6 +283,7 @@ namespace AspxOS.Tests
                 "__VIEWSTATE", field("__VIEWSTATE"), "__EVENTVALIDATION", field("__EVENTVALIDATION"), "Up", "上 传");
             string id = Site.Db("select B9_ID from P_QZ_B9 where U1_1='" + name + "'");
             Assert.NotEqual("", id);
+            Assert.DoesNotContain(DateTime.Now.Year + "/", Site.Db("select B9_1 from P_QZ_B9 where B9_ID=" + id));
             Assert.Contains(Site.Db("select B9_1 from P_QZ_B9 where B9_ID=" + id), s.Get(F + "?A=D1_9&Sel=1"));
             Assert.Contains(Site.Db("select B9_1 from P_QZ_B9 where B9_ID=" + id), Boss().Get(F + "?A=D1_9&Sel=2"));
             Assert.DoesNotContain("删除失败", Boss().Get(F + "?A=D1_9_1&B9_ID=" + id));
