@@ -281,7 +281,7 @@ namespace AspxOS_EvviTor
     private void D2_5()
     {
       string T_ID = pnx.ck("T");
-      Response.Write("<meta http-equiv='refresh' content='" + "15" + ";url=" + "aspxos_bbs.aspx?A=D2_5&T=" + T_ID + "'>");
+      Response.Write("<meta http-equiv='refresh' content='" + "15" + ";url=" + "aspxos_bbs.aspx?A=D2_5&T=" + HttpUtility.UrlEncode(T_ID).Replace("'", "%27") + "'>");
       Banner_Admin();
       Get_D2_5_Power(T_ID);
       pnx.JsCk();
