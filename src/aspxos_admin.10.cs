@@ -220,9 +220,9 @@ namespace AspxOS_EvviTor
                     B6_10 = sdr["B6_10"].ToString().Replace("'", "''");
                     B6_11 = sdr["B6_11"].ToString().Replace("'", "''");
                     B6_12 = sdr["B6_12"].ToString();
-                    B6_13 = sdr["B6_13"].ToString().Replace("'", "''").Replace("\\", "\\\\");
-                    B6_14 = sdr["B6_14"].ToString().Replace("'", "''").Replace("\\", "\\\\");
-                    B6_15 = sdr["B6_15"].ToString().Replace("'", "''").Replace("\\", "\\\\");
+                    B6_13 = sdr["B6_13"].ToString().Replace("'", "''");
+                    B6_14 = sdr["B6_14"].ToString().Replace("'", "''");
+                    B6_15 = sdr["B6_15"].ToString().Replace("'", "''");
                     B6_16 = sdr["B6_16"].ToString().Replace("'", "''");
                     B6_17 = sdr["B6_17"].ToString();
                     B6_18 = sdr["B6_18"].ToString().Replace("'", "''");
@@ -301,9 +301,9 @@ namespace AspxOS_EvviTor
                     B6_10 = sdr["B6_10"].ToString().Replace("'", "''");
                     B6_11 = sdr["B6_11"].ToString().Replace("'", "''");
                     B6_12 = sdr["B6_12"].ToString();
-                    B6_13 = sdr["B6_13"].ToString().Replace("'", "''").Replace("\\", "\\\\");
-                    B6_14 = sdr["B6_14"].ToString().Replace("'", "''").Replace("\\", "\\\\");
-                    B6_15 = sdr["B6_15"].ToString().Replace("'", "''").Replace("\\", "\\\\");
+                    B6_13 = sdr["B6_13"].ToString().Replace("'", "''");
+                    B6_14 = sdr["B6_14"].ToString().Replace("'", "''");
+                    B6_15 = sdr["B6_15"].ToString().Replace("'", "''");
                     B6_16 = sdr["B6_16"].ToString().Replace("'", "''");
                     B6_17 = sdr["B6_17"].ToString();
                     B6_18 = sdr["B6_18"].ToString().Replace("'", "''");
@@ -361,7 +361,7 @@ namespace AspxOS_EvviTor
                     Begin += 1;
                     B5_ID = sdr["B5_ID"].ToString();
                     B6_ID = sdr["B6_ID"].ToString();
-                    B5_1 = sdr["B5_1"].ToString().Replace("'", "''").Replace("\\", "\\\\");
+                    B5_1 = sdr["B5_1"].ToString().Replace("'", "''");
                     try {
                         SQL = "insert into P_QZ_B5(B6_ID,B5_ID,B5_1) values(" + B6_ID + "," + B5_ID + ",'" + B5_1 + "')";
                         pnx.WriteMdb(SQL);
@@ -400,7 +400,7 @@ namespace AspxOS_EvviTor
                     Begin += 1;
                     B5_ID = sdr["B5_ID"].ToString();
                     B6_ID = sdr["B6_ID"].ToString();
-                    B5_1 = sdr["B5_1"].ToString().Replace("'", "''").Replace("\\", "\\\\");
+                    B5_1 = sdr["B5_1"].ToString().Replace("'", "''");
                     try {
                         SQL = "insert into P_QZ_B5(B6_ID,B5_ID,B5_1) values(" + B6_ID + "," + B5_ID + ",'" + B5_1 + "')";
                         pnx.WriteSql(SQL);

@@ -173,6 +173,7 @@ namespace AspxOS.Tests
             sql.Append("insert into P_QZ_B6(B6_ID,SubID,B1_ID,U1_1,U1_1_2,B6_1,B6_2,B6_3,B6_3_2,B6_4,B6_5,B6_7,B6_8,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_20,B6_21) " +
                 "values(7001,0,7001,'a15m','a15m','" + d + "','" + d + "',0,0,'N','1','0','" + d + "','N','N','N',0,'1','十五题','文','127.0.0.1',3,'Y','N');");
             sql.Append("insert into P_QZ_B5(B5_ID,B6_ID,B5_1) values(7001,7001,'长文');");
+            sql.Append("update P_QZ_B6 set B6_14='十五\\题' where B6_ID=7001;insert into P_QZ_B5(B5_ID,B6_ID,B5_1) values(7002,7001,'长\\文');");
             string page = SqlSrv.NewDb("p");
             sql.Append("insert into P_QZ_W1(W1_ID,W1_1,W1_2,W1_3,W1_4) values(7001,'十五页','" + page + "','Y','<i>access</i>');");
             Site.Db(sql.ToString(), "#A15.MDB");
@@ -198,6 +199,7 @@ namespace AspxOS.Tests
             }
             Assert.Equal("7001|十五区", SqlSrv.Query(db, "select B1_ID,B1_1 from P_QZ_B1 where B1_ID=7001"));
             Assert.Equal("7001|a15m", SqlSrv.Query(db, "select BT1_ID,BT1_2 from P_QZ_BT1 where B1_ID=7001"));
+            Assert.Equal("十五\\题|长\\文", SqlSrv.Query(db, "select B6_14,B5_1 from P_QZ_B6 join P_QZ_B5 on P_QZ_B5.B6_ID=P_QZ_B6.B6_ID where B5_ID=7002"));
 
             // back: what SQL Server holds replaces the Access rows
             SqlSrv.Query(db, "update P_QZ_W1 set W1_4='<i>from sql</i>' where W1_ID=7001");
