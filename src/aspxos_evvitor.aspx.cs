@@ -71,14 +71,14 @@ namespace AspxOS_EvviTor
 
 			Response.Write("<table width=100%><tr><td class=F1>&nbsp;操作：数据库参数设置</td></tr></table><iframe name=temp taret=temp src=AspxOS_Temp.aspx marginwidth=0 marginheight=0 scrolling=no width=0 height=0 frameborder=0></iframe>");
 			Response.Write("<table width=100% bgcolor=#ffffff style='border:1 solid #abc'><tr height=50 bgcolor=#f0f0f0><td align=center colspan=8 class=F3>&nbsp;欢迎使用AspxOS.example系统</td></tr><form name=L method=post action='AspxOS.aspx'>");
-			Response.Write("<tr><td align=right width=300>SQL数据库服务器：</td><td><input type=text name=I1 value='"+I1+"'> ( MSSQL数据库服务器的网址或IP地址,免费版不用填 )</td></tr>");
-			Response.Write("<tr><td align=right>SQL数据库登陆帐号：</td><td><input type=text name=I2 value='"+I2+"'> ( MSSQL数据库用户登陆名称,免费版不用填 )</td></tr>");
-			Response.Write("<tr><td align=right>SQL数据库登陆密码：</td><td><input type=text name=I3 value='"+I3+"'> ( MSSQL数据库用户登陆密码,免费版不用填 )</td></tr>");
-			Response.Write("<tr><td align=right>SQL数据库名称：</td><td><input type=text name=I4 value='"+I4+"'> ( MSSQL数据库名称,免费版不用填 )</td></tr>");
-			Response.Write("<tr><td align=right>MDB数据库路径：</td><td><input type=text name=I5 value='"+I5+"'> ( Access数据库文件所在目录+文件名，比如：Data/AspxOS.MDB,免费版用户必填 )</td></tr>");
-			Response.Write("<tr><td align=right valign=top>网址( 授权信息 )：</td><td><input type=text name=I6 size=80 value='"+I6+"'><font color=red>*</font> <br>( 填错了系统将不能正常运行。格式为：http://aspxos.example多个网址之间用\"，\"号隔开 )</td></tr>");
-			Response.Write("<tr><td align=right>站长信箱：</td><td><input type=text name=I7 value='"+I7+"'> </td></tr>");
-			Response.Write("<tr><td align=right>登陆帐号：</td><td><input type=text name=I8 value='"+I8+"'> ( 站长在官方网站http://aspxos.example的登陆帐号 )</td></tr>");
+			Response.Write("<tr><td align=right width=300>SQL数据库服务器：</td><td><input type=text name=I1 value='"+Server.HtmlEncode(I1)+"'> ( MSSQL数据库服务器的网址或IP地址,免费版不用填 )</td></tr>");
+			Response.Write("<tr><td align=right>SQL数据库登陆帐号：</td><td><input type=text name=I2 value='"+Server.HtmlEncode(I2)+"'> ( MSSQL数据库用户登陆名称,免费版不用填 )</td></tr>");
+			Response.Write("<tr><td align=right>SQL数据库登陆密码：</td><td><input type=text name=I3 value='"+Server.HtmlEncode(I3)+"'> ( MSSQL数据库用户登陆密码,免费版不用填 )</td></tr>");
+			Response.Write("<tr><td align=right>SQL数据库名称：</td><td><input type=text name=I4 value='"+Server.HtmlEncode(I4)+"'> ( MSSQL数据库名称,免费版不用填 )</td></tr>");
+			Response.Write("<tr><td align=right>MDB数据库路径：</td><td><input type=text name=I5 value='"+Server.HtmlEncode(I5)+"'> ( Access数据库文件所在目录+文件名，比如：Data/AspxOS.MDB,免费版用户必填 )</td></tr>");
+			Response.Write("<tr><td align=right valign=top>网址( 授权信息 )：</td><td><input type=text name=I6 size=80 value='"+Server.HtmlEncode(I6)+"'><font color=red>*</font> <br>( 填错了系统将不能正常运行。格式为：http://aspxos.example多个网址之间用\"，\"号隔开 )</td></tr>");
+			Response.Write("<tr><td align=right>站长信箱：</td><td><input type=text name=I7 value='"+Server.HtmlEncode(I7)+"'> </td></tr>");
+			Response.Write("<tr><td align=right>登陆帐号：</td><td><input type=text name=I8 value='"+Server.HtmlEncode(I8)+"'> ( 站长在官方网站http://aspxos.example的登陆帐号 )</td></tr>");
 			Response.Write("<tr><td align=right>使用数据库类型：</td><td><input type=radio name=I9 value='0'");if (I9=="0"){Response.Write(" checked ");}Response.Write(">使用MSSQL数据库 &nbsp;&nbsp;&nbsp;&nbsp;<input type=radio name=I9 value='1' ");if (I9=="1" || I9==""){Response.Write(" checked ");}Response.Write(">使用Access数据库 </td></tr>");
 			Response.Write("<tr><td align=right><b>安全检查开关：</b></td><td><input type=radio name=I10 value='0'"); if (I10 == "0" || I10 == "") { Response.Write(" checked "); } Response.Write("><font color=red>放行</font> &nbsp;&nbsp;&nbsp;&nbsp;<input type=radio name=I10 value='1' "); if (I10 == "1") { Response.Write(" checked "); } Response.Write(">检查 </td></tr>");
 			Response.Write("<tr><td height=40 colspan=8><br><font color=red>说明：</font><b>安全检查开关处于“<font color=red>放行</font>”状态时，任何人都能对网站的数据库参数进行设置和查看。</b>所以，站长在安装设置好系统的数据库之后，要立即去 [系统权限的设置] 设置一个身份为：<b><font color=red>系统管理员</font></b>，权限为：<b><font color=red>[系统主管]</font></b>的帐号，然后把安全开关设置为“检查”状态。<br><br><font color=red>注意：</font>在把安全开关设置为“检查”状态之前，请确定你已经拥有一个身份为：<b><font color=red>系统管理员</font></b>，权限为：<b><font color=red>[系统主管]</font></b>的帐号，否则，你将失去对此系统的最高管理权。</td></tr>");
