@@ -247,7 +247,7 @@ namespace AspxOS_EvviTor
                     U1_6 = MiniLineRed["regtime"].ToString();
                     U1_7 = MiniLineRed["usermail"].ToString().Replace("'", "''");
                     U1_9 = "";
-                    U1_13 = MiniLineRed["sign"].ToString().Replace("'", "''").Replace("\\", "\\\\").Replace("<br>", "\n");
+                    U1_13 = MiniLineRed["sign"].ToString().Replace("'", "''").Replace("<br>", "\n");
                     U1_14 = MiniLineRed["userqq"].ToString().Replace("'", "''");
                     U1_16 = MiniLineRed["posttopic"].ToString();
                     U1_17 = MiniLineRed["goodtopic"].ToString();
@@ -511,7 +511,7 @@ namespace AspxOS_EvviTor
                         while (MiniLineRed2.Read())
                         {
                             B6_2 = MiniLineRed2["posttime"].ToString();
-                            B6_15 = MiniLineRed2["content"].ToString().Replace("'", "''").Replace("\\", "\\\\").Replace("<br>", "\n");
+                            B6_15 = MiniLineRed2["content"].ToString().Replace("'", "''").Replace("<br>", "\n");
                             U1_1_2 = MiniLineRed2["UserName"].ToString().Replace("'", "''");
                             U1_1 = U1_1_2;
                             B6_7 = "1";
