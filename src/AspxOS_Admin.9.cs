@@ -27,6 +27,7 @@ pnx.GoTo("AspxOS_Admin.aspx?A=D1_2","操作失败！");
 return;
 }
 this.Get_D2_1_4_Power(M1_1);
+this.Get_D2_1_4_Power(pnx.GetDB("select M1_1 from P_QZ_MB where MB_ID="+MB_ID.ToString(),"M1_1"));
 sql="update P_QZ_MB set M1_4='N' where M1_1='"+M1_1+"' and M1_2='"+M1_2+"'";
 pnx.WriteDB(sql);
 
