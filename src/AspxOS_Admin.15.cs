@@ -533,7 +533,7 @@ namespace AspxOS_EvviTor
                 this.pnx.JsCo();
                 this.pnx.JsIs();
                 this.pnx.JsCk();
-                str = "select * from P_QZ_B1 where B1_ID=" + B1_ID;
+                str = "select * from P_QZ_B1 where B1_ID=" + Convert.ToInt64(B1_ID);
                 this.pnx.GetDB2(str, "B1_ID,B1_1,B1_2,B1_3,B1_4,B1_5", ref strArray);
                 this.Response.Write("<style>.bg1{background-color:#f0f0f0}.bg2{background-color:#fdfdfd}</style><table width=100%><tr><td class=F1>&nbsp;操作：分类的创建与管理</td></tr></table>");
                 this.Response.Write("<table width=100% bgcolor=#ffffff ><tr height=50 bgcolor=#f0f0f0><td align=center colspan=8 class=F3>&nbsp;欢迎使用AspxOS.Com系统</td></tr>");
@@ -696,7 +696,7 @@ namespace AspxOS_EvviTor
                 string Sel = this.pnx.cf("Sel");
                 string DB = this.pnx.cf("DB");
                 this.AdminNB(B1_5);
-                str = "update P_QZ_B1 set " + DB + "='" + Sel + "' where B1_ID=" + strW;
+                str = "update P_QZ_B1 set " + DB + "='" + Sel + "' where B1_ID=" + Convert.ToInt64(strW);
                 this.pnx.WriteDB(str);
                 this.pnx.Ref_NB(B1_5);
                 this.pnx.Ref_NBT(strW);
