@@ -4,11 +4,11 @@ using AspxOS_Tools;
 namespace AspxOS_EvviTor{
 	public partial class AspxOS_Admin : System.Web.UI.Page {
 		private void D2_1(){
-			// The key-to-case map is built once and kept in a.f, so later calls reuse it. Every
+			// The key-to-case map is built once and kept in SetForm.Serial, so later calls reuse it. Every
 			// key string here must match an S1_1 value stored in P_QZ_S1. Every number must match
 			// a case label in the switch below. A key added here without a matching case renders
 			// an empty form.
-			if(a.f==null){  //判断是否初始化了Hashtable．
+			if(SetForm.Serial==null){  //判断是否初始化了Hashtable．
 				// With a load factor of 0.5 and room for 102 entries, the table holds all 51 keys
 				// without growing.
 				Hashtable ht = new Hashtable(102,(float)0.5);
@@ -68,7 +68,7 @@ namespace AspxOS_EvviTor{
 				ht.Add("12",48); //映射功能设置
 				ht.Add("12_8",49); //左侧目录树
 				ht.Add("12_9",50); //左侧目录页宽度
-				a.f = ht;
+				SetForm.Serial = ht;
 			}
 
 			Banner_Admin();
@@ -93,8 +93,8 @@ namespace AspxOS_EvviTor{
 			info=pnx.GetDB(sql,"S1_2").Replace("&","&#38;").Replace("<","&#60;").Replace(">","&#62;").Replace("'","&#39;").Replace("&nbsp;","&#38;nbsp;");  //取出基本参数
 			// A null or unmapped key skips the switch. n2 and str then stay empty, and the page
 			// still writes a form with only the submit button.
-			if(n2_serial!=null && a.f[n2_serial]!=null)
-			switch((int)a.f[n2_serial]){
+			if(n2_serial!=null && SetForm.Serial[n2_serial]!=null)
+			switch((int)SetForm.Serial[n2_serial]){
 				case 0:  //title
 					n2="网站title设置";
 					// Each case writes the key back as hidden S1_1 so the postback knows which

@@ -10,8 +10,8 @@ namespace AspxOS_EvviTor
     }
 
     //D2_1 的参数键与表单序号的对照表（第一次使用时建立）
-    internal class a
+    internal class SetForm
     {
-        public static Hashtable f;
+        public static Hashtable Serial;
     }
 }
