@@ -498,22 +498,22 @@ namespace AspxOS_EvviTor
         {
             string EMail = belrinia.cf("EMail");
             string TestMsg = "";
-            string Server, Myemail, Username, MyPassword, Port;
+            string Server, Account, Pwd, Suffix, Com;
             string MailBody, MailSubject, From;
             //获取信息
             string MSG1 = belrinia.cf("S1_2");
             string[] cks = MSG1.Split(',');
-            Server = cks[0].ToString();
-            Myemail = cks[1].ToString();
-            Username = cks[2].ToString();
-            MyPassword = cks[3].ToString();
-            Port = cks[4].ToString();
-            From = Myemail + MyPassword;
+            Server = cks[0];
+            Account = cks[1];
+            Pwd = cks[2];
+            Suffix = cks[3];
+            Com = cks[4];
+            From = Account + Suffix;
             MailSubject = "测试邮件服务器的设置";
             MailBody = "OK！已设置正确！";
             Session["TestSend"] = EMail;
             //调用发送邮件
-            if (belrinia.SendMail(EMail, MailSubject, MailBody, Server, Myemail, Username, MyPassword, Port, From) == "Y")
+            if (belrinia.SendMail(EMail, MailSubject, MailBody, Server, Account, Pwd, Suffix, Com, From) == "Y")
             {
                 TestMsg = "邮件服务器设置正确，邮件发送成功！";
             }
