@@ -85,12 +85,12 @@ namespace AspxOS_EvviTor{
 			// Single quotes are doubled so the key stays inside the SQL string literal. A null key
 			// queries for an empty key instead of throwing.
 			sql="select S1_2 from P_QZ_S1 where S1_1='"+(n2_serial==null?"":n2_serial.Replace("'","''"))+"'";
-			// Angle brackets are turned into entities so a stored value such as HTML code shows as
-			// text in the textarea or input instead of closing the tag. "&nbsp;" is escaped as
-			// well. Otherwise the browser would show it as a space, and the next save would store
-			// a space in place of the literal "&nbsp;". For example, "a&nbsp;b" comes back in the
-			// box as "a&nbsp;b".
-			info=pnx.GetDB(sql,"S1_2").Replace("&","&#38;").Replace("<","&#60;").Replace(">","&#62;").Replace("'","&#39;").Replace("&nbsp;","&#38;nbsp;");  //取出基本参数
+			// Ampersands, angle brackets and single quotes are turned into entities so a stored value
+			// such as HTML code shows as text in the textarea or input instead of closing the tag,
+			// and an entity in it comes back as it is stored. Otherwise the browser would show
+			// "&nbsp;" as a space, and the next save would store a space in its place. For example,
+			// "a&nbsp;b" comes back in the box as "a&nbsp;b".
+			info=pnx.GetDB(sql,"S1_2").Replace("&","&#38;").Replace("<","&#60;").Replace(">","&#62;").Replace("'","&#39;");  //取出基本参数
 			// A null or unmapped key skips the switch. n2 and str then stay empty, and the page
 			// still writes a form with only the submit button.
 			if(n2_serial!=null && SetForm.Serial[n2_serial]!=null)

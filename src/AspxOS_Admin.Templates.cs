@@ -756,7 +756,7 @@ namespace AspxOS_EvviTor
             Get_Text2 = Get_Text[1];
             Get_Text3 = Get_Text[2];
             Get_Text4 = Get_Text[3];
-            Get_Text5 = Get_Text[4].ToString().Replace("&", "&#38;").Replace("<", "&#60;").Replace(">", "&#62;").Replace("&nbsp;", "&#38;nbsp;");
+            Get_Text5 = Get_Text[4].Replace("&", "&#38;").Replace("<", "&#60;").Replace(">", "&#62;");
             Get_Text6 = pnx.GetMB(Get_Text1, Get_Text2);
 
             Get_D2_1_4_Power(Get_Text1);

@@ -332,7 +332,7 @@ namespace AspxOS_EvviTor
             W1_1 = V1[0];
             W1_2 = V1[1];
             W1_3 = V1[2];
-            W1_4 = V1[3].ToString().Replace("&", "&#38;").Replace("<", "&#60;").Replace(">", "&#62;").Replace("&nbsp;", "&#38;nbsp;");
+            W1_4 = V1[3].Replace("&", "&#38;").Replace("<", "&#60;").Replace(">", "&#62;");
             pnx.JsCk();
             pnx.JsCo();
             pnx.JsIs();
