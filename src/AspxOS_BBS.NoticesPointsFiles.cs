@@ -183,7 +183,7 @@ namespace AspxOS_EvviTor
                         belrinia.WriteDB(SQL);
                         belrinia.User_Cache(LoginName);//更新缓存
                         belrinia.User_Cache(U1_1);//更新缓存
-                        Response.Write("<script>alert('成功送出" + B6_6 + "分给" + HttpUtility.JavaScriptStringEncode(U1_1) + "！')</script>");
+                        Response.Write("<script>alert('成功送出" + B6_6 + "分给" + JsText(U1_1) + "！')</script>");
                         Response.End();
                         return;
                     }
@@ -225,7 +225,7 @@ namespace AspxOS_EvviTor
                         belrinia.WriteDB(SQL);
                         belrinia.User_Cache(LoginName);//更新缓存
                         belrinia.User_Cache(U1_1);//更新缓存
-                        Response.Write("<script>alert('扣除20%的个人所得税后，成功转出" + B6_6_3 + "分给" + HttpUtility.JavaScriptStringEncode(U1_1) + "！')</script>");
+                        Response.Write("<script>alert('扣除20%的个人所得税后，成功转出" + B6_6_3 + "分给" + JsText(U1_1) + "！')</script>");
                         Response.End();
                         return;
                     }
