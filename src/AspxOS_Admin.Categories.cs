@@ -366,7 +366,7 @@ namespace AspxOS_EvviTor
                     D3_1_MDB(strSQL, LookSub, B1_5);
                     break;
             }
-            Response.Write("<div><hr><input type=hidden name=B1_5 value=\"" + HttpUtility.HtmlEncode(B1_5) + "\"><input type=hidden name=ToB1_ID value=\"" + HttpUtility.HtmlEncode(B1_ID2) + "\"><input type=submit value=' 移 动 '></div>");
+            Response.Write("<div><hr><input type=hidden name=B1_5 value='" + AttrEncode(B1_5) + "'><input type=hidden name=ToB1_ID value='" + AttrEncode(B1_ID2) + "'><input type=submit value=' 移 动 '></div>");
 
             Response.Write("</form>");
             Response.Write("<script>");
