@@ -337,7 +337,7 @@ namespace AspxOS_Tools
         #endregion
     }
 
-    /// <summary>AspxOS_BBS.9.cs 以 out 调用 NB_Admin（C# 不能以 ref/out 区分重载）</summary>
+    /// <summary>AspxOS_BBS.NoticesPointsFiles.cs 以 out 调用 NB_Admin（C# 不能以 ref/out 区分重载）</summary>
     public static class pnxOutExt
     {
         public static void NB_Admin(this pnx p, string LoginName, string M1_1, string B1_ID, out string Names, out int Lev)

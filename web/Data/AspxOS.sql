@@ -1,6 +1,6 @@
 -- AspxOS 免费版的种子数据库（Access 库 Data/#AspxOS.MDB 的内容，由 stubs/Jet 以 SQLite 文件保存）。
 -- 用法：sqlite3 'web/Data/#AspxOS.MDB' < web/Data/AspxOS.sql
--- 表结构照抄 AspxOS_Admin.2.cs 的 D2_2_4（32 个表，列序与类型名不变），另加 aspxos_down.cs 使用的 P_QZ_D1。
+-- 表结构照抄 AspxOS_Admin.CreateTables.cs 的 D2_2_4（32 个表，列序与类型名不变），另加 aspxos_down.cs 使用的 P_QZ_D1。
 -- IDENTITY 的 ID 列为 INTEGER PRIMARY KEY AUTOINCREMENT；字符列 COLLATE NOCASE；日期以 'yyyy-MM-dd HH:mm:ss' 文本保存。
 
 BEGIN TRANSACTION;
@@ -39,7 +39,7 @@ CREATE TABLE P_QZ_B14 (B14_ID INTEGER PRIMARY KEY AUTOINCREMENT, B14_1 nvarchar(
 CREATE TABLE P_QZ_B15 (B15_ID INTEGER PRIMARY KEY AUTOINCREMENT, B6_ID decimal(18,0), SubID decimal(18,0), B1_ID decimal(18,0), U1_1 nvarchar(20) COLLATE NOCASE, U1_1_2 nvarchar(20) COLLATE NOCASE, B6_1 datetime, B6_2 datetime, B6_3 int, B6_3_2 int, B6_4 nvarchar(1) COLLATE NOCASE, B6_5 nvarchar(2) COLLATE NOCASE, B6_6 nvarchar(20) COLLATE NOCASE, B6_7 nvarchar(2) COLLATE NOCASE, B6_8 datetime, B6_9 nvarchar(1) COLLATE NOCASE, B6_10 nvarchar(1) COLLATE NOCASE, B6_13 nvarchar(20) COLLATE NOCASE, B6_14 nvarchar(50) COLLATE NOCASE, B6_16 nvarchar(40) COLLATE NOCASE, B6_17 int, B6_18 nvarchar(7) COLLATE NOCASE, B6_19 nvarchar(50) COLLATE NOCASE, B6_20 nvarchar(1) COLLATE NOCASE, B6_21 nvarchar(1) COLLATE NOCASE);
 CREATE TABLE P_QZ_SJ (SJ_ID INTEGER PRIMARY KEY AUTOINCREMENT, ID decimal(18,0), SJ_1 nvarchar(4) COLLATE NOCASE, SJ_2 nvarchar(3) COLLATE NOCASE, SJ_3 nvarchar(20) COLLATE NOCASE, SJ_4 datetime, SJ_5 nvarchar(50) COLLATE NOCASE);
 CREATE TABLE P_QZ_D1 (D1_ID INTEGER PRIMARY KEY AUTOINCREMENT, B1_ID decimal(18,0), U1_1 nvarchar(20) COLLATE NOCASE, D1_1 nvarchar(100) COLLATE NOCASE, D1_2 nvarchar(20) COLLATE NOCASE, D1_3 nvarchar(20) COLLATE NOCASE, D1_4 nvarchar(20) COLLATE NOCASE, D1_5 int, D1_6 nvarchar(20) COLLATE NOCASE, D1_7 datetime, D1_8 datetime, D1_9 int, D1_10 int, D1_11 int, D1_12 int, D1_13 nvarchar(50) COLLATE NOCASE, D1_14 nvarchar(250) COLLATE NOCASE, D1_15 nvarchar(250) COLLATE NOCASE, D1_16 nvarchar(1) COLLATE NOCASE, D1_17 int, D1_18 nvarchar(1) COLLATE NOCASE, D1_19 nvarchar(250) COLLATE NOCASE);
--- 基本参数 P_QZ_S1（S1_1 键，S1_2 值；数值默认值取自 AspxOS_Admin.7.cs 的参数表单）
+-- 基本参数 P_QZ_S1（S1_1 键，S1_2 值；数值默认值取自 AspxOS_Admin.SettingForm.cs 的参数表单）
 INSERT INTO P_QZ_S1 (S1_1, S1_2) VALUES
  ('0', '网站门户'),
  ('8', '<table width="100%" cellspacing=0 cellpadding=4 bgcolor="#688BC3"><tr><td style="color:#ffffff;font-size:12px"><b>网站门户</b>&nbsp;&nbsp;<a style="color:#ffffff" href="index.aspx">首页</a> | <a style="color:#ffffff" href="AspxOS_User.aspx">会员中心</a> | <a style="color:#ffffff" href="AspxOS_BBS.aspx">社区论坛</a> | <a style="color:#ffffff" href="AspxOS_Down.aspx">下载中心</a></td></tr></table>'),

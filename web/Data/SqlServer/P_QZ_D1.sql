@@ -1,4 +1,4 @@
--- 下载系统的表 P_QZ_D1（aspxos_down.cs 读写；AspxOS_Admin.2.cs 的 D2_2_4 建表程序里没有它）。
+-- 下载系统的表 P_QZ_D1（aspxos_down.cs 读写；AspxOS_Admin.CreateTables.cs 的 D2_2_4 建表程序里没有它）。
 -- SQL Server 的建库脚本：新建数据库后运行一次（与 D2_2_4 所建的 32 个表同一写法）。
 -- 本地的 SQL Server 替身（stubs/SqlServer）把本目录的脚本当作 model 库：每个新建的数据库都先运行它们。
 CREATE TABLE [dbo].[P_QZ_D1] (
