@@ -42,8 +42,17 @@ namespace AspxOS_EvviTor
 			Response.Write("<body bgcolor=#7B9AE7 topmargin=2>");
 			Response.Write("<table width=100%><tr align=right><td class=F2><a class=link1 href=http://aspxos.example target=_blank>策划、编程：李明</a></td></tr></table>");
 		}
+		//安全检查开关为“检查”时，只有[系统主管]能查看和设置数据库参数
+		private void GetPower1()
+		{
+			if (pnx.GetMy("I10") == "1" && pnx.User_U3_2_Get(pnx.JieMi(evvitor(), pnx.GCK("p1"), pnx.GetKey()), "A0") != "1")
+			{
+				pnx.GoTo("AspxOS_Admin.aspx?A=D1_2", "权限不够！");
+			}
+		}
 		private void D1_3()
 		{
+			GetPower1();
 			Banner_Admin();
 			string I1 = "localhost";//数据库服务器地址:MyData1
 			string I2 = "AspxOS";//数据库服务器连接用户名:MyData2
@@ -103,6 +112,7 @@ namespace AspxOS_EvviTor
 		/// </summary>
 		private void D1_4()
 		{
+			GetPower1();
 			string I1 = pnx.JiaMi(evvitor(), pnx.cf("I1"), 8);
 			string I2 = pnx.JiaMi(evvitor(), pnx.cf("I2"), 8);
 			string I3 = pnx.JiaMi(evvitor(), pnx.cf("I3"), 8);

@@ -87,13 +87,16 @@ namespace AspxOS.Tests
         [Fact]
         public void E1_InstallPageShowsTheSettings()
         {
-            Boss();
-            string p = new Site().Get("AspxOS.aspx");
+            string p = Boss().Get("AspxOS.aspx");
             Assert.Contains("数据库参数设置", p);
             Assert.Contains("name=I5 value='Data/#AspxOS.MDB'", p);
             Assert.Contains("name=I6 size=80 value='" + Site.Url.TrimEnd('/') + "'", p);
             Assert.Contains("name=I10 value='1'  checked", p);
             Assert.Contains("Access数据库连接成功", new Site().Post("AspxOS.aspx", With(Core("1"), "A", "D1_5")));
+            // switch on (检查): a visitor is not shown the stored settings
+            p = new Site().Get("AspxOS.aspx");
+            Assert.Contains("权限不够", p);
+            Assert.DoesNotContain("name=I5 value=", p);
         }
 
         [Fact]
@@ -102,11 +105,14 @@ namespace AspxOS.Tests
             var s = Boss();
             var guest = new Site();
             Assert.Contains("还没有登陆", guest.Get(Admin + "?A=D1_3"));
+            // switch on: a visitor cannot save (the switch stays on), the 系统主管 can
+            Assert.Contains("权限不够", guest.Post("AspxOS.aspx", With(Core("0"), "A", "D1_4")));
+            Assert.Contains("还没有登陆", guest.Get(Admin + "?A=D1_3"));
             try
             {
                 // another Access file: the site writes there
                 File.Copy(Path.Combine(Site.Root, "Data", "#AspxOS.MDB"), Path.Combine(Site.Root, "Data", "#E2.MDB"), true);
-                Assert.Contains("参数存档成功", guest.Post("AspxOS.aspx", With(Core("0", "Data/#E2.MDB", "e2@example.com"), "A", "D1_4")));
+                Assert.Contains("参数存档成功", s.Post("AspxOS.aspx", With(Core("0", "Data/#E2.MDB", "e2@example.com"), "A", "D1_4")));
                 Assert.Contains("value='e2@example.com'", guest.Get("AspxOS.aspx"));
                 Assert.Contains("数据库参数设置", guest.Get(Admin + "?A=D1_3"));   // switch open
                 string page = Site.NewName("e2p");
@@ -115,7 +121,7 @@ namespace AspxOS.Tests
             }
             finally
             {
-                guest.Post("AspxOS.aspx", With(Core("1"), "A", "D1_4"));
+                s.Post("AspxOS.aspx", With(Core("1"), "A", "D1_4"));
             }
             Assert.Contains("还没有登陆", guest.Get(Admin + "?A=D1_3"));
             Assert.Contains("数据库参数设置", s.Get(Admin + "?A=D1_3"));
