@@ -696,8 +696,12 @@ namespace AspxOS_EvviTor
                 string Sel = this.pnx.cf("Sel");
                 string DB = this.pnx.cf("DB");
                 this.AdminNB(B1_5);
-                str = "update P_QZ_B1 set " + DB + "='" + Sel + "' where B1_ID=" + Convert.ToInt64(strW);
-                this.pnx.WriteDB(str);
+                if (DB != "B1_3" && DB != "B1_4")
+                {
+                    this.pnx.GoTo("AspxOS_Admin.aspx?A=D3_1&B1_5=" + B1_5, "操作失败！");
+                }
+                str = "update P_QZ_B1 set " + DB + "=@p0 where B1_ID=" + Convert.ToInt64(strW);
+                this.pnx.WriteDB(str, Sel);
                 this.pnx.Ref_NB(B1_5);
                 this.pnx.Ref_NBT(strW);
                 this.pnx.GoTo("AspxOS_Admin.aspx?A=D3_1&B1_5=" + B1_5);

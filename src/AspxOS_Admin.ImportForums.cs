@@ -52,7 +52,7 @@ namespace AspxOS_EvviTor
             }
 
             OleDbConnection myOLCon = new OleDbConnection(PathFile);
-            Str = "select count(*) as c from bbs_data,bbs_forum where bbs_forum.forum_id=bbs_data.forum_id and topic<>'' order by reply_id";
+            Str = "select count(*) as c from bbs_data,bbs_forum where bbs_forum.forum_id=bbs_data.forum_id and topic<>''";
             AllDB = Convert.ToInt32(pnx.GetMdbMax(Str, PathFile));
             if (Begin >= AllDB)
             {

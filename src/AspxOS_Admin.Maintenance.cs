@@ -329,6 +329,7 @@ namespace AspxOS_EvviTor
 					}
 					catch(Exception)
 					{
+						MyConnection2.Close();
 						ERR+=1;
 					}
 				}
@@ -469,6 +470,7 @@ namespace AspxOS_EvviTor
 					}
 					catch(Exception)
 					{
+						MyConnection2.Close();
 						ERR+=1;
 					}
 				}

@@ -157,6 +157,18 @@ namespace AspxOS.Tests
         [Fact] public void A16_joekoe() { Import(JK, false); Import(JK, true); }
 
         [Fact]
+        public void A17_OnAccessAReplyThatCannotBeWrittenLeavesTheTopicsAfterIt()
+        {
+            var query = NewSite(false);
+            const string c = "B6_ID,SubID,B1_ID,U1_1,U1_1_2,B6_1,B6_2,B6_3,B6_3_2,B6_4,B6_5,B6_6,B6_7,B6_8,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_18,B6_19,B6_20,B6_21";
+            const string v = ",2,'a','a','2026-10-05 07:00:00','2026-10-05 07:20:00',4,1,'N','1','','1','2026-10-05 07:20:00','N','N','N',0,'3','题','正文','127.0.0.1',";
+            query("insert into P_QZ_B3(" + c + ") values(9011,0" + v + "12,'','','Y','N'),(9012,9011" + v + "12,'','','Y','N')," +
+                "(9013,0" + v + "12,'','','Y','N'),(9014,9013" + v + "null,'','','Y','N')");   // the last reply has no byte count
+            Assert.Contains("所有数据整理完！", Run(new Site(), "D2_2_6", "Sel", "1"));
+            Assert.Equal("9011\n9012\n9013", query("select B6_ID from P_QZ_B6 where B6_ID>9010 order by B6_ID"));
+        }
+
+        [Fact]
         public void A16_OnlyAFileInDataThatExists()
         {
             NewSite(false);

@@ -26,18 +26,18 @@ namespace AspxOS.Tests
                 "I7", "", "I8", "", "I9", i9, "I10", i10, "I9_25", "1" };
         }
 
-        /// <summary>Saves the settings through the install page (it has no check) and restarts the site (caches).</summary>
+        /// <summary>Saves the settings through the install page (as the 系统主管 while the switch is on) and restarts the site (caches).</summary>
         public static void Install(string i4, string i9, string i10, string i5 = "Data/#AspxOS.MDB")
         {
-            var s = new Site();
+            var s = Switch() == "1" ? Admins.Boss() : new Site();
             Assert.Contains("参数存档成功", s.Post("AspxOS.aspx", Admins.With(Core(i4, i9, i10, i5), "A", "D1_4")));
             if (i10 == "0") s.Post(Admin, "A", "D1_2_2", "OK", "Y");
         }
 
-        /// <summary>The security switch as the install page shows it.</summary>
+        /// <summary>The security switch as the install page shows it to a visitor (refused while it is on).</summary>
         public static string Switch()
         {
-            return new Site().Get("AspxOS.aspx").Contains("name=I10 value='1'  checked") ? "1" : "0";
+            return new Site().Get("AspxOS.aspx").Contains("name=I10 value='0' checked") ? "0" : "1";
         }
 
         /// <summary>Back to Access at the default path, the switch as it was (the site restarted while it is open).</summary>
@@ -284,6 +284,12 @@ namespace AspxOS.Tests
             string v = ",'" + f.OwnerName + "','" + f.OwnerName + "','2026-10-05 07:00:00','2026-10-05 07:20:00',4,1,'N','1','','0','2026-10-05 07:20:00','N','N','N',0,'3',";
             SqlSrv.Query(f.Db, "insert into P_QZ_B3(" + c + ") values(9101,0," + board + v + "'存档主题','存档正文','127.0.0.1',12,'','','Y','N')");
             SqlSrv.Query(f.Db, "insert into P_QZ_B3(" + c + ") values(9102,9101," + board + v + "'存档回复','回复正文','127.0.0.1',12,'','','Y','N')");
+            // in another board, a reply that cannot be written (no byte count) leaves the topics after it whole
+            string other = SqlSrv.Query(f.Db, "select top 1 B1_ID from P_QZ_B1 where B1_5='B' and B1_ID<>" + board + " order by B1_ID");
+            SqlSrv.Query(f.Db, "insert into P_QZ_B3(" + c + ") values(9011,0," + other + v + "'前一主题','正文','127.0.0.1',12,'','','Y','N')");
+            SqlSrv.Query(f.Db, "insert into P_QZ_B3(" + c + ") values(9012,9011," + other + v + "'前一回复','正文','127.0.0.1',12,'','','Y','N')");
+            SqlSrv.Query(f.Db, "insert into P_QZ_B3(" + c + ") values(9013,0," + other + v + "'后一主题','正文','127.0.0.1',12,'','','Y','N')");
+            SqlSrv.Query(f.Db, "insert into P_QZ_B3(" + c + ") values(9014,9013," + other + v + "'字数为空','正文','127.0.0.1',null,'','','Y','N')");
             var s = f.Owner;
             Assert.Contains("1.整理论坛贴子", s.Get(Admin + "?A=D2_2_5"));
             string page = s.Post(Admin, "A", "D2_2_6", "Sel", "1");
@@ -296,6 +302,7 @@ namespace AspxOS.Tests
             Assert.Contains("所有数据整理完！", page);
             Assert.Equal("9101|0|存档主题\n9102|9101|存档回复", SqlSrv.Query(f.Db, "select B6_ID,SubID,B6_14 from P_QZ_B6 where B6_ID>9100 order by B6_ID"));
             Assert.Equal("9101|存档主题", SqlSrv.Query(f.Db, "select B6_ID,B6_14 from P_QZ_B2 where B6_ID=9101"));
+            Assert.Equal("9011\n9012\n9013", SqlSrv.Query(f.Db, "select B6_ID from P_QZ_B6 where B6_ID between 9011 and 9014 order by B6_ID"));
             Assert.Contains("数据已统计完！", s.Post(Admin, "A", "D2_2_6", "Sel", "2"));
             Assert.Equal("9101|存档主题", SqlSrv.Query(f.Db, "select B6_ID,B12_1 from P_QZ_B12 where B1_ID=" + board));
             Assert.Equal(SqlSrv.Query(f.Db, "select count(*) from P_QZ_B3 where B1_ID=" + board),
