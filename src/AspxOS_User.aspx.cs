@@ -1792,12 +1792,16 @@ namespace AspxOS_EvviTor
             //发送信件
             pnx.IsReg(evvitor());
             string SQL;
+            if (pnx.User_HY(LoginName, "") != "Y")
+            {
+                pnx.GoTo("AspxOS_User.aspx?A=D1_1_4", "很抱歉！您还没有登陆。");
+            }
             string U7_1;
             U7_1 = pnx.cfw2("U7_1");
             string U7_2;
             U7_2 = pnx.cfw2("U7_2");
             string U1_1T;
-            string U1_1S = pnx.cf("U1_1");
+            string U1_1S = LoginName;
             U1_1T = pnx.GL_Login(pnx.cf("U1_1_2"));
             SQL = "select U1_1 from P_QZ_U1 where U1_1='" + U1_1T + "'";
             if (pnx.CkDB(SQL) == "N")
@@ -1983,7 +1987,7 @@ namespace AspxOS_EvviTor
             Response.Write("}");
             if (Name != "")
             {
-                Response.Write("L.U1_1_2.value='" + Name + "';document.all.SE.style.display='';");
+                Response.Write("L.U1_1_2.value='" + pnx.strGL2(Name) + "';document.all.SE.style.display='';");
             }
             Response.Write("</script>");
 
@@ -2377,13 +2381,17 @@ namespace AspxOS_EvviTor
             string U4_2;
             U4_2 = pnx.cf("U4_2");
             string U1_1;
-            U1_1 = pnx.cf("U1_1");
+            U1_1 = LoginName;
+            if (pnx.User_HY(LoginName, "") != "Y")
+            {
+                pnx.GoTo("AspxOS_User.aspx?A=D1_1_4", "很抱歉！您还没有登陆。");
+            }
             if (U4_1T == "")
             {
                 pnx.GoTo("AspxOS_User.aspx?A=D1_5", "请选择一个网站分类！");
             }
-            SQL = "insert into P_QZ_U4(SubID,U1_1,U4_1,U4_2) values(" + U4_1T + ",'" + U1_1 + "','" + U4_1 + "','" + U4_2 + "')";
-            pnx.WriteDB(SQL);
+            SQL = "insert into P_QZ_U4(SubID,U1_1,U4_1,U4_2) values(" + U4_1T + ",@p0,@p1,@p2)";
+            pnx.WriteDB(SQL, U1_1, U4_1, U4_2);
 
             pnx.GoTo("AspxOS_User.aspx?A=D1_5");
         }
@@ -2393,11 +2401,15 @@ namespace AspxOS_EvviTor
             pnx.IsReg(evvitor());
             string SQL;
             string U1_1;
-            U1_1 = pnx.cf("U1_1");
+            U1_1 = LoginName;
+            if (pnx.User_HY(LoginName, "") != "Y")
+            {
+                pnx.GoTo("AspxOS_User.aspx?A=D1_1_4", "很抱歉！您还没有登陆。");
+            }
             string U4_1;
             U4_1 = pnx.cf("U4_1N");
-            SQL = "insert into P_QZ_U4(SubID,U1_1,U4_1,U4_2) values(0,'" + U1_1 + "','" + U4_1 + "','100')";
-            pnx.WriteDB(SQL);
+            SQL = "insert into P_QZ_U4(SubID,U1_1,U4_1,U4_2) values(0,@p0,@p1,'100')";
+            pnx.WriteDB(SQL, U1_1, U4_1);
             Session["UrlNB_ID_" + U1_1] = null;
             pnx.GoTo("AspxOS_User.aspx?A=D1_5");
         }
@@ -3110,7 +3122,11 @@ namespace AspxOS_EvviTor
             string U5_3;
             U5_3 = pnx.cfw2("U5_3");
             string U1_1;
-            U1_1 = pnx.cf("U1_1");
+            U1_1 = LoginName;
+            if (pnx.User_HY(LoginName, "") != "Y")
+            {
+                pnx.GoTo("AspxOS_User.aspx?A=D1_1_4", "很抱歉！您还没有登陆。");
+            }
             if (U5_1 == "" && U1_1 == "") { pnx.GoTo("AspxOS_User.aspx?A=D1_6", "资料不全！"); }
             //截断地址长度
             int Title_Size;
@@ -3220,7 +3236,7 @@ namespace AspxOS_EvviTor
             string U5_3;
             U5_3 = pnx.cfw2("U5_3");
             string U1_1;
-            U1_1 = pnx.cf("U1_1");
+            U1_1 = LoginName;
             if (U5_1 == "" && U1_1 == "") { pnx.GoTo("AspxOS_User.aspx?A=D1_6", "资料不全！"); }
             //截断地址长度
             int Title_Size;
@@ -3569,7 +3585,11 @@ namespace AspxOS_EvviTor
             string U6_2;
             U6_2 = pnx.cf("U6_2");
             string U1_1;
-            U1_1 = pnx.cf("U1_1");
+            U1_1 = LoginName;
+            if (pnx.User_HY(LoginName, "") != "Y")
+            {
+                pnx.GoTo("AspxOS_User.aspx?A=D1_1_4", "很抱歉！您还没有登陆。");
+            }
             //截断标题长度
             int Title_Size;
             Title_Size = U6_1.Length;
@@ -3578,8 +3598,8 @@ namespace AspxOS_EvviTor
                 U6_1 = U6_1.Remove(100, Title_Size - 100); //从第100位开始截断
             }
 
-            SQL = "insert into P_QZ_U6(U1_1,U6_1,U6_2,U6_3) values('" + U1_1 + "','" + U6_1 + "','" + U6_2 + "','" + System.DateTime.Now + "')";
-            pnx.WriteDB(SQL);
+            SQL = "insert into P_QZ_U6(U1_1,U6_1,U6_2,U6_3) values(@p0,@p1,@p2,'" + System.DateTime.Now + "')";
+            pnx.WriteDB(SQL, U1_1, U6_1, U6_2);
 
             pnx.GoTo("AspxOS_User.aspx?A=D1_7");
         }
@@ -3735,7 +3755,7 @@ namespace AspxOS_EvviTor
             string U6_2;
             U6_2 = pnx.cfw2("U6_2");
             string U1_1;
-            U1_1 = pnx.cfw2("U1_1");
+            U1_1 = LoginName;
             if (U6_1 == "" && U1_1 == "") { pnx.GoTo("AspxOS_User.aspx?A=D1_7", "资料不全！"); }
 
             //截断标题
@@ -3975,7 +3995,7 @@ namespace AspxOS_EvviTor
             string SQL = "";
             string dy_bt = "";
             string URL = "";
-            dy_bt = pnx.ck("dy_bt");
+            dy_bt = pnx.strGL(pnx.ck("dy_bt"));
             URL = pnx.ckw2("URL");
             string TopNum;
             string TopType;

@@ -263,6 +263,12 @@ namespace AspxOS.Tests
             string p = s.Get(U + "?A=D1_5");
             Assert.DoesNotContain("甲站", p);
             Assert.DoesNotContain(">工作</option>", p);
+            // names with a quote are kept as typed
+            s.Post(U, "A", "D1_5_2", "U4_1N", "Bob's", "U1_1", n);
+            id = Regex.Match(s.Get(U + "?A=D1_5"), "<option value='(\\d+)'>Bob's</option>").Groups[1].Value;
+            Assert.NotEqual("", id);
+            s.Post(U, "A", "D1_5_1", "U4_1", "http://b.example/", "U4_2", "Bob's 站", "U4_1_2", id, "U1_1", n);
+            Assert.Contains("Bob's 站", s.Get(U + "?A=D1_5"));
         }
 
         [Fact]
@@ -296,6 +302,8 @@ namespace AspxOS.Tests
             Assert.Contains("待办事项", s.Get(U + "?A=D1_7"));
             s.Post(U, "A", "D1_7_3", "SelID", id, "MySel", "Del");
             Assert.DoesNotContain("待办事项", s.Get(U + "?A=D1_7"));
+            s.Post(U + "?A=D1_7_1", "U6_1", "Tom's 清单", "U6_2", "x", "U1_1", n);
+            Assert.Contains("Tom's 清单", s.Get(U + "?A=D1_7"));
         }
 
         [Fact]
@@ -322,6 +330,8 @@ namespace AspxOS.Tests
             Assert.StartsWith("document.write(\"<table class=DY_TOP_TB", js.Trim());
             Assert.Contains("信用榜", js);
             Assert.Contains("LookUser=" + n, js);
+            js = new Site().Get(U + "?A=D2_1&TopNum=98&TopType=4&dy_bt=" + Uri.EscapeDataString("<前十名>") + "&URL=AspxOS_User.aspx");
+            Assert.Contains("&lt;前十名&gt;", js);
         }
     }
 }

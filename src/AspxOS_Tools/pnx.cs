@@ -166,7 +166,7 @@ namespace AspxOS_Tools
         }
         private static string Str(object o) { return o == null ? "" : o.ToString(); }
 
-        public void WriteDB(string Sql) { Exec(SelSQL(), Sql, false); }
+        public void WriteDB(string Sql, params object[] Args) { Exec(SelSQL(), Sql, false, Args); }
         public void WriteSql(string Sql) { Exec("0", Sql, false); }
         public void WriteSql(string Sql, ref string NewID) { NewID = Exec("0", Sql, true); }
         public void WriteMdb(string Sql) { Exec("1", Sql, false); }
