@@ -265,7 +265,7 @@ namespace AspxOS_EvviTor
 				pnx.GoTo("AspxOS_bbs.aspx?A=D1_2&T="+MyTp,"移动失败！");
 			}
 
-			if(!IsIdList(B6_ID) || !IsId(ID))
+			if(!IsIdList(B6_ID) || !IsId(ID) || !IsId(MyTp))
 			{
 				pnx.GoTo("AspxOS_bbs.aspx?A=D1_2&T="+MyTp,"移动失败！");
 			}
@@ -324,9 +324,9 @@ namespace AspxOS_EvviTor
 				{
 					TpID=words2[i].ToString();
 
-					strSQL="select * from P_QZ_B6 where B6_ID="+TpID;
+					strSQL="select * from P_QZ_B6 where B6_ID="+TpID+" and B1_ID="+MyTp;
 					string B6_7=pnx.GetDB(strSQL,"B6_7");
-					if(B6_7!="4")
+					if(B6_7!="4" && pnx.CkDB(strSQL)=="Y")
 					
 					{
 						
@@ -698,7 +698,7 @@ namespace AspxOS_EvviTor
 			story=pnx.cfw2("story");
 			
 			
-			if(TreeID=="")
+			if(!IsId(TreeID))
 			{
 				Session["BBS_Temp_B6_14"]=B1;
 				Session["BBS_Temp_B6_15"]=story;
@@ -895,7 +895,7 @@ namespace AspxOS_EvviTor
 			
 			TreeID=pnx.ck("T");
 			
-			if(TreeID=="")
+			if(!IsId(TreeID))
 			{
 				pnx.GoTo("AspxOS_bbs.aspx?A=D1_2&T="+TreeID,"操作失败！没有所在版块的信息！");
 			}
@@ -924,7 +924,7 @@ namespace AspxOS_EvviTor
 				pnx.GoTo("AspxOS_bbs.aspx?A=D1_2&T="+TreeID,"操作失败！");
 			}
 
-			strSQL="delete from P_QZ_B11 where B11_ID="+ID;
+			strSQL="delete from P_QZ_B11 where B11_ID="+ID+" and B1_ID="+TreeID;
 			pnx.WriteDB(strSQL);
 			
 			XZB_Ref(TreeID);
@@ -943,7 +943,7 @@ namespace AspxOS_EvviTor
 		{
 			if(GB==""){GB=MyGB;}
 
-			if(Application["XZB_TreeID_ID_"+TreeID]==null)
+			if(Application["XZB_TreeID_ID_"+TreeID]==null && IsId(TreeID))
 			{	
 			    string strSQLa="select top 18 B11_ID,B11_1,B11_3,U1_1 from P_QZ_B11 where B1_ID="+TreeID+" order by B11_3 DESC";
                

@@ -757,6 +757,7 @@ namespace AspxOS_EvviTor
 			
 			Application_String="ToDayFT_YY_"+T_YYYY+"_MM_"+T_MM+"+DD_"+T_DD;
 
+			Application.Lock();
 			if(Application[Application_String+"_Ref"]!=null)
 			{
 				TZ_Ref=Convert.ToDateTime(Application[Application_String+"_Ref"].ToString());
@@ -764,7 +765,6 @@ namespace AspxOS_EvviTor
 			}
 			if(TZ_Ref_S>15)//Application变量15秒失效
 			{Application[Application_String]=null;}
-			Application.Lock();
 			if(Application[Application_String]==null)//防止死读数据库
 			{
 				Application[Application_String+"_Ref"]=Now_Time;
