@@ -325,8 +325,8 @@ namespace AspxOS_EvviTor
 					TpID=words2[i].ToString();
 
 					strSQL="select * from P_QZ_B6 where B6_ID="+TpID+" and B1_ID="+MyTp;
-					string B6_7=pnx.GetDB(strSQL,"B6_7");
-					if(B6_7!="4" && pnx.CkDB(strSQL)=="Y")
+					pnx.GetDB2(strSQL,"B6_7,B6_ID",ref MyArr);
+					if(MyArr[0]!="4" && MyArr[1]!="")
 					
 					{
 						
